@@ -1,0 +1,36 @@
+/*
+ * Base for a state graph. Subclasses supply the initial state and lookup by name. The shared
+ * checks ask whether a state has a direct edge to another state, or reaches it through a chain of
+ * edges, skipping edges that point back to the same state.
+ */
+namespace Torrora.Application.Tasks.States
+{
+    public abstract class StateMachineDefinition
+    {
+        public abstract State InitialState { get; }
+
+        public abstract State StateByName(string name);
+
+        public bool CanTransitionFromTo(State current, State desiredState)
+        {
+            if (current.CanTransitionTo(desiredState))
+                return true;
+
+            return false;
+        }
+
+        public bool CanEventuallyTransitionFromTo(State current, State desiredState)
+        {
+            foreach (var transition in current.Transitions)
+            {
+                if (transition == desiredState)
+                    return true;
+
+                if (transition != current && CanEventuallyTransitionFromTo(transition, desiredState))
+                    return true;
+            }
+
+            return false;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Torrora.UI.MediaSync
+{
+    /// <summary>
+    /// Provides a localized string.
+    /// </summary>
+    /// <returns>Localized string.</returns>
+    public delegate string LocalizedStringProvider();
+}

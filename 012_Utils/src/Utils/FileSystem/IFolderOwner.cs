@@ -1,0 +1,10 @@
+/*
+ * Lets any type expose the one folder it is bound to through a single IFolderPath property.
+ */
+namespace Utils.FileSystem
+{
+    public interface IFolderOwner
+    {
+        IFolderPath FolderPath { get;}
+    }
+}
