@@ -12,6 +12,7 @@ namespace Torrora.UI.MediaSync.Theme
     {
         public static Color DisabledTextColor = Color.FromArgb(0x99, 0x99, 0x99);
 
+        public static Color MainApplicationColor = Color.Black;
         public static Color FeatureTabBackgroundColor = MainApplicationColor;
         public static Color FeatureTabForegroundColor = Color.FromArgb(0xDB, 0xDD, 0xE4);
         public static Color FeatureTabTextColor = Color.Black;
@@ -59,7 +60,6 @@ namespace Torrora.UI.MediaSync.Theme
 
         public static Color ConnectingScreensBackgroundColor = Color.Black;
 
-        public static Color MainApplicationColor = Color.Black;
         public static Color LinkColor = Color.White;
         public static Color DialogLinkColor = Color.FromArgb(0,102,204);
         public static Color DialogLinkHoverColor = Color.FromArgb(51, 153, 255); 
@@ -72,14 +72,10 @@ namespace Torrora.UI.MediaSync.Theme
         public static Color OverflowColor = Color.FromArgb(0xFF, 0xCC, 0x00);
         public static Color SyncCompleteTitleColor = Color.FromArgb(0x00, 0x33, 0x99);
 
-        /// <summary>
-        /// The single-int overload reads its argument as 0xAARRGGBB, so 0x3399 gives red 0, green
-        /// 0x33, blue 0x99 and an alpha byte of 0; 0x3366FF on the next line unpacks the same way.
-        /// </summary>
-        public static Color InactiveLinkColor = Color.FromArgb(0x3399);
-        public static Color HoverLinkColor = Color.FromArgb(0x3366FF);
+        public static Color InactiveLinkColor = Color.FromArgb(0x00, 0x33, 0x99);
+        public static Color HoverLinkColor = Color.FromArgb(0x33, 0x66, 0xFF);
 
-        public static Color PictureFileErrorHeadingColor = Color.FromArgb(0x3399);
+        public static Color PictureFileErrorHeadingColor = Color.FromArgb(0x00, 0x33, 0x99);
         public static Color PictureFileTextColor = Color.FromArgb(0x99, 0x99, 0x99);
     }
 }
