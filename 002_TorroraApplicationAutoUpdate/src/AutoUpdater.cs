@@ -158,7 +158,7 @@ namespace Torrora.Application.AutoUpdate
                     // value.
                     _checkAtStartup = RegistryManager.GetCheckOnStartUp();
                 }
-                catch (InvalidCastException)
+                catch (Exception e) when (e is InvalidCastException || e is FormatException)
                 {
                     CheckAtStartup = true;
                 }
@@ -250,7 +250,7 @@ namespace Torrora.Application.AutoUpdate
             {
                 // Success means only that ExecuteUpdate returned SignatureState.NoErrors; any
                 // other state counts as failure.
-                executedSuccessfully = _updateManager.ExecuteUpdate(updaterPath) == SignatureState.NoErrors;
+                executedSuccessfully = _updateManager.ExecuteUpdate(updaterPath, true, SignatureType.IMTrusted) == SignatureState.NoErrors;
 
                 if (!executedSuccessfully)
                 {
@@ -387,7 +387,7 @@ namespace Torrora.Application.AutoUpdate
 
             // The signature is checked before the version test, so a file that fails verification
             // is discarded even when its version is newer.
-            if (_updateManager.VerifySignature(updatePath) != SignatureState.NoErrors)
+            if (_updateManager.VerifySignature(updatePath, true, SignatureType.IMTrusted) != SignatureState.NoErrors)
             {
                 ResetDownload();
                 _logManager.WriteToLog(LogConstants.LOG_ID_APPLICABLE_UPDATES, LogConstants.SIGNATURE_INVALID);
@@ -423,7 +423,6 @@ namespace Torrora.Application.AutoUpdate
                 if (long.TryParse(strDate, out lLongTime))
                 {
                     downloaded = DateTime.FromFileTimeUtc(lLongTime);
-                    downloaded = downloaded.ToLocalTime();
                 }
 
                 // An expired download is reset and reported as not outstanding, so the next
@@ -661,6 +660,10 @@ namespace Torrora.Application.AutoUpdate
                     // VersionDownloaded to empty and would overwrite the marker. Command values
                     // not handled above raise no event.
                     RegistryManager.SetAutoUpdateKey("VersionDownloaded", "-1");
+                    if (NoDownloadAvailable != null)
+                    {
+                        NoDownloadAvailable(this, EventArgs.Empty);
+                    }
                 }
             }
             catch (UpdateException)
@@ -695,8 +698,7 @@ namespace Torrora.Application.AutoUpdate
             RegistryManager.SetAutoUpdateKey("VersionDownloaded", payload.PayloadVersion);
 
             // The payload is recorded before it is verified, and on failure ResetDownload clears
-            // those keys again. This call passes more arguments than the single-path check in
-            // OutstandingUpdate.
+            // those keys again.
             if (_updateManager.VerifySignature(payload.ExecutionFilePath, true, SignatureType.IMTrusted) != SignatureState.NoErrors)
             {
                 _logManager.WriteToLog(LogConstants.LOG_ID_APPLICABLE_UPDATES, LogConstants.SIGNATURE_INVALID);

@@ -1,11 +1,13 @@
 /*
  * Declares shared delegates, enums and interfaces used by the components in this namespace. They
  * describe storage usage items, the thumbnail provider contract consumed by ThumbnailView, and
- * byte-unit sizes.
+ * byte-unit sizes. ButtonGroup itself keeps one of its CustomButtons active, the last one clicked.
  */
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Runtime.CompilerServices;
+using System.Windows.Forms;
 using Torrora.Application.Utilities;
 
 namespace Torrora.UI.Components
@@ -211,4 +213,59 @@ namespace Torrora.UI.Components
     /// Receives the PictureBox that was selected.
     /// </summary>
     public delegate void ThumbnailSelected(PictureBox box);
+
+    /// <summary>
+    /// A set of CustomButtons of which one at a time is active: clicking a button of the group
+    /// makes it the ActiveButton and raises ActiveIndexChanged.
+    /// </summary>
+    public class ButtonGroup
+    {
+        private readonly List<CustomButton> _buttons = new List<CustomButton>();
+        private int _activeIndex = -1;
+
+        public event ActiveIndexChanged ActiveIndexChanged;
+
+        public void Add(CustomButton button)
+        {
+            _buttons.Add(button);
+            button.ButtonGroup = this;
+            button.Click += OnButtonClick;
+        }
+
+        /// <summary>
+        /// Index of the active button in the order added, -1 for none.
+        /// </summary>
+        public int ActiveIndex
+        {
+            get { return _activeIndex; }
+            set
+            {
+                if (value < -1 || value >= _buttons.Count)
+                    throw new ArgumentOutOfRangeException("value");
+                if (value == _activeIndex)
+                    return;
+
+                _activeIndex = value;
+                for (int i = 0; i < _buttons.Count; i++)
+                {
+                    _buttons[i].IsActive = i == value;
+                }
+                ActiveIndexChanged handler = ActiveIndexChanged;
+                if (handler != null)
+                {
+                    handler(this);
+                }
+            }
+        }
+
+        public CustomButton ActiveButton
+        {
+            get { return _activeIndex >= 0 ? _buttons[_activeIndex] : null; }
+        }
+
+        private void OnButtonClick(object sender, EventArgs e)
+        {
+            ActiveIndex = _buttons.IndexOf((CustomButton)sender);
+        }
+    }
 }

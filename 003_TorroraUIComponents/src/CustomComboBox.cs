@@ -18,12 +18,6 @@ using Torrora.UI.MediaSync.Theme;
 
 namespace Torrora.UI.Components
 {
-    /// <summary>
-    /// Receives the combo box as sender and the item that is now selected, as raised by
-    /// ChangeSelectedValue.
-    /// </summary>
-    public delegate void SelectionChanged(Object sender, Object selectedValue);
-
     public class CustomComboBox : CustomControl
     {
         #region Data Members
@@ -322,10 +316,9 @@ namespace Torrora.UI.Components
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
-            var screenPoint = PointToScreen(new Point(0, 0));
             // Capture is set on hover, so moves keep arriving after the pointer leaves the
             // control. This check is what brings back the normal look.
-            if (!RectangleToScreen(new Rectangle(screenPoint, new Size(Width, Height))).Contains(PointToScreen(e.Location)))
+            if (!ClientRectangle.Contains(e.Location))
             {
                 RevertToNormalState();
             }

@@ -181,7 +181,8 @@ namespace Torrora.UI.Components
                     // Invalidate only queues a repaint, so ShowNextTab's z-order change and event
                     // happen first and the next paint shows the new header.
                     Invalidate();
-                    ShowNextTab();
+                    if (!SlideToSelectedTab())
+                        ShowNextTab();
                 }
             }
         }
@@ -413,6 +414,26 @@ namespace Torrora.UI.Components
                 _animating = false;
             }
             ShowNextTab();
+        }
+
+        /// <summary>
+        /// Starts the Animation from the shown page to the selected one; OnAnimationCompleted then
+        /// shows the page. Nothing slides without an animation, a shown page or while hidden.
+        /// </summary>
+        private bool SlideToSelectedTab()
+        {
+            Control next = _tabs[_selectedIndex];
+            if (Animation == null || _selectedTab == null || _selectedTab == next || !Visible)
+                return false;
+
+            lock (_paintLock)
+            {
+                _animating = true;
+            }
+            Animation.Completed -= OnAnimationCompleted;
+            Animation.Completed += OnAnimationCompleted;
+            Animation.Start(this, _selectedTab, next, _tabs.IndexOf(_selectedTab) < _selectedIndex);
+            return true;
         }
 
         private void ShowNextTab()

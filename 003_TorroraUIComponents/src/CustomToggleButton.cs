@@ -11,7 +11,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using Torrora.UI.Theme;
 
 namespace Torrora.UI.Components
 {

@@ -217,6 +217,7 @@ namespace Torrora.UI.Components
         /// <param name="e">Event args.</param>
         protected override void OnLoad(EventArgs e)
         {
+            base.OnLoad(e);
             _stage = AnimationStage.FadeIn;
             _manualStaging = false;
             DoubleBuffered = true;

@@ -16,6 +16,7 @@ namespace SetupDll
         private MainFormBasic _mainFormBasic;
         private ManualResetEvent _workToDoEvent;
         private string currentAction;
+        private readonly object _actionLock = new object();
         private ResourceManager LocRM = new ResourceManager("SetupDll.Resources.SetupStrings", Assembly.GetExecutingAssembly());
         CultureInfo ci;
         private string _errorMessage;
@@ -41,7 +42,7 @@ namespace SetupDll
         protected override void ShowUI()
         {
             InstallMode installMode = _iEventPublisher.GetInstallMode();
-            lock (currentAction)
+            lock (_actionLock)
             {
                 switch (installMode)
                 {
@@ -74,9 +75,11 @@ namespace SetupDll
          */
         protected override void ShowFinalUI()
         {
-            lock (currentAction)
+            lock (_actionLock)
             {
-                currentAction = "finish";
+                // An error not yet shown keeps its place; it ends the dialog loop itself.
+                if (currentAction != "exception")
+                    currentAction = "finish";
                 _workToDoEvent.Set();
             }
         }
@@ -86,7 +89,7 @@ namespace SetupDll
          */
         protected override void ShowErrorUI(string msg)
         {
-            lock (currentAction)
+            lock (_actionLock)
             {
                 _errorMessage = msg;
                 currentAction = "exception";
@@ -107,7 +110,7 @@ namespace SetupDll
                 MessageBoxButtons dialogButtons = MessageBoxButtons.OK;
 
                 _workToDoEvent.WaitOne(); // Wait for signal to display UI.
-                lock (currentAction)
+                lock (_actionLock)
                 {
                     switch (currentAction)
                     {

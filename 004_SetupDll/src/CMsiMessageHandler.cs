@@ -1303,9 +1303,6 @@ namespace SetupDll
 					}
 			  }
 
-          if (_onActionStart != null)
-				  _onActionStart(strMessage);
-
 			  return 1;
 		 }
 
@@ -1572,7 +1569,7 @@ namespace SetupDll
 			  int iMatch = 0;
 			  foreach (Match amatch in reMatchProgressText.Matches(strMessage))
 			  {
-					if (iMatch > 4)
+					if (iMatch > 3)
 					{
 						 return false;
 					}
@@ -1722,7 +1719,7 @@ namespace SetupDll
 							  if (((iCount + 1) < iEnd) && (" " == szMsgTo.Substring(iCount + 1, 1)))
 							  {
 									bSecondPartComplete = true;
-									m_strAction.TrimEnd('.');
+									m_strAction = m_strAction.TrimEnd('.');
 									iCount += 2;  //to move past the whitespace that follows '.' and then to begin with
 							  }
 						 }
@@ -1739,7 +1736,7 @@ namespace SetupDll
 						 }
 					}
 			  }
-			  m_strActionDesc.TrimStart(new char[0]);
+			  m_strActionDesc = m_strActionDesc.TrimStart(new char[0]);
 		 }
 
 		 /// <summary>
@@ -1761,7 +1758,7 @@ namespace SetupDll
 			  int aiMatch = 0;
 			  foreach (Match amatch in reMatchCommonDataText.Matches(strMessage))
 			  {
-					if (aiMatch > 4)
+					if (aiMatch > 3)
 					{
 						 return;
 					}
@@ -1882,14 +1879,14 @@ namespace SetupDll
 			  m_strProgressTextFormatted = "";
 
 			  // Text is attached only when progress text is set and the whole percent is above 0.
-			  // Text containing "%d" is passed through string.Format with the whole percent as its
-			  // argument, and any other text is sent unchanged.
+			  // In text containing "%d" the whole percent replaces it, and any other text is sent
+			  // unchanged.
 			  if ((!m_bAutoResetProgress) &&
 					(!(String.IsNullOrEmpty(m_strProgressText))) && ((int)m_fOverallProgress > 0))
 			  {
 					if (m_strProgressText.IndexOf("%d") >= 0)
 					{
-						 m_strProgressTextFormatted = string.Format(m_strProgressText, (int)m_fOverallProgress);
+						 m_strProgressTextFormatted = m_strProgressText.Replace("%d", ((int)m_fOverallProgress).ToString());
 					}
 					else
 					{

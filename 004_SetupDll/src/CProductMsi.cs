@@ -68,7 +68,6 @@ namespace SetupDll
         /// </summary>
         private string   _scheduled   ;
         private bool     _ifOnCD      ; //pdm
-		private string	 _conditionalProperty;
 		private string	 _downloadURL;
 		private Int64	 _downloadSizeInBytes = 0;
 		private bool	 _forceDownload = false;
@@ -287,11 +286,11 @@ namespace SetupDll
 		{
 			get 
 			{
-				return _conditionalProperty;
+				return _condition;
 			}
 			set 
 			{
-				this._conditionalProperty = value;
+				this._condition = value;
 			}
 		}
 		public string DownloadURL
@@ -371,6 +370,7 @@ namespace SetupDll
             _progresstext = "";
             _rootfolder = "";
             _scheduled = "";
+            _supportFileList = new string[0];
             this.IfOnCD = false;    // initialize
 
             this._iProperties = iProperties;
@@ -412,14 +412,14 @@ namespace SetupDll
             return bIsManaged;
         }
         /// <summary>
-        /// Does nothing without a product code. Managed entries may take their source from the
+        /// Does nothing without a product code, except for executables. Managed entries may take their source from the
         /// installed product, while others use SourcePath alone; the file is set up first and the
         /// command line second.
         /// </summary>
         public void InitializeProduct()
         {
             // Initialize all properties and check to see if file exists.
-            if (!string.IsNullOrEmpty(this._productCode))
+            if (!string.IsNullOrEmpty(this._productCode) || this.IsExe())
             {
                 if (this.IsManaged())
                 {
@@ -444,6 +444,7 @@ namespace SetupDll
             if (sourcePath != null)
             {
                 this._fileFullPath = sourcePath + this._file;
+                this._rootfolder = sourcePath;
             }
 
             if (bUseMsiResolve && !this._iProperties.IsAdminInstall() && this.IsInstalled())
@@ -556,7 +557,7 @@ namespace SetupDll
                     // Records in the shared store that the managed product is already present.
                     this._iProperties.SetProperty("MANAGEDINSTALLED", "1");
                     
-                    strCmdLine.Replace("TARGETDIR=", "MANAGEDINSTALLED=");
+                    strCmdLine = strCmdLine.Replace("TARGETDIR=", "MANAGEDINSTALLED=");
                 }
             }
 
@@ -1089,6 +1090,7 @@ namespace SetupDll
                     this._iProperties.SetProperty("Str_ProgressText", strSavedText);
                 }
                 cycles ++;
+                System.Threading.Thread.Sleep(100);
             }
 
 			returnValue = proc.ExitCode;
@@ -1134,7 +1136,7 @@ namespace SetupDll
         /// product's code. For example, a product 3010 followed by chain 0 returns 3010, while a
         /// product 3010 followed by chain 1603 returns 1603.
         /// </summary>
-        public int RunInstall()
+        public virtual int RunInstall()
         {
             int msiReturnCode = 0;
             int dbmReturnCode = 0;
@@ -1359,7 +1361,7 @@ namespace SetupDll
 		{
             string filenamePlusPath = CPath.LopOffLastItem(this._fileFullPath);
 			//return some relative path if full path given
-			filenamePlusPath.Replace(CPath.GetPathAsFolder(this._rootfolder), "");
+			filenamePlusPath = filenamePlusPath.Replace(CPath.GetPathAsFolder(this._rootfolder), "");
 
 			string productFolder = CPath.GetPathAsFolder(filenamePlusPath);
 

@@ -61,6 +61,8 @@ namespace SetupDll
             // copy rather than the live key collection.
             string[] temp = new string[this._productList.Count];
             this._productList.Keys.CopyTo(temp, 0);
+            // Keys are the positions in Setup.xml ("0", "1", ...): list them in that order
+            Array.Sort(temp, delegate(string a, string b) { return Convert.ToInt32(a).CompareTo(Convert.ToInt32(b)); });
             return temp;
         }
 

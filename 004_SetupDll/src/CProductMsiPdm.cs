@@ -35,7 +35,7 @@ namespace SetupDll
 		#endregion
 
         public CProductMsiPdm(IProperties iProperties, IProductMsiManager iProductMsiManager)
-            : base(iProductMsiManager)
+            : base(iProperties, iProductMsiManager)
         {
             this._iProperties =  iProperties ;
             this._iProductMsiManager = iProductMsiManager ;
@@ -67,7 +67,7 @@ namespace SetupDll
         /// Tests FileName, not the full path, for the package, so a relative name is checked
         /// against the current directory. Unlike the base RunInstall, it runs no further pdm chain.
         /// </summary>
-        public int RunInstall()
+        public override int RunInstall()
         {
             if (this.IsInstalled())
             {

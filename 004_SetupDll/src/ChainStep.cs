@@ -181,17 +181,16 @@ namespace SetupDll
                 if (1603 == iFinalResult)
                 {
                     // details at the end of the log.
-                    SetupLog.CloseLog();
-                    // The log is closed so it can be read from the start. The first line
-                    // containing "(Error" is taken as the failure detail.
-                    StreamReader reader = new StreamReader(SetupLog.LogFile);
+                    // The log stays open for writing while it is read from the start. The first
+                    // line containing "(Error" is taken as the failure detail.
+                    StreamReader reader = new StreamReader(new FileStream(SetupLog.LogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
                     string line = "";
                     try
                     {
                         do
                         {
                             line = reader.ReadLine();
-                        } while (!line.Contains("(Error"));
+                        } while (line != null && !line.Contains("(Error"));
 
                         if (!String.IsNullOrEmpty(line))
                         {

@@ -28,8 +28,8 @@ namespace SetupDll
         #region Fields
 
         /// <summary>
-        /// Package manager used to select the single managed package and, on fresh installs, to
-        /// initialize the package and pdm option trees.
+        /// Package manager used to select the single managed package and, on fresh and admin
+        /// installs, to initialize the package and pdm option trees.
         /// </summary>
         private IProductMsiManager _iProdMsiMgr;
         /// <summary>
@@ -228,8 +228,8 @@ namespace SetupDll
 
         /// <summary>
         /// Prepares properties and then runs the managed package's UI sequence. Only a fresh,
-        /// non-admin install validates the language transform and initializes the option trees;
-        /// every other case clears transformFile. Because it always ends in RunMsiUiSequence,
+        /// non-admin install validates the language transform; every other case clears
+        /// transformFile. Fresh and admin installs initialize the option trees. Because it always ends in RunMsiUiSequence,
         /// calling it twice runs the sequence twice.
         /// </summary>
         public void SetDefaults()
@@ -250,14 +250,20 @@ namespace SetupDll
 
                 // We should initialize our Options Tree.
                 _iProdMsiMgr.InitializeAll();
-                // Package and pdm option trees are initialized only on this fresh-install path,
-                // package trees first.
+                // Package trees first, then pdm option trees.
                 _iProdMsiMgr.InitializeAllPdm();
             }
             else
             {
                 // Pass an empty property.
                 _iProperties.SetProperty("transformFile", "");
+
+                // An admin install opens the packages by their file path.
+                if (_iProperties.IsAdminInstall())
+                {
+                    _iProdMsiMgr.InitializeAll();
+                    _iProdMsiMgr.InitializeAllPdm();
+                }
             }
 
             // Runs on both branches, after transformFile and TRANSFORMS have been settled, so the

@@ -63,7 +63,7 @@ namespace SetupDll
             {
                 if (this._msiPropertyHashtable.ContainsKey(strProp))
                 {
-                    ret = this._msiPropertyHashtable[strProp].ToString();
+                    ret = Convert.ToString(this._msiPropertyHashtable[strProp]);
                 }
             }
 
@@ -230,10 +230,12 @@ namespace SetupDll
                         SetProperty(strKey, strValue);
                     }
                 }
+                MsiInterop.MsiCloseHandle(hRecord);
             } while (hRecord != IntPtr.Zero);
 
-            MsiInterop.MsiCloseHandle(hRecord);
             MsiInterop.MsiViewClose(hView);
+            MsiInterop.MsiCloseHandle(hView);
+            MsiInterop.MsiCloseHandle(hDatabase);
 
             // Taken after the refresh. UpdateFolderPropsWithCorrectPath in ChainStep compares
             // TARGETDIR_ORIGINAL with the chosen folder to decide whether to rewrite folder paths.

@@ -909,7 +909,7 @@ namespace SetupDll
                 // formatted in _ci; Run catches it without logging its message.
                 if (!validateVersionNumber(ref thisVersionSection))
                 {
-                    SetupLog.WriteToLog(String.Format("Unable to parse the previous MSI version string: {0}.", thisProductVer));
+                    SetupLog.WriteToLog(String.Format("Unable to parse the new MSI version string: {0}.", thisProductVer));
 
                     //this version string failed exceptionally
                     throw new SetupException(String.Format(locRm.GetString("InvalidMSIVersionNew", _ci), thisProductVer));
@@ -917,7 +917,7 @@ namespace SetupDll
 
                 if (!validateVersionNumber(ref thatVersionSection))
                 {
-                    SetupLog.WriteToLog(String.Format("Unable to parse the new MSI version string: {0}.", thatProductVer));
+                    SetupLog.WriteToLog(String.Format("Unable to parse the previous MSI version string: {0}.", thatProductVer));
 
                     //this version string failed exceptionally
                     throw new SetupException(String.Format(locRm.GetString("InvalidMSIVersionOld", _ci), thatProductVer));

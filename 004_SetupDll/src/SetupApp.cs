@@ -17,6 +17,7 @@ using System.Threading;
 using Microsoft.Win32;
 using System.Diagnostics;
 using System.Globalization;
+using Torrora.Application.Logging;
 
 namespace SetupDll
 {
@@ -62,6 +63,7 @@ namespace SetupDll
 		private bool _wasMutexCreated;
 		private System.Threading.Mutex _mutex;
 		private XMLParser _xmlParser;
+		private Exception _seqException;
 
 		/// Constructor
 		public SetupApp(string[] args)
@@ -145,6 +147,10 @@ namespace SetupDll
 					// and it needs this thread to own the mutex.
 					th.Start();
 					_iView.Run();
+					// Wait for the sequence, then pass on here a failure it reported
+					th.Join();
+					if (_seqException != null)
+						throw _seqException;
 
 					// Explicitly release the mutex to allow other processes to enter
 					_mutex.ReleaseMutex();
@@ -166,9 +172,8 @@ namespace SetupDll
 		// Handle the exception sent back from Sequence.Run()
 		public void SeqExceptionHandler(Exception ex)
 		{
-			// Rethrows on the thread that raised informAppOfException; if that is the sequence
-			// thread, the catch in Start never sees it.
-			throw ex;
+			// Kept for Start, which rethrows it on its own thread once the sequence has ended.
+			_seqException = ex;
 		}
 
 		// Handle completed sequence event
@@ -680,7 +685,7 @@ namespace SetupDll
 			{
 				// The path is taken as written, without case change, and the pending state is
 				// cleared.
-				_iProperties.SetProperty("Log_File", arg);
+				_iProperties.SetProperty("MsiLogFile", arg);
 				strCurrentFlag = "";
 			}
 			else
@@ -763,7 +768,7 @@ namespace SetupDll
 		/// Close the log 
 		public void CloseLog()
 		{
-			LogManager.FENRETOLogger.Close();
+			LogManager.BBMSLogger.Close();
 		}
 
 		/// Grab the system default language from from the regsitry

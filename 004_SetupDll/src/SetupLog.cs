@@ -3,14 +3,14 @@
  */  
  
 using System;
-using Logging; 
+using Torrora.Application.Logging;
 using System.IO;
 using Setup = SetupDll;
 using System.Globalization;
 using System.Runtime.InteropServices;
-using Utils.Constants;
-using Utils;
-using Utils.FileSystem;
+using Torrora.Application.Utilities.Constants;
+using Torrora.Application.Utilities;
+using Torrora.Application.Utilities.FileSystem;
 using InstallerWrapper;
 
 namespace SetupDll

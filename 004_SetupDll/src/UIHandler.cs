@@ -121,6 +121,9 @@ namespace SetupDll
 
         protected virtual void ShowWindowsInstallerPrompt(string message)
         {
+            // Without a dialog to ask, the prompt is declined, so the sequence does not wait on it
+            // forever.
+            _iEventPublisher.ProcessWindowsInstallerPromptResult("No");
             manualEvent.Set();
         }
 

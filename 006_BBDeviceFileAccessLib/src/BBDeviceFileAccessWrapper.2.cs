@@ -48,6 +48,11 @@ namespace BBDeviceFileAccessLib
         [DispId(11), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         [return: MarshalAs(UnmanagedType.Interface)]
         BBMassStorageVolumes GetMassStorageVolumes();
+        [DispId(12), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        string GetModel();
+        [DispId(13), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        MSENCRYPT_STATE GetEncryptionState();
     }
 
     [ComImport, Guid("0BC0118B-BE2F-4EC7-9AC0-C972717ECB9A"), TypeLibType((short) 0x10c0)]

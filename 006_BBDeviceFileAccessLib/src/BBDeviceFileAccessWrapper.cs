@@ -88,11 +88,11 @@ namespace BBDeviceFileAccessLib
 		}
 
 		/// <summary>
-		/// The COM ref parameter goes to the handler as out, so whatever the handler assigns goes
-		/// back to the component as the password. With no handler set, the incoming value is left
-		/// unchanged.
+		/// The COM out parameter goes to the handler as out, so whatever the handler assigns goes
+		/// back to the component as the password. With no handler set, no password (null) goes
+		/// back.
 		/// </summary>
-		public void OnPasswordRequired(uint pin, ushort retries, ushort maxRetries, ref string password)
+		public void OnPasswordRequired(uint pin, ushort retries, ushort maxRetries, out string password)
 		{
 			_IBBDeviceFileAccessMonitorEvents_OnPasswordRequiredEventHandler handler = this.m_OnPasswordRequiredDelegate;
 			if (handler != null)
@@ -101,6 +101,7 @@ namespace BBDeviceFileAccessLib
 			}
 			else
 			{
+				password = null;
 				return;
 			}
 		}
@@ -633,7 +634,7 @@ namespace BBDeviceFileAccessLib
 		/// </summary>
 		public void Dispose()
 		{
-			this.Finalize();
+			this.ReleaseSinks();
 			System.GC.SuppressFinalize(this);
 		}
 	}
@@ -697,6 +698,10 @@ namespace BBDeviceFileAccessLib
 		/// </summary>
 		[DispId(14)]
 		void RemoveApplication([In, MarshalAs(UnmanagedType.BStr)] string appID);
+		[DispId(15)]
+		uint GetPIN();
+		[DispId(16)]
+		DEVICE_USBMODE GetUSBMode();
 	}
 	[ComImport, Guid("F791D7E0-B063-4F67-877B-5FE44BC6E8C5"), TypeLibType((short) 0x10c0)]
 	public interface IBBDeviceApplications : System.Collections.IEnumerable
@@ -739,6 +744,10 @@ namespace BBDeviceFileAccessLib
 		public extern virtual void InstallApplication([In, MarshalAs(UnmanagedType.BStr)] string jadFileName);
 		[DispId(14)]
 		public extern virtual void RemoveApplication([In, MarshalAs(UnmanagedType.BStr)] string appID);
+		[DispId(15)]
+		public extern virtual uint GetPIN();
+		[DispId(16)]
+		public extern virtual DEVICE_USBMODE GetUSBMode();
 	}
 
 	/// <summary>
@@ -761,6 +770,10 @@ namespace BBDeviceFileAccessLib
 	{
 		[DispId(11)] [return: MarshalAs(UnmanagedType.Interface)]
 		public extern virtual BBMassStorageVolumes GetMassStorageVolumes();
+		[DispId(12)] [return: MarshalAs(UnmanagedType.BStr)]
+		public extern virtual string GetModel();
+		[DispId(13)]
+		public extern virtual MSENCRYPT_STATE GetEncryptionState();
 	}
 
 	/// <summary>
@@ -808,5 +821,12 @@ namespace BBDeviceFileAccessLib
 		/// </summary>
 		[DispId(3)]
 		public extern virtual void InitializeDesktopIntegration([In] uint PIN, [In, MarshalAs(UnmanagedType.BStr)] string connInfo);
+
+		public extern virtual event _IBBDeviceFileAccessMonitorEvents_OnDeviceAttachEventHandler OnDeviceAttach;
+		public extern virtual event _IBBDeviceFileAccessMonitorEvents_OnDeviceDetachEventHandler OnDeviceDetach;
+		public extern virtual event _IBBDeviceFileAccessMonitorEvents_OnDisconnectEventHandler OnDisconnect;
+		public extern virtual event _IBBDeviceFileAccessMonitorEvents_OnPasswordRequiredEventHandler OnPasswordRequired;
+		public extern virtual event _IBBDeviceFileAccessMonitorEvents_OnVolumeChangeEventHandler OnVolumeChange;
+		public extern virtual event _IBBDeviceFileAccessMonitorEvents_OnWPDeviceChangeEventHandler OnWPDeviceChange;
 	}
 }

@@ -223,7 +223,7 @@ namespace SetupExtension
                 strIniFilename = Path.Combine(_iEventPublisher.GenericEventPublisher.SourcePath, "SLA.ini");
 
             var byte1 = new byte[2048];
-            IniWrapper.GetPrivateProfileSectionNames(byte1, byte1.Length, strIniFilename);
+            IniWrapper.GetPrivateProfileSectionNames(byte1, byte1.Length / 2, strIniFilename);
             // The buffer starts zeroed, so after UTF-16 decoding the names are separated by null
             // characters and followed by null padding; splitting on the single null character and
             // dropping empty pieces leaves only the names.

@@ -84,12 +84,12 @@ namespace Net.Torrora.AutoUpdateLib
                 string fileName = Utils.getFileName(filePath);
                 var token = new DownloadToken("PAYLOAD_DOWNLOAD");
                 token.DownloadVersion = appliedVer;
-                string sDir = payloadPath + "//" + appliedVer;
+                string sDir = Path.Combine(payloadPath, appliedVer);
                 if (!Directory.Exists(sDir))
                 {
                     Directory.CreateDirectory(sDir);
                 }
-                _webClient.DownloadFileAsync(new Uri(filePath), sDir + "//" + fileName, token);
+                _webClient.DownloadFileAsync(new Uri(filePath), Path.Combine(sDir, fileName), token);
             }
             else
             {
@@ -117,6 +117,11 @@ namespace Net.Torrora.AutoUpdateLib
         private void DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
             var token = (DownloadToken)e.UserState;
+            if (e.Cancelled)
+            {
+                GenerateExceptionMessage("Download cancelled", UpdateManagerEventArgs.FailureReason.ErrorCancelled);
+                return;
+            }
             switch (token.M_tokenType)
             {
                 case "SCHEMA_DOWNLOAD":
@@ -165,8 +170,8 @@ namespace Net.Torrora.AutoUpdateLib
                                 try
                                 {
                                     XmlNode payloadNode = sp.ProcessPayloadSchemaXML();
-                                    string cmdLine = payloadNode.Attributes.GetNamedItem(SchemaParser.SCHEMA_XML_ATTRIB_CMD).InnerText;
-                                    string targetPath = _updateManager.PayloadPath + token.DownloadVersion + "\\" + cmdLine;
+                                    string fileName = Utils.getFileName(payloadNode.SelectSingleNode(SchemaParser.SCHEMA_XML_NODE_FILE).Attributes.GetNamedItem(SCHEMA_XML_ATTRIB_FILE_PATH).InnerText);
+                                    string targetPath = Path.Combine(Path.Combine(_updateManager.PayloadPath, token.DownloadVersion), fileName);
                                     UpdatePayload up = new UpdatePayload(token.DownloadVersion, targetPath);
                                     PayloadDownloadCompleted(this, new UpdateManagerEventArgs(up));
                                 }

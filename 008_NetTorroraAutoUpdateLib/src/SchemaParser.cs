@@ -159,10 +159,10 @@ namespace Net.Torrora.AutoUpdateLib
                     if (VersionIsApplicable(node))
                     {
                         string action = node.Attributes.GetNamedItem(SCHEMA_XML_ATTRIB_ACTION).InnerText.ToUpper();
-                        string updateVersion = node.Attributes.GetNamedItem(SCHEMA_XML_ATTRIB_UPDVERSION).InnerText;
 
                         if ((action == SCHEMA_ACTION_DOWNLOAD) || (action == SCHEMA_ACTION_FORCE))
                         {
+                            string updateVersion = node.Attributes.GetNamedItem(SCHEMA_XML_ATTRIB_UPDVERSION).InnerText;
                             found = true;
                             upgradePath = node;
                         }

@@ -43,7 +43,8 @@ namespace Net.Torrora.AutoUpdateLib
         /// </summary>
         NONE,
         MD5,
-        SHA1
+        SHA1,
+        IMTrusted = NONE
     }
     
     /// <summary>
@@ -58,7 +59,8 @@ namespace Net.Torrora.AutoUpdateLib
         /// <summary>
         /// Specifies the use of the HTTPDownloader for AutoUpdate downloads.
         /// </summary>
-        HTTP
+        HTTP,
+        ABOSS = HTTP
     }
 
     /// <summary>
@@ -76,7 +78,8 @@ namespace Net.Torrora.AutoUpdateLib
         SIGNATURE_HASH_INVALID,
         CERTIFICATE_NOT_FOUND,
         CERTIFICATE_CHAIN_INVALID,
-        TORRORA_CERTIFICATE_NOT_FOUND
+        TORRORA_CERTIFICATE_NOT_FOUND,
+        NoErrors = NONE
     }
     /// <summary>
     /// Specifies the status of download jobs.
@@ -130,6 +133,7 @@ namespace Net.Torrora.AutoUpdateLib
         /// Resets the AutoUpdateService state to a passive state. For use after the network becomes available.
         /// </summary>
         RESET,
+        Update = DOWNLOAD, FallForwardUpdate = FORCE, NoUpdate = CONTINUE, FallForwardNoUpdate = RESET, Invalid = STOP
     }
     
     /// <summary>

@@ -5,7 +5,6 @@ using Torrora.Media.Device;
 using Torrora.Media.Device.Support;
 using Torrora.Application.Logging;
 using Torrora.UI.MediaSync.Presenters;
-using Torrora.UI.Theme;
 using Torrora.UI.MediaSync.Views;
 using Torrora.Media.Device.Common;
 using Torrora.Media.Images;

@@ -95,7 +95,7 @@ namespace Torrora.UI.MediaSync
                 {
                     // Any non-zero LanguageId takes this branch. An id that GetCultureInfo rejects
                     // throws ArgumentException and stops start-up with LanguageIdMisformat.
-                    CultureManager.GetInstance().Culture = CultureInfo.GetCultureInfo(_options.LanguageId);
+                    ChangeLocale(CultureInfo.GetCultureInfo(_options.LanguageId));
                 }
                 catch (ArgumentException)
                 {

@@ -41,10 +41,10 @@ namespace Torrora.UI.MediaSync
         private readonly AutoUpdater _autoUpdater;
         
         /// <summary>
-        /// The Win32Exception error code that Init maps to ParentWindowDoesNotExist; every other
-        /// Win32 error maps to ParentWindowCouldNotBeSet.
+        /// The Win32 error (ERROR_INVALID_WINDOW_HANDLE) that Init maps to ParentWindowDoesNotExist;
+        /// every other Win32 error maps to ParentWindowCouldNotBeSet.
         /// </summary>
-        private const int HandleDoesNotExistHresult = -2147467259;        
+        private const int HandleDoesNotExistError = 1400;        
 
         /// <summary>
         /// Occurs when [controller exit]. Indicates to the app having no more Presenters/Views.
@@ -120,7 +120,7 @@ namespace Torrora.UI.MediaSync
                 {
                     // A successful dialog leaves the exit code unchanged; a failure to show the
                     // dialog against the parent sets one of two codes, chosen by the error code.
-                    if (w32exc.ErrorCode == HandleDoesNotExistHresult)
+                    if (w32exc.NativeErrorCode == HandleDoesNotExistError)
                     {
                         this._exitCode = Program.MusicSyncAppExitCode.ParentWindowDoesNotExist;
                     }

@@ -24,6 +24,7 @@ using System.Globalization;
 
 namespace Torrora.UI.MediaSync
 {
+	using Application = System.Windows.Forms.Application;
 
 	internal static class Program
 	{
@@ -273,7 +274,7 @@ namespace Torrora.UI.MediaSync
 
 							options.DevicePin = pin;
 						}
-						catch (FormatException)
+						catch (Exception e) when (e is FormatException || e is OverflowException)
 						{
 							retExitCode = MusicSyncAppExitCode.DevicePinMisformat;
 
@@ -323,7 +324,7 @@ namespace Torrora.UI.MediaSync
 
 							break;
 						}
-						catch (FormatException)
+						catch (Exception e) when (e is FormatException || e is OverflowException)
 						{
 							retExitCode = MusicSyncAppExitCode.LanguageIdMisformat;
 

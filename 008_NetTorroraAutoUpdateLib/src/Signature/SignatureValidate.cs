@@ -31,6 +31,12 @@ namespace Net.Torrora.AutoUpdateLib.Signature
             [In, Out] IntPtr pvData,
             out uint pcbData);
 
+        [DllImport("Crypt32.dll", SetLastError = true)]
+        internal static extern bool CryptMsgClose(IntPtr hCryptMsg);
+
+        [DllImport("Crypt32.dll", SetLastError = true)]
+        internal static extern bool CertCloseStore(IntPtr hCertStore, uint dwFlags);
+
         #region Private unmanaged constants
 
         private const int CERT_QUERY_CONTENT_PKCS7_SIGNED_EMBED = 10;
@@ -136,6 +142,7 @@ namespace Net.Torrora.AutoUpdateLib.Signature
 
             // Any hFile handles must be closed manually.
             FileInfo.Dispose();
+            WinTrustData.Dispose();
 
             if (Result != 0)
             {
@@ -214,6 +221,10 @@ namespace Net.Torrora.AutoUpdateLib.Signature
                     state = SignatureState.SIGNATURE_HASH_INVALID;
                     win32ErrorCode = Marshal.GetLastWin32Error();
                 }
+                if (pMsg != IntPtr.Zero)
+                    CryptMsgClose(pMsg);
+                if (pStore != IntPtr.Zero)
+                    CertCloseStore(pStore, 0);
             }
             catch (Exception)
             {

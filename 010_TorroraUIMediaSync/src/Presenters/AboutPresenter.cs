@@ -47,7 +47,7 @@ namespace Torrora.UI.MediaSync.Presenters
             get
             {
                 //Get the product version string from the registry
-                RegistryKey k = Registry.LocalMachine.OpenSubKey(@"Software\Research In Motion\Common\Installations\Media Sync");
+                RegistryKey k = Registry.LocalMachine.OpenSubKey(RegistryManager.REGKEY_INSTALL);
                 // Starting from an empty string means a missing key also ends in the
                 // assembly-version fallback.
                 String version = "";

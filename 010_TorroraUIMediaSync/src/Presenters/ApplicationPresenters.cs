@@ -11,7 +11,6 @@ using Torrora.Media;
 using Torrora.Media.Device;
 using Torrora.Media.DynamicManageLogic;
 using Torrora.Media.Sync;
-using Torrora.UI.MediaSync.Forms;
 
 namespace Torrora.UI.MediaSync.Presenters
 {

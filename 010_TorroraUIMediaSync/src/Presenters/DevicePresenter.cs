@@ -123,7 +123,7 @@ namespace Torrora.UI.MediaSync.Presenters
 			}
 			else
 			{
-				_view.Image = Resources.unknowndev;
+				_view.Image = Properties.Resources.unknowndev;
 			}
 		}
 

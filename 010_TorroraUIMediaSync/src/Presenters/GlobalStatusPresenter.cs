@@ -177,7 +177,7 @@ namespace Torrora.UI.MediaSync.Presenters
             // The main window's overlay gets the same (0, 100) offset as on a passcode request,
             // but with the PC-to-phone animation.
             ApplicationPresenters.MainPresenter.View.OverlayImageOffset = new Size(0, 100);
-            ApplicationPresenters.MainPresenter.View.OverlayImage = Resources.MediaSync_graphic_PCtoBB_animation;
+            ApplicationPresenters.MainPresenter.View.OverlayImage = Properties.Resources.MediaSync_graphic_PCtoBB_animation;
 
             this._view.ShowView(ActiveView.Status);
             this._view.TabSwitchDelay = 500;
@@ -281,7 +281,7 @@ namespace Torrora.UI.MediaSync.Presenters
             // The overlay is set before the Password pane is shown, with the initial-connect
             // graphic.
             ApplicationPresenters.MainPresenter.View.OverlayImageOffset = new Size(0, 100);
-            ApplicationPresenters.MainPresenter.View.OverlayImage = Resources.MediaSync_initialConnectPCtoBB;
+            ApplicationPresenters.MainPresenter.View.OverlayImage = Properties.Resources.MediaSync_initialConnectPCtoBB;
 
             this._view.ShowView(ActiveView.Password);
             string passwordResult;

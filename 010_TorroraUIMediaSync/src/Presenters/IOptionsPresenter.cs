@@ -107,7 +107,7 @@ namespace Torrora.UI.MediaSync.Presenters
         /// <summary>
         /// Music Source List.
         /// </summary>
-        Torrora.Application.Utilities.HashSet<MediaSource> InstalledMusicSources
+        System.Collections.Generic.HashSet<MediaSource> InstalledMusicSources
         {
             // Fully qualified so the program's own HashSet type is used and cannot clash with
             // another imported HashSet name.

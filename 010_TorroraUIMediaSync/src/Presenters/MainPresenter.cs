@@ -328,7 +328,7 @@ namespace Torrora.UI.MediaSync.Presenters
             // Does nothing once this presenter is disposed.
             if(!IsDisposed)
             {
-                IBlackBerryInfo bbInfo = _api.SelectedDevice;
+                IGallaViaInfo bbInfo = _api.SelectedDevice;
                 if (bbInfo != null)
                 {
                     string name = bbInfo.Settings.UserChosenName;
@@ -490,7 +490,8 @@ namespace Torrora.UI.MediaSync.Presenters
 
             // Failure shows a modal message, DriveFull shows the drive-specific text, and
             // UserCancelled and BlackBerryDisconnected show nothing here; MusicPresenter reacts to
-            // a cancelled music sync with its overflow prompt. Success, AccessFault and any other
+            // a cancelled music sync with its overflow prompt, and PicturePresenter to MediaTooLarge
+            // with its own. Success, AccessFault and any other
             // status reach ShowActionComplete.
             if (e.Status == SyncResultStatus.Failure)
             {
@@ -502,7 +503,7 @@ namespace Torrora.UI.MediaSync.Presenters
 
                 ApplicationPresenters.MainPresenter.View.ShowMessage(message, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
-            else if(e.Status == SyncResultStatus.UserCancelled)
+            else if(e.Status == SyncResultStatus.UserCancelled || e.Status == SyncResultStatus.MediaTooLarge)
             {
                 // nothing to see
             }

@@ -23,7 +23,7 @@ namespace Torrora.UI.MediaSync.Presenters
             SubscribeToEvents();
         }
 
-        public void SetCurrentDrive(IBlackBerryDriveInfo drive)
+        public void SetCurrentDrive(IGallaViaDriveInfo drive)
         {
             _api.ChangeBlackBerryDrive(drive);
         }
@@ -43,8 +43,6 @@ namespace Torrora.UI.MediaSync.Presenters
 
             _memoryDetailsPresenter = new MemoryBarPresenter<T>(_view.MemoryDetailsPane, _api);
             _memoryDetailsPresenter.Start(); 
-            
-            SubscribeToEvents();
         }
 
         public IMemoryDriveView MemoryDriveView
@@ -60,7 +58,7 @@ namespace Torrora.UI.MediaSync.Presenters
 
         private void OnDefaultDriveSet(object sender, System.EventArgs e)
         {
-            IBlackBerryInfo bbInfo = _api.SelectedDevice;
+            IGallaViaInfo bbInfo = _api.SelectedDevice;
 
             if (bbInfo != null)
             {
@@ -70,7 +68,7 @@ namespace Torrora.UI.MediaSync.Presenters
 
         private void OnDeviceConnectionFinished(object sender, DeviceStatusEventArgs e)
         {
-            IBlackBerryInfo bbInfo = _api.SelectedDevice;
+            IGallaViaInfo bbInfo = _api.SelectedDevice;
 
             if (bbInfo != null)
             {

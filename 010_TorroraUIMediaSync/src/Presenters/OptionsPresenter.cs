@@ -348,7 +348,7 @@ namespace Torrora.UI.MediaSync.Presenters
                         text = String.Format(Language.FolderErrorAlreadyExists, path);
                         break;
                     case AddFolderFailureReason.GallaViaDrive:
-                        text = String.Format(Language.FolderErrorGallaVia, path);
+                        text = String.Format(Language.FolderErrorBlackBerry, path);
                         break;
                     case AddFolderFailureReason.InvalidUNC:
                         text = String.Format(Language.FolderErrorUNC, path);

@@ -17,7 +17,6 @@ using Torrora.Media.Device;
 using Torrora.Media.Pictures;
 using Torrora.Media.Sync;
 using Torrora.UI.Components;
-using Torrora.UI.Components.Dialogs;
 using Torrora.UI.Components.ImageDecoration;
 using Torrora.UI.MediaSync.Models;
 using Torrora.UI.MediaSync.Resources;

@@ -24,7 +24,7 @@ namespace Torrora.UI.MediaSync.Presenters
     /// <summary>
     /// Presents all photo information/folder management.
     /// </summary>
-    public class PictureFolderPresenter : DisposableBase, IPictureFolderPresenter
+    public class PictureFolderPresenter : DisposableBase, IPictureFolderPresenter, IPictureListSelector
     {
         #region private class members
 

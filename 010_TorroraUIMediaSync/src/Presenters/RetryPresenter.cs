@@ -120,7 +120,7 @@ namespace Torrora.UI.MediaSync.Presenters
             switch (failure.FailureReason.FailureReason)
             {
                 case UsbFailureReason.SystemBusy:
-                    _view.FailureMessage = Language.NoSpaceMediaLabelMusic;
+                    _view.FailureMessage = Language.BlackBerryNotReady;
                     break;
                 // Need to connect USB cable in MSSD mode
                 case UsbFailureReason.NotInMassStorageMode:

@@ -46,8 +46,9 @@ namespace Torrora.UI.MediaSync.Presenters
 
 		public void RenderTrackView(IMusicPlaylist playlist)
 		{
-			// A null playlist clears the view instead of building it, and neither branch changes
-			// the stored _playlist.
+			// A null playlist clears the view instead of building it; either way the playlist is
+			// kept for later refreshes.
+			_playlist = playlist;
 			if (playlist != null)
 			{
 				_view.BuildTrackView(_service.GetTracks(playlist), playlist.Name);

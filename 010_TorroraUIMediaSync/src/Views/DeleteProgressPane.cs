@@ -167,7 +167,7 @@ namespace Torrora.UI.MediaSync.Views {
 			// 
 			_tblOuter.SetColumnSpan( _picWaitSpin, 2 );
 			_picWaitSpin.Anchor = AnchorStyles.None;
-			_picWaitSpin.Image = Resources.WaitSpin;
+			_picWaitSpin.Image = Properties.Resources.WaitSpin;
 			_picWaitSpin.Location = new Point( 108, 64 );
 			_picWaitSpin.Margin = new Padding( 0 );
 			_picWaitSpin.Name = "_picWaitSpin";
@@ -181,8 +181,8 @@ namespace Torrora.UI.MediaSync.Views {
 			_tblOuter.ColumnCount = 2;
 			_tblOuter.ColumnStyles.Add( new ColumnStyle() );
 			_tblOuter.ColumnStyles.Add( new ColumnStyle( SizeType.Percent, 100f ) );
-			_tblOuter.Controls.Add( _btnClose, 1, 2 );
-			_tblOuter.Controls.Add( _picWaitSpin, 1, 1 );
+			_tblOuter.Controls.Add( _btnClose, 0, 2 );
+			_tblOuter.Controls.Add( _picWaitSpin, 0, 1 );
 			_tblOuter.Controls.Add( _picIcon, 0, 0 );
 			_tblOuter.Controls.Add( _lblMessage, 1, 0 );
 			_tblOuter.Dock = DockStyle.Fill;
@@ -199,7 +199,7 @@ namespace Torrora.UI.MediaSync.Views {
 			// 
 			// _picIcon
 			// 
-			_picIcon.Image = Resources.music_icon;
+			_picIcon.Image = Properties.Resources.music_icon;
 			_picIcon.Location = new Point( 14, 24 );
 			_picIcon.Margin = new Padding( 0, 0, 7, 4 );
 			_picIcon.Name = "_picIcon";

@@ -24,7 +24,7 @@ using Language = Torrora.UI.MediaSync.Resources.Language;
 
 namespace Torrora.UI.MediaSync.Views
 {
-	public class FirstLaunchDialog : CustomForm, IOptionsView, IBaseOptionView<IOptionsPresenter>
+	public partial class FirstLaunchDialog : CustomForm, IOptionsView, IBaseOptionView<IOptionsPresenter>
 	{
 		#region Members
 
@@ -65,7 +65,7 @@ namespace Torrora.UI.MediaSync.Views
 
 		#region IOptionsView
 
-		public void SetReservedSpace(IBlackBerryDriveInfo drive)
+		public void SetReservedSpace(IGallaViaDriveInfo drive)
 		{
 			InitializeReservedSpace(drive);
 		}
@@ -234,7 +234,7 @@ namespace Torrora.UI.MediaSync.Views
 		void InitializeDrives()
 		{
 			InvokeHandler(() => {
-				IBlackBerryDriveInfo selectedDrive = _presenter.CurrentDrive;
+				IGallaViaDriveInfo selectedDrive = _presenter.CurrentDrive;
 				DriveInfo currentDrive = null;
 				_cboDrives.SuspendLayout();
 				// The list is rebuilt from the presenter on every call. The entry whose drive is
@@ -244,7 +244,7 @@ namespace Torrora.UI.MediaSync.Views
 				_cboDrives.Items.Clear();
 				int currentDriveIndex = -1;
 				int itemCount = 0;
-				foreach (IBlackBerryDriveInfo drive in _presenter.Drives) {
+				foreach (IGallaViaDriveInfo drive in _presenter.Drives) {
 					var blackBerryDriveInfo = new DriveInfo(drive);
 					if (drive == selectedDrive) {
 						currentDrive = blackBerryDriveInfo;
@@ -291,7 +291,7 @@ namespace Torrora.UI.MediaSync.Views
 			});
 		}
 
-		void InitializeReservedSpace(IBlackBerryDriveInfo drive)
+		void InitializeReservedSpace(IGallaViaDriveInfo drive)
 		{
 			InvokeHandler(() => {
 				// The range labels use the same MB/GB cut-off as GetStorageUnits.

@@ -678,10 +678,9 @@ namespace Torrora.UI.MediaSync.Views {
                      // integers; the flash happens only when another window is in front.
                      if (WindowExtensions.GetForegroundWindow() != Handle.ToInt32())
                      {
-                         // FLASHW_ALL flashes both the caption and the taskbar button.
-                         // FLASHW_TIMERNOFG keeps flashing until the window comes to the
-                         // foreground.
-                         WindowExtensions.FlashWindow(this, WindowFlashOptions.FLASHW_ALL | WindowFlashOptions.FLASHW_TIMERNOFG);
+                         // Flashes both the caption and the taskbar button until the window
+                         // comes to the foreground.
+                         WindowExtensions.FlashWindow(this, WindowFlashOptions.FlashAllUntilFocus);
                      }
                  });
         }

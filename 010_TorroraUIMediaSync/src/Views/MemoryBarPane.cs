@@ -148,7 +148,7 @@ namespace Torrora.UI.MediaSync.Views
                         _lnkDetails.Text = Language.HideDetails;
                         _syncSpace.ItemGradientStartColor = _syncedItemsColor;
                         _syncSpace.ItemGradientEndColor = _syncedItemsColorEnd;
-                        _imgExpandContract.Image = Resources.collapser_normal_left;
+                        _imgExpandContract.Image = Theme.Resources.collapser_normal_left;
                         RefreshMemoryView();
                     }
                     else
@@ -156,7 +156,7 @@ namespace Torrora.UI.MediaSync.Views
                         _lnkDetails.Text = Language.ShowDetails;
                         _syncSpace.ItemGradientStartColor = Colors.MemoryBarUsedColorStart;
                         _syncSpace.ItemGradientEndColor = Colors.MemoryBarUsedColorEnd;
-                        _imgExpandContract.Image = Resources.expander_normal_right;
+                        _imgExpandContract.Image = Theme.Resources.expander_normal_right;
                     }
                     _lgdMemoryDetails.Visible = value;
                 });
@@ -240,7 +240,7 @@ namespace Torrora.UI.MediaSync.Views
             _lblUpdating.ForeColor = Color.White;
             _lblValue.ForeColor = Color.White;
 
-            _imgExpandContract.Image = Resources.expander_normal_right;
+            _imgExpandContract.Image = Theme.Resources.expander_normal_right;
 
             _usedSpace.ItemGradientStartColor = Colors.MemoryBarUsedColorStart;
             _usedSpace.ItemGradientEndColor = Colors.MemoryBarUsedColorEnd;
@@ -331,14 +331,14 @@ namespace Torrora.UI.MediaSync.Views
         {
             // The hover image follows the current state: a collapser while details are shown, an
             // expander while they are hidden.
-            _imgExpandContract.Image = DetailsVisible ? Resources.collapser_hover_left : Resources.expander_hover_right;
+            _imgExpandContract.Image = DetailsVisible ? Theme.Resources.collapser_hover_left : Theme.Resources.expander_hover_right;
         }
 
         private void MouseLeaveExpander(object sender, EventArgs e)
         {
             // The normal image returns on leave, matching the image the DetailsVisible setter
             // chose.
-            _imgExpandContract.Image = DetailsVisible ? Resources.collapser_normal_left : Resources.expander_normal_right;
+            _imgExpandContract.Image = DetailsVisible ? Theme.Resources.collapser_normal_left : Theme.Resources.expander_normal_right;
         }
 
         private void DetailsImageClicked(object sender, MouseEventArgs e)

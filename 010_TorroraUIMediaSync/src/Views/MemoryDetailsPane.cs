@@ -289,7 +289,7 @@ namespace Torrora.UI.MediaSync.Views {
 			_lblExceedSpace.AutoSize = true;
 			_lblExceedSpace.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			_lblExceedSpace.Dock = DockStyle.Right;
-			_lblExceedSpace.Image = Resources.alerttiny;
+			_lblExceedSpace.Image = Properties.Resources.alerttiny;
 			_lblExceedSpace.Location = new Point( 368, 3 );
 			_lblExceedSpace.Name = "_lblExceedSpace";
 			_lblExceedSpace.Size = new Size( 67, 29 );

@@ -96,7 +96,7 @@ namespace Torrora.UI.MediaSync.Views
 		/// Initializes the list of devices.
 		/// </summary>
 		/// <param name="drives">The list drives currently attached to the system.</param>
-		public void InitializeDrives(List<IBlackBerryDriveInfo> drives)
+		public void InitializeDrives(List<IGallaViaDriveInfo> drives)
 		{
 			this.InvokeSyncHandler(delegate
 			{
@@ -105,7 +105,7 @@ namespace Torrora.UI.MediaSync.Views
 				// an empty list leaves the drop-down empty.
 				_ccbDrive.Clear();
 
-				foreach (IBlackBerryDriveInfo modelDrive in drives)
+				foreach (IGallaViaDriveInfo modelDrive in drives)
 				{
 					// Each entry wraps the model drive, and SelectDefaultDrive and OnDriveChanged
 					// read it back through DriveInfo.Drive.
@@ -120,7 +120,7 @@ namespace Torrora.UI.MediaSync.Views
 		/// Sets the drive to be selected by default, in the device drop-down.
 		/// </summary>
 		/// <param name="drive">The drive to be selected by default.</param>
-		public void SelectDefaultDrive(IBlackBerryDriveInfo drive)
+		public void SelectDefaultDrive(IGallaViaDriveInfo drive)
 		{
 			// We're using begin invoke to prevent deadlock
 			// on control initialization (rightclick refresh).
@@ -223,7 +223,7 @@ namespace Torrora.UI.MediaSync.Views
 			this.InvokeHandler(delegate
 			{
 				_ccbDrive.NormalBackgroundImage = null;
-				_ccbDrive.HoverBackgroundImage = Resources.ButtonFlatHighlight;
+				_ccbDrive.HoverBackgroundImage = Theme.Resources.ButtonFlatHighlight;
 				_ccbDrive.NormalTextColor = Colors.LinkColor;
 				_ccbDrive.HoverTextColor = Colors.LinkColor;
 				_ccbDrive.NormalDropDownImage = _ccbDrive.WhiteDropDownImage;

@@ -15,7 +15,6 @@ using Torrora.Application.Logging;
 using Torrora.Application.Utilities.FileSystem;
 using Torrora.Media.Pictures;
 using Torrora.UI.Components;
-using Torrora.UI.Components.Theme;
 using Torrora.UI.MediaSync.Controls;
 using Torrora.UI.MediaSync.Presenters;
 using Torrora.UI.MediaSync.Resources;
@@ -106,7 +105,7 @@ namespace Torrora.UI.MediaSync.Views
 		/// </summary>
 		public void UpdatePictureFolders( IList<IPictureList> pictureFolders,  IList<IPictureList> selectedPictureFolders)
 		{
-			var selectedItemsHashSet = new Torrora.Application.Utilities.HashSet<IPictureList>(selectedPictureFolders);
+			var selectedItemsHashSet = new System.Collections.Generic.HashSet<IPictureList>(selectedPictureFolders);
             foreach (var item in pictureFolders)
             {
                 UpdatePictureViewForItem(item, selectedItemsHashSet.Contains(item));

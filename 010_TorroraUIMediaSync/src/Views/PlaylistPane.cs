@@ -23,7 +23,6 @@ namespace Torrora.UI.MediaSync.Views
     using Torrora.Media.Music;
     using Torrora.UI.Components;
     using Torrora.UI.Components.Animation;
-    using Torrora.UI.MediaSync.Action;
     using Torrora.UI.MediaSync.Presenters;
     using Resources;
     using Theme;
@@ -350,6 +349,11 @@ namespace Torrora.UI.MediaSync.Views
                 });
         }
 
+        public void SetPlaylistSourceToHaveFocus()
+        {
+            this.InvokeHandler(() => _cboMusicSource.Focus());
+        }
+
         public void ShowMusicControls()
         {
             this.InvokeHandler(
@@ -416,7 +420,7 @@ namespace Torrora.UI.MediaSync.Views
         /// </summary>
         private void OnPlaylistSelectionChanged(object sender, EventArgs args)
         {
-            Validate.AssertNotNull(_presenter);
+            Torrora.Application.Utilities.Validate.AssertNotNull(_presenter);
 
             PlaylistItem item = sender as PlaylistItem;
             if (item != null)
@@ -431,7 +435,7 @@ namespace Torrora.UI.MediaSync.Views
         /// </summary>
         private void OnPlaylistViewClicked(object sender, EventArgs args)
         {
-            Validate.AssertNotNull(_presenter);
+            Torrora.Application.Utilities.Validate.AssertNotNull(_presenter);
 
             PlaylistItem item = sender as PlaylistItem;
             if (item != null)
@@ -443,12 +447,12 @@ namespace Torrora.UI.MediaSync.Views
         private void OnDataSourceChanged(CustomComboBox comboBox, object selectedObject)
         {
             LogManager.BBMSLogger.WriteToLog(LogConstants.LOG_ID_UBER_DEBUG, "OnDataSourceChanged");
-            Validate.AssertNotNull(_presenter);
+            Torrora.Application.Utilities.Validate.AssertNotNull(_presenter);
 
             // Reads the entry from the combo's own SelectedIndex rather than the selectedObject
             // argument; both assertions must hold before the presenter is told.
             DataSourceInfo info = _cboMusicSource[_cboMusicSource.SelectedIndex] as DataSourceInfo;
-            Validate.AssertNotNull(info);
+            Torrora.Application.Utilities.Validate.AssertNotNull(info);
             _presenter.DataSourceChanged(info.MediaSource);
         }
 

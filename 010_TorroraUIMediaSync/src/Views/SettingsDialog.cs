@@ -280,7 +280,7 @@ namespace Torrora.UI.MediaSync.Views
       get { return _deleteProgressPane; }
     }
 
-    public void SetReservedSpace(IBlackBerryDriveInfo drive)
+    public void SetReservedSpace(IGallaViaDriveInfo drive)
     {
       InitializeReservedSpace(drive);
     }
@@ -559,7 +559,7 @@ namespace Torrora.UI.MediaSync.Views
     {
       InvokeHandler(delegate
                       {
-                        IBlackBerryDriveInfo currentDrive = _presenter.CurrentDrive;
+                        IGallaViaDriveInfo currentDrive = _presenter.CurrentDrive;
                         MediaSync.Models.DriveInfo currentDriveItem = null;
 
                         _cboDrives.SuspendLayout();
@@ -568,7 +568,7 @@ namespace Torrora.UI.MediaSync.Views
                         int selectedIndex = -1;
                         int itemIndex = 0;
 
-                        foreach (IBlackBerryDriveInfo drive in _presenter.Drives)
+                        foreach (IGallaViaDriveInfo drive in _presenter.Drives)
                         {
                           var item = new MediaSync.Models.DriveInfo(drive);
 
@@ -662,7 +662,7 @@ namespace Torrora.UI.MediaSync.Views
                         MediaSource[] sources = new[] {MediaSource.ITunes, MediaSource.WindowsMediaPlayer};
                         string[] labels = new[] {Language.ItunesNoR, Language.WMPNoR};
 
-                        Torrora.Application.Utilities.HashSet<MediaSource> installedSources = _presenter.InstalledMusicSources;
+                        System.Collections.Generic.HashSet<MediaSource> installedSources = _presenter.InstalledMusicSources;
                         MediaSource currentSource = _presenter.CurrentMusicSource;
                         for (int index = 0; index < controls.Length; ++index)
                         {
@@ -690,7 +690,7 @@ namespace Torrora.UI.MediaSync.Views
     /// down by integer division. The end labels show 0 and the retail capacity, in MB below the
     /// same threshold GetStorageUnits uses and in GB otherwise.
     /// </summary>
-    private void InitializeReservedSpace(IBlackBerryDriveInfo drive)
+    private void InitializeReservedSpace(IGallaViaDriveInfo drive)
     {
       InvokeHandler(delegate
                       {
@@ -840,7 +840,7 @@ namespace Torrora.UI.MediaSync.Views
     /// The presenter must receive the drive and media type before the progress pane opens modally
     /// over this dialog. ShowDialog blocks until the pane closes.
     /// </summary>
-    private void StartDeleteProgress(IBlackBerryDriveInfo drive, MediaSource source)
+    private void StartDeleteProgress(IGallaViaDriveInfo drive, MediaSource source)
     {
       _presenter.SetMediaDeleteProperties(drive, source);
       _deleteProgressPane.ShowDialog(this);

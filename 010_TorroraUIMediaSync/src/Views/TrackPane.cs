@@ -16,7 +16,7 @@ using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
-using Torrora.Application.Logging.LogManager;
+using static Torrora.Application.Logging.LogManager;
 using Torrora.Application.Utilities.Constants;
 using Torrora.UI.Components;
 using Torrora.UI.MediaSync.Controls;
@@ -173,11 +173,10 @@ namespace Torrora.UI.MediaSync.Views
             // Must run first, because every later step uses the designer-created controls.
             InitializeComponent();
 
-            // Set up the column sorter
+            // Set up the column sorter. It only holds the current sort column and order; the
+            // rows are reordered by SortByColumn on _trackItems, since a virtual list takes no
+            // item sorter.
             _lvwColumnSorter = new ListViewColumnSorter();
-            // The sorter holds the current sort column and order; the rows are actually reordered
-            // by SortByColumn on _trackItems.
-            _lstTracks.ListViewItemSorter = _lvwColumnSorter;
 
             // Set the column widths
             SetListViewColumnWidth();
@@ -235,11 +234,11 @@ namespace Torrora.UI.MediaSync.Views
                 }
                 catch (ArgumentOutOfRangeException e)
                 {
-                    FENRETOLogger.WriteExceptionToLog(e, LogConstants.LOG_ID_UNHANDLED_EXCEPTION);
+                    BBMSLogger.WriteExceptionToLog(e, LogConstants.LOG_ID_UNHANDLED_EXCEPTION);
                 }
                 catch (NullReferenceException e)
                 {
-                    FENRETOLogger.WriteExceptionToLog(e, LogConstants.LOG_ID_UNHANDLED_EXCEPTION);
+                    BBMSLogger.WriteExceptionToLog(e, LogConstants.LOG_ID_UNHANDLED_EXCEPTION);
                 }
                 
                 ResetSplitterWidth();

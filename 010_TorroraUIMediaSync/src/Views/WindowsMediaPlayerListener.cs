@@ -45,6 +45,11 @@ namespace Torrora.UI.MediaSync.Views
         {
             InitializeComponent();
         }
+        public void StartMediaPlayerUpdates(ApplicationMonitorEventArgs applicationMonitorEventArgs)
+        {
+            InvokeHandler(new MethodInvoker(CreateWmpControl));
+        }
+
         public void StopMediaPlayerUpdates()
         {
             // RemoveWMPControl dereferences the host without checking it, so this guard keeps

@@ -10,9 +10,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-using Utils.Constants;
+using Torrora.Application.Utilities.Constants;
 
-namespace SetupDll
+namespace Torrora.Application.Logging
 {
    public class CleanLogs
    {

@@ -4,7 +4,7 @@
  */
 using System;
 
-namespace SetupDll
+namespace Torrora.Application.Logging
 {
     /// <summary>
     /// In TraceLogger, only the file name passed to Open is used. Messages are filtered against the

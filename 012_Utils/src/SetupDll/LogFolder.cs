@@ -4,9 +4,8 @@
  * SortAscending is set.
  */
 using System;
-using Utils.FileSystem;
 
-namespace SetupDll
+namespace Torrora.Application.Logging
 {
     public class LogFolder : IComparable<LogFolder>
     {

@@ -17,12 +17,12 @@ using System.Text;
 using System.Threading;
 using System.Xml;
 
-using Utils;
-using Utils.Constants;
+using Torrora.Application.Utilities;
+using Torrora.Application.Utilities.Constants;
 
-using Utils.FileSystem;
+using Torrora.Application.Utilities.FileSystem;
 
-namespace SetupDll
+namespace Torrora.Application.Logging
 {
    public class LogManager
    {
@@ -74,8 +74,10 @@ namespace SetupDll
          m_strAppCode = appCode;
 
          // Must run before the root is built, because its result names the folder under
-         // application data; it returns a default name when Setup.xml cannot be read.
-         string productName = GetProductName();
+         // application data; it returns a default name when Setup.xml cannot be read, and its
+         // error is logged below, once the root is set.
+         string productError;
+         string productName = GetProductName( out productError );
 
          m_strLogRoot = new FolderPath( Environment.GetFolderPath( Environment.SpecialFolder.ApplicationData ) + Path.DirectorySeparatorChar +
                                         "ZalroLia" + Path.DirectorySeparatorChar +
@@ -95,6 +97,9 @@ namespace SetupDll
          {
             WriteEventLogEntry( string.Format( "{0} - Error opening log={1}", LogConstants.LOG_APP_NAME, e ), EventLogEntryType.Warning );
          }
+
+         if( productError != null )
+            WriteToLog( LogConstants.LOG_ID_LOGLEVEL, productError );
       }
 
       #endregion
@@ -371,7 +376,7 @@ namespace SetupDll
 
       /// <summary>
       /// Builds
-      /// &lt;root&gt;&lt;yyyyMMdd&gt;\&lt;computer&gt;_&lt;appcode&gt;_&lt;yyyyMMdd&gt;_&lt;hhmmss&gt;.txt
+      /// &lt;root&gt;&lt;yyyyMMdd&gt;\&lt;computer&gt;_&lt;appcode&gt;_&lt;yyyyMMdd&gt;_&lt;HHmmss&gt;.txt
       /// and creates the day folder if it is missing; any failure returns an empty string.
       /// CleanLogFiles matches the &lt;computer&gt;_&lt;appcode&gt;_ prefix when deleting.
       /// </summary>
@@ -474,19 +479,20 @@ namespace SetupDll
 
       private static string FormatTime( IFormattable dtThis )
       {
-         return ( dtThis.ToString( "hhmmss", CultureInfo.InvariantCulture ) );
+         return ( dtThis.ToString( "HHmmss", CultureInfo.InvariantCulture ) );
       }
 
       /// <summary>
       /// Reads Setup.xml from the process's current directory and returns the second attribute of
       /// the first Setting whose first attribute value is LogFolderName; attributes are matched by
-      /// position, not by name. Any failure falls back to SetupTool after the error message is
-      /// logged.
+      /// position, not by name. Any failure falls back to SetupTool and hands back the error
+      /// message for the caller to log.
       /// </summary>
-      private string GetProductName()
+      private string GetProductName( out string error )
       {
          string productName = "SetupTool";
          string workingDirectory;
+         error = null;
 
          try
          {
@@ -509,7 +515,7 @@ namespace SetupDll
          }
          catch( Exception err )
          {
-            WriteToLog( LogConstants.LOG_ID_LOGLEVEL, err.Message );
+            error = err.Message;
          }
 
          return productName;
@@ -624,7 +630,7 @@ namespace SetupDll
          {
             if( m_strLogRoot.Exists )
             {
-               List<IFolderPath> child_folders = m_strLogRoot.GetChildFolders();
+               IEnumerable<IFolderPath> child_folders = m_strLogRoot.GetChildFolders();
 
                foreach( IFolderPath fold in child_folders )
                {
@@ -634,7 +640,7 @@ namespace SetupDll
 
                   if( span.Days > 30 )
                   {
-                     List<IFilePath> files = fold.GetChildFiles();
+                     IEnumerable<IFilePath> files = fold.GetChildFiles();
                      foreach( IFilePath file in files )
                      {
                         // We are assuming that any file that has a name like the identifier

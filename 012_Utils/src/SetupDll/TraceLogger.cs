@@ -8,10 +8,10 @@ using System.Globalization;
 using System.IO;
 using System.Diagnostics;
 using System.Threading;
-using Utils;
-using Utils.Constants;
+using Torrora.Application.Utilities;
+using Torrora.Application.Utilities.Constants;
 
-namespace SetupDll
+namespace Torrora.Application.Logging
 {
     public class TraceLogger : ILogger
     {

@@ -2,7 +2,7 @@
  * Holds one set of values for a usage-data upload: a numeric pin, a model, a version string, and a
  * second version given both as a number and as a string.
  */
-namespace SetupDll
+namespace Torrora.Application.Logging
 {
    public class UsageDataUploadData
    {

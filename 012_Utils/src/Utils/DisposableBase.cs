@@ -10,7 +10,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 
 
-namespace Utils
+namespace Torrora.Application.Utilities
 {
     /// <summary>
     /// Represents the base class to inherit from if your class:

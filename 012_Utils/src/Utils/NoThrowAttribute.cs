@@ -4,7 +4,7 @@
  */
 using System;
 
-namespace Utils
+namespace Torrora.Application.Utilities
 {
     //This attribute is placed on methods or classes that should never throw exceptions. 
     //For example, methods that call back into native code, or take handles that are invalid etc.

@@ -1,8 +1,9 @@
 /*
  * A three-way Windows version classification in which Unsupported covers anything other than XP or
- * Vista. Inside the Utils namespace, this enum hides System.OperatingSystem.
+ * Vista. Inside the Torrora.Application.Utilities namespace, this enum hides
+ * System.OperatingSystem.
  */
-namespace Utils
+namespace Torrora.Application.Utilities
 {
     /// <summary>
     /// Represents Windows operating system we are running on.
@@ -13,6 +14,8 @@ namespace Utils
     {
         XP,
         Vista,
-        Unsupported
+        Unsupported,
+        WindowsXP = XP,
+        Windows_XP = XP
     }
 }

@@ -11,12 +11,12 @@ using System.Globalization;
 using System.Reflection;
 using System.Security.Permissions;
 using Microsoft.Win32;
-using Utils.Constants;
+using Torrora.Application.Utilities.Constants;
 
 
-namespace Utils
+namespace Torrora.Application.Utilities
 {
-   public static class RegistryManager
+   public static partial class RegistryManager
    {
       public static string       getRegisteredOrganization()
       {
@@ -34,12 +34,12 @@ namespace Utils
 		// "UpdatePath"
 		//
 
-      public static void      setAutoUpdateKey( string keyAttribute, string value )
+      public static void      SetAutoUpdateKey( string keyAttribute, string value )
       {
          setRegKey( REGKEY_UPDATE, keyAttribute, value, Registry.CurrentUser );
       }
 
-      public static VersionInfo  getVersionDownloaded()
+      public static VersionInfo  GetVersionDownloaded()
       {
          // The as cast turns a missing or non-string value into null before VersionInfo receives
          // it.
@@ -47,24 +47,24 @@ namespace Utils
          return ( new VersionInfo( strVersion ) );
       }
 
-      public static string       getDownloadDate()
+      public static string       GetDownloadDate()
       {
          return ( string )getRegKey( REGKEY_UPDATE, REGVAL_UPDATE_DOWNLOAD_DATE, Registry.CurrentUser );
       }
 
-      public static string       getUpadatePath()
+      public static string       GetUpadatePath()
       {
          return ( string )getRegKey( REGKEY_UPDATE, REGVAL_UPDATE_PATH, Registry.CurrentUser );
       }
 
-      public static int?         getUpdateStatus()
+      public static int?         GetUpdateStatus()
       {
          // A DWORD value unboxes to int?, a missing one gives null, and a string value throws
          // InvalidCastException.
          return (int?) getRegKey( REGKEY_UPDATE, REGVAL_UPDATE_STATUS, Registry.CurrentUser );
       }
 
-      public static bool        getCheckOnStartUp()
+      public static bool        GetCheckOnStartUp()
       {
          object value = getRegKey( REGKEY_UPDATE, REGVAL_CHECK_ON_STARTUP, Registry.CurrentUser );
 
@@ -78,15 +78,15 @@ namespace Utils
          return ( string )getRegKey( REGKEY_UPDATE, REGVAL_SCHEMA_PATH, Registry.LocalMachine );
       }
 
-      public static VersionInfo  getInstalledVersion()
+      public static VersionInfo  GetInstalledVersion()
       {
-         // When the install key has no version, the version of the executing assembly is used, as
+         // When the install key has no version, the version of the running program is used, as
          // in GetRunningVersion.
          string strInstallVersion = getRegKey( REGKEY_INSTALL, REGVAL_VERSION_CURRENT, Registry.LocalMachine ) as string;
          if( strInstallVersion == null )
          {
             strInstallVersion =
-               Assembly.GetExecutingAssembly().GetName().Version.ToString();
+               ( Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly() ).GetName().Version.ToString();
          }
 
          return ( new VersionInfo( strInstallVersion ) );
@@ -95,16 +95,16 @@ namespace Utils
       public static VersionInfo  GetRunningVersion()
       {
          string strVersion =
-            Assembly.GetExecutingAssembly().GetName().Version.ToString();
+            ( Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly() ).GetName().Version.ToString();
          return ( new VersionInfo( strVersion ) );
       }
 
-      public static string       getUpdateSchemaName()
+      public static string       GetUpdateSchemaName()
       {
          return ( string )getRegKey( REGKEY_UPDATE, REGVAL_SCHEMA_FILE, Registry.LocalMachine );
       }
 
-      public static string       getUpdateSchemaUrl()
+      public static string       GetUpdateSchemaUrl()
       {
          return ( string )getRegKey( REGKEY_UPDATE, REGVAL_SCHEMA_URL, Registry.LocalMachine );
       }

@@ -2,7 +2,7 @@
  * Names the HRESULT-style error codes that device calls can report, so catch sites can match an
  * error code against a named value instead of a bare number.
  */
-namespace Utils.Constants
+namespace Torrora.Application.Utilities.Constants
 {
     [CoverageExclude]
     public static class ConstantComErrors

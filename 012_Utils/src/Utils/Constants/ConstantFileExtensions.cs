@@ -2,7 +2,7 @@
  * Lists file extensions mostly without a leading dot, so callers join them with ExtensionDot to
  * build file names, or with the wildcard prefix to build search patterns.
  */
-namespace Utils.Constants
+namespace Torrora.Application.Utilities.Constants
 {
     [CoverageExclude]
     public static class ConstantFileExtensions

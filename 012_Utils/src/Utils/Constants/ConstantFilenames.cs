@@ -3,7 +3,7 @@
  * and the executables it looks for. Some of these names are built from pieces in
  * ConstantFileExtensions.
  */
-namespace Utils.Constants
+namespace Torrora.Application.Utilities.Constants
 {
     [CoverageExclude]
     public static class ConstantFileNames

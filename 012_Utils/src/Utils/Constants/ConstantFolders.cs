@@ -7,9 +7,9 @@
  * initializer runs, and the type initializer would fail.
  */
 using System;
-using Utils.FileSystem;
+using Torrora.Application.Utilities.FileSystem;
 
-namespace Utils.Constants
+namespace Torrora.Application.Utilities.Constants
 {
     [CoverageExclude]
     public static class ConstantFolders

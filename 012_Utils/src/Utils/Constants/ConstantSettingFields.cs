@@ -2,7 +2,7 @@
  * Names the keys under which settings values are stored and looked up. Readers and writers share
  * these strings so that both sides of a setting use the same key.
  */
-namespace Utils.Constants
+namespace Torrora.Application.Utilities.Constants
 {
     [CoverageExclude]
     public static class ConstantSettingFields

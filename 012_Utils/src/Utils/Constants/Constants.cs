@@ -3,7 +3,7 @@
  * dimensions and version gates. Every member is const or static readonly, so callers read values
  * with no setup and no call order, and const values are copied into calling code when it is built.
  */
-namespace Utils.Constants
+namespace Torrora.Application.Utilities.Constants
 {
     /// <summary>
     /// Constants that didn't quite fit anywhere else and are accessible globally
@@ -89,5 +89,10 @@ namespace Utils.Constants
         /// </summary>
         public const uint ThumbnailHeight = 84;
         public const uint ThumbnailWidth = 112;
+
+        /// <summary>
+        /// Milliseconds between the ticks of a delayed task's countdown.
+        /// </summary>
+        public const int TaskDelayInterval = 1000;
     }
 }

@@ -8,9 +8,8 @@
  */
 using System;
 using System.IO;
-using Utils.FileSystem;
 
-namespace Utils.Constants
+namespace Torrora.Application.Utilities.Constants
 {
     public static class LogConstants
     {
@@ -113,6 +112,7 @@ namespace Utils.Constants
         public static int LOG_ID_FOLDER_DELETE = 39010;
         public static int LOG_ID_FOLDER_DELETE_COMPLETE = 39011;
         public static int LOG_ID_FOLDER_DELETE_ERROR = 39012;
+        public static int LOG_ID_ALL_MEDIA_DELETE_COMPLETE = 39015;
         public static int LOG_ID_FULLPATH_CREATE_ENSURED_FOLDER = 39046;
         public static int LOG_ID_FULLPATH_DELETE = 39041;
         /// <summary>
@@ -168,7 +168,7 @@ namespace Utils.Constants
         public static int LOG_ID_SYNCH_LOCAL_IO_ERROR = 19021;
         public static int LOG_ID_SYNCH_NAME_CHANGE_ERROR = 19027;
         public static int LOG_ID_SYNCH_NODRIVE_ERROR = 19024;
-        public static int LOG_ID_SYNCH_NOT_REMOVABLE_DRIVE_ERROR = 19028;
+        public static int LOG_ID_SYNCH_NOT_REMOVABLE_DRIVE_ERROR = 19047;
         /// <summary>
         /// 29003 is the only id in its block.
         /// </summary>
@@ -194,7 +194,7 @@ namespace Utils.Constants
 
        
         /// <summary>
-        /// 19029–19046 continue the 19xxx error run for data sources, media, album art and
+        /// 19029–19048 continue the 19xxx error run for data sources, media, album art and
         /// supported devices. 19040 is listed between 19037 and 19038.
         /// </summary>
         public static int LOG_ID_ITUNES_COM_ERROR = 19029;
@@ -215,6 +215,7 @@ namespace Utils.Constants
         public static int LOG_ID_VERSION_INFO = 19044;
         public static int LOG_ID_SUPPORTED_DEVICES_IMAGES_NOT_FOUND = 19045;
         public static int LOG_ID_SUPPORTED_DEVICES_XML_INVALID_SIGNATURE = 19046;
+        public static int LOG_ID_FILE_MISSING_ERROR = 19048;
 
         /// <summary>
         /// 38050–38056 add data-source, session and file-access ids after the upload status ids.

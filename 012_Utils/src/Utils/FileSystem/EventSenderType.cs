@@ -2,7 +2,7 @@
  * Classifies file-system watch events: changes to watched items, deletion or renaming of the
  * watched folder itself, and watcher errors.
  */
-namespace Utils.FileSystem
+namespace Torrora.Application.Utilities.FileSystem
 {
     public enum EventSenderType
     {

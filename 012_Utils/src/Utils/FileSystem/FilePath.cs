@@ -15,7 +15,7 @@ using System.Globalization;
 using System.IO;
 using Microsoft.Win32.SafeHandles;
 
-namespace Utils.FileSystem
+namespace Torrora.Application.Utilities.FileSystem
 {
     /// <summary>
     /// Represents a file as specified by an fully-qualified or UNC file path
@@ -301,10 +301,11 @@ namespace Utils.FileSystem
         public void MoveTo(IFullPath destinationPath, MoveFileFlags flags)
         {
  
-            FullPath.NativeMethods.MoveFileEx(
+            if (!FullPath.NativeMethods.MoveFileEx(
                 this.DotNetPath,
                 destinationPath.DotNetPath,
-                flags);
+                flags))
+                throw new IOException(null, new Win32Exception());
         }
 
         public void CopyTo(IFullPath destination)
@@ -452,7 +453,7 @@ namespace Utils.FileSystem
 
         /// <summary>
         /// Converts a failed open into an exception built from the last Win32 error. When its
-        /// ErrorCode equals Win32PathNotFoundErrorCode, that exception is wrapped in a
+        /// NativeErrorCode equals Win32PathNotFoundErrorCode, that exception is wrapped in a
         /// FileNotFoundException; otherwise the Win32Exception itself is thrown.
         /// </summary>
         private SafeFileHandle OpenHandle()
@@ -463,7 +464,7 @@ namespace Utils.FileSystem
             {
                 var win32Exception = new Win32Exception();
 
-                if (win32Exception.ErrorCode == Win32PathNotFoundErrorCode)
+                if (win32Exception.NativeErrorCode == Win32PathNotFoundErrorCode)
                 {
                     throw new FileNotFoundException(this.Win32Path, win32Exception);
                 }

@@ -8,7 +8,7 @@
 using System.ComponentModel;
 using System.Security.Permissions;
 
-namespace Utils.FileSystem
+namespace Torrora.Application.Utilities.FileSystem
 {
 	/// <summary>
 	/// Defines the options to use when deleting a folder.

@@ -14,7 +14,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 
-namespace Utils.FileSystem
+namespace Torrora.Application.Utilities.FileSystem
 {
 	/// <summary>
 	/// An absolute path to a folder, which typically, but not necessarily, exists.
@@ -293,7 +293,7 @@ namespace Utils.FileSystem
 			// folder, or a folder that is a reparse point, gives 0.
 			if (!Exists) {
 				var name = String.IsNullOrEmpty(OriginalPath) ? "<no directory name" : OriginalPath;
-				throw new System.IO.FileNotFoundException(String.Format("Directory \"{0}\" does not exist and could not be deleted.", name));
+				throw new System.IO.FileNotFoundException(String.Format("Directory \"{0}\" does not exist and its size could not be read.", name));
 			}
 
 			foreach (FullPath child in Children) {

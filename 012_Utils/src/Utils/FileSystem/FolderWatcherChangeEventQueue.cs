@@ -12,7 +12,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.IO;
 
-namespace Utils.FileSystem
+namespace Torrora.Application.Utilities.FileSystem
 {
     /// <summary>
     /// This class serves as the base class to watch directories with the 
@@ -254,8 +254,12 @@ namespace Utils.FileSystem
 
 
             //Notify subscribers that we are closing down and can't filter anymore
-            QueueIsClosed(this, null);
+            var closed = QueueIsClosed;
+            if (closed != null)
+                closed(this, null);
 
+            // The loop ends only once the queue is disposed, which is a normal end, not a fault.
+            if (!IsDisposed)
             throw new FolderWatcherEventQueueException(
                 String.Format("{0}{1}{2}",
                 "The queue counter variable cannot be incremented.  Too many events to be processed.",

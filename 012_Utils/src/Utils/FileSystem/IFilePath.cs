@@ -7,7 +7,7 @@
 using System;
 using System.IO;
 
-namespace Utils.FileSystem
+namespace Torrora.Application.Utilities.FileSystem
 {
     public interface IFilePath : IFullPath
     {

@@ -4,7 +4,7 @@
  */
 using System.IO;
 
-namespace Utils.FileSystem
+namespace Torrora.Application.Utilities.FileSystem
 {
     public interface IFileVolume
     {

@@ -1,7 +1,7 @@
 /*
  * Lets any type expose the one folder it is bound to through a single IFolderPath property.
  */
-namespace Utils.FileSystem
+namespace Torrora.Application.Utilities.FileSystem
 {
     public interface IFolderOwner
     {

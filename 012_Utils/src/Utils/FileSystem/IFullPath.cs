@@ -6,7 +6,7 @@
  */
 using System;
 
-namespace Utils.FileSystem
+namespace Torrora.Application.Utilities.FileSystem
 {
     /// <summary>
     /// A normalized representation of a file system folder or file path. This includes the full path:

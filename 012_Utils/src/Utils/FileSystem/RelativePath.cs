@@ -8,7 +8,7 @@
 using System;
 using System.IO;
 
-namespace Utils.FileSystem
+namespace Torrora.Application.Utilities.FileSystem
 {
     /// <summary>
     /// Wraps a NON fully-qualified file system path to identify a file or directory.  If you want to wrap a fully-qualified filepath 

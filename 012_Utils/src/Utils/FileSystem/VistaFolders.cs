@@ -8,7 +8,7 @@
  */
 using System;
 
-namespace Utils.FileSystem
+namespace Torrora.Application.Utilities.FileSystem
 {
     /// <summary>
     // Provides list of Known Folders in Windows Vista.

@@ -1,0 +1,11 @@
+using System;
+
+namespace Torrora.UI.MediaSync.Presenters
+{
+    /// <summary>
+    /// Windows Media Player Listener Presenter.
+    /// </summary>
+    public interface IWindowsMediaPlayerListenerPresenter : IPresenter, IDisposable
+    {
+    }
+}
