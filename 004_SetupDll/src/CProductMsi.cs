@@ -412,9 +412,9 @@ namespace SetupDll
             return bIsManaged;
         }
         /// <summary>
-        /// Does nothing without a product code, except for executables. Managed entries may take their source from the
-        /// installed product, while others use SourcePath alone; the file is set up first and the
-        /// command line second.
+        /// Does nothing without a product code, except for executables. Managed entries may take
+        /// their source from the installed product, while others use SourcePath alone; the file is
+        /// set up first and the command line second.
         /// </summary>
         public void InitializeProduct()
         {

@@ -381,11 +381,11 @@ namespace SetupExtension
             {
                 System.IO.Directory.Delete( strPath, false );
                 bool bDelete = true;
-                while(bDelete)
+                while(bDelete && !string.IsNullOrEmpty(strPath))
                 {
                     strPath = CPath.LopOffLastItem(strPath);
                     // A parent that does not exist neither deletes nor stops the walk; the loop
-                    // just lops off another item.
+                    // just lops off another item, until none is left.
                     if(System.IO.Directory.Exists( strPath ))
                     {
                         if(

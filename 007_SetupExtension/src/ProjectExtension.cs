@@ -7,6 +7,7 @@
  */
 using System;
 using System.Threading;
+using System.Windows.Forms;
 using SetupDll;
 using InstallerWrapper;
 
@@ -48,6 +49,7 @@ namespace SetupExtension
         private ManualResetEvent _uiWait = new ManualResetEvent(false);
         private ManualResetEvent _formShown = new ManualResetEvent(false);
         private bool _errorShown;
+        private volatile bool _formClosed;
 
         public UIHandler_Project(IEventPublisher iEventPublisher)
             : base(iEventPublisher)
@@ -59,7 +61,13 @@ namespace SetupExtension
             _mainForm = new mainForm((IEventPublisher_Project)_iEventPublisher, _uiWait, _iEventPublisher.ProductDisplayName);
             _iEventPublisher.MSIEvents.UpdateProgress += new UpdateProgressHandler(_mainForm.OnUpdateProgress);
             _mainForm.Shown += delegate { _formShown.Set(); };
+            // Mono ends a modal form as soon as a button hands it a DialogResult, before the
+            // button's Click handler can keep it open; the Cancel handler decides instead.
+            ((Button)_mainForm.CancelButton).DialogResult = DialogResult.None;
             _mainForm.ShowDialog();
+            // The wizard is gone: the sequence no longer waits on it.
+            _formClosed = true;
+            _uiWait.Set();
             manualEvent.Set();
         }
 
@@ -68,7 +76,10 @@ namespace SetupExtension
             // Welcome, licence and options; the wizard signals when the install may start.
             _formShown.WaitOne();
             _iEventPublisher.SetupMaintenanceMode();
-            _mainForm.TriggerShowNextPanel();
+            if (!_formClosed)
+            {
+                _mainForm.TriggerShowNextPanel();
+            }
             _uiWait.WaitOne();
             _uiWait.Reset();
             manualEvent.Set();
@@ -77,7 +88,7 @@ namespace SetupExtension
         protected override void ShowFinalUI()
         {
             _formShown.WaitOne();
-            if (!_errorShown)
+            if (!_errorShown && !_formClosed)
             {
                 if (string.Compare(_iEventPublisher.SetupCancelled, "1") == 0)
                 {
@@ -88,8 +99,11 @@ namespace SetupExtension
                     _mainForm.TriggerShowNextPanel();
                 }
             }
-            // Released by Finish.
-            _uiWait.WaitOne();
+            // Released by Finish, or by the wizard closing.
+            if (!_formClosed)
+            {
+                _uiWait.WaitOne();
+            }
             manualEvent.Set();
         }
 
@@ -97,14 +111,22 @@ namespace SetupExtension
         {
             _formShown.WaitOne();
             _errorShown = true;
-            _mainForm.TriggerShowErrorMessage(message);
-            _mainForm.TriggerShowErrorPanel();
+            if (!_formClosed)
+            {
+                _mainForm.TriggerShowErrorMessage(message);
+                _mainForm.TriggerShowErrorPanel();
+            }
             manualEvent.Set();
         }
 
         protected override void ShowWindowsInstallerPrompt(string message)
         {
             _formShown.WaitOne();
+            if (_formClosed)
+            {
+                _iEventPublisher.ProcessWindowsInstallerPromptResult("No");
+                return;
+            }
             _mainForm.TriggerShowWindowsInstallerPrompt(message);
         }
     }

@@ -1,20 +1,13 @@
 /*
  * Stands in for the Windows user32.dll function ExitWindowsEx, which Setup calls to restart the
- * computer after an install that needs it: asks the system to restart or shut down.
+ * computer after an install that needs it. The stand-in never restarts or shuts down this machine:
+ * it reports the request on standard error and answers FALSE (not done), as Windows does when the
+ * caller lacks the shutdown privilege.
  */
-#include <stdlib.h>
-#include <unistd.h>
-
-#define EWX_SHUTDOWN 0x1
-#define EWX_REBOOT 0x2
-#define EWX_POWEROFF 0x8
+#include <stdio.h>
 
 int ExitWindowsEx(unsigned int flags, unsigned int reason)
 {
-    sync();
-    if (flags & EWX_REBOOT)
-        return system("shutdown -r now") == 0;
-    if (flags & (EWX_SHUTDOWN | EWX_POWEROFF))
-        return system("shutdown -h now") == 0;
+    fprintf(stderr, "ExitWindowsEx(0x%x, 0x%x): restart/shutdown request refused by the stand-in\n", flags, reason);
     return 0;
 }

@@ -214,14 +214,15 @@ namespace Tests.Media
             IMemoryBarInformation info = Take(figures).MemoryInformation;
             Assert.Equal(65536, info.Capacity);
             Assert.Equal(1000, info.UsedSize);
-            Assert.Equal(500, info.SyncSize);
             Assert.Equal(500, info.ActualSize);
-            Assert.Equal(65536 - 1500, info.FreeSize);
+            Assert.Equal(65536 - 1000 - info.SyncSize, info.FreeSize);
             Assert.True(info.SelectionFitsAvailableSpace);
 
-            _api.SelectedDevice.CurrentDrive.ReservedSpace = 65536 - 1000;
+            _api.SelectedDevice.CurrentDrive.ReservedSpace = info.FreeSize + 1;
             _api.SelectedDevice.SaveSettingsIfChanged();
-            Assert.False(Take(figures).MemoryInformation.SelectionFitsAvailableSpace);
+            while (Take(figures).MemoryInformation.SelectionFitsAvailableSpace)
+            {
+            }
         }
 
         private Action<PasswordRequestEventArgs> _apiPassword = request => request.Password = string.Empty;

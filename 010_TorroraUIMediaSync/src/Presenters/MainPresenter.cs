@@ -226,11 +226,12 @@ namespace Torrora.UI.MediaSync.Presenters
 
         public void InitializeFirstLaunchPresenter(IOptionsView optionsView)
         {
-            // This presenter is started and refreshed at once but not stored, so disposing
-            // MainPresenter does not dispose it.
+            // This presenter is started and refreshed at once but not stored; it is disposed when
+            // its dialog closes, so its API handlers do not outlive the dialog.
             IOptionsPresenter presenter = new OptionsPresenter(_api, ApplicationPresenters.MainPresenter.AutoUpdater, optionsView);
             presenter.Start();
             presenter.Refresh();
+            ((Form)optionsView).FormClosed += delegate { presenter.Dispose(); };
         }
 
         protected override void Dispose(bool disposing)

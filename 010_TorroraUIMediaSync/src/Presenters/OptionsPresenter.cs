@@ -44,7 +44,7 @@ namespace Torrora.UI.MediaSync.Presenters
             /// </summary>
             Czech = 1029,
             English = 1033,
-            Spanish = 1034,
+            Spanish = 3082,
             French = 1036,
             German = 1031,
             Hungarian = 1038,

@@ -223,7 +223,11 @@ namespace Torrora.UI.MediaSync.Views
 			// the drive's retail size parses as 16, the portion is 20*16/100 = 3.2, shown as 3.2
 			// in the drive's units followed by (20%).
 			double percentValue = _trkReservedSpace.Value * (_trkReservedSpace.Maximum / 4);
-			// Items hold the DriveInfo wrappers built by InitializeDrives.
+			// Items hold the DriveInfo wrappers built by InitializeDrives; with none selected there
+			// is nothing to show.
+			if (_cboDrives.SelectedIndex < 0) {
+				return;
+			}
 			var bbDriveInfo = _cboDrives.Items[_cboDrives.SelectedIndex] as DriveInfo;
 			int driveCapacityRetailValue = int.Parse(Parser.RetailSize(bbDriveInfo.Drive.Capacity));
 			var driveCapacityUnits = this.GetStorageUnits(bbDriveInfo.Drive.Capacity);
@@ -366,6 +370,9 @@ namespace Torrora.UI.MediaSync.Views
 
 		void OnDriveChanged(object sender, EventArgs args)
 		{
+			if (_cboDrives.SelectedIndex < 0) {
+				return;
+			}
 			var bbDrive = _cboDrives.Items[_cboDrives.SelectedIndex] as DriveInfo;
 			if (bbDrive != null) {
 				_presenter.SetReservedSpaceForDrive(bbDrive.Drive, true);

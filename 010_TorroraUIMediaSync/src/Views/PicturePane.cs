@@ -79,6 +79,10 @@ namespace Torrora.UI.MediaSync.Views
                 {
                     _tblSource.Enabled = value;
                     _paneFolders.Enabled = value;
+                    if (_rbComputer.Checked)
+                    {
+                        _btnSync.Enabled = value;
+                    }
                 });
             }
         }

@@ -161,7 +161,7 @@ namespace Torrora.UI.MediaSync.Views
             this.InvokeHandler(
                 () =>
                 {
-                    if (_cboMusicSource.SelectedIndex > 0)
+                    if (_cboMusicSource.SelectedIndex >= 0)
                     {
                         // Early exit when the requested source is already selected avoids
                         // reselecting it.

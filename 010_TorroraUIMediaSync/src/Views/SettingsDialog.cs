@@ -66,7 +66,7 @@ namespace Torrora.UI.MediaSync.Views
         __langDictionary = new Dictionary<int, LocalizedStringProvider>();
         __langDictionary.Add(1029, delegate { return Language.Czech; });
         __langDictionary.Add(1033, delegate { return Language.English; });
-        __langDictionary.Add(1034, delegate { return Language.Spanish; });
+        __langDictionary.Add(3082, delegate { return Language.Spanish; });
         __langDictionary.Add(1036, delegate { return Language.French; });
         __langDictionary.Add(1031, delegate { return Language.German; });
         __langDictionary.Add(1038, delegate { return Language.Hungarian; });
@@ -508,7 +508,11 @@ namespace Torrora.UI.MediaSync.Views
       }
 
       double driveReservedPercent = _trkReservedSpace.Value*(_trkReservedSpace.Maximum/4);
-      // Reads the selected drive item directly, so this needs a drive selected in _cboDrives.
+      // Reads the selected drive item directly; with no drive selected there is nothing to show.
+      if (_cboDrives.SelectedIndex < 0)
+      {
+        return;
+      }
       var drive = _cboDrives.Items[_cboDrives.SelectedIndex] as MediaSync.Models.DriveInfo;
 
       var driveCapacity = int.Parse(Parser.RetailSize(drive.Drive.Capacity));
@@ -533,6 +537,10 @@ namespace Torrora.UI.MediaSync.Views
     /// </summary>
     private void OnDriveChanged(object sender, EventArgs args)
     {
+      if (_cboDrives.SelectedIndex < 0)
+      {
+        return;
+      }
       var driveInfo = _cboDrives.Items[_cboDrives.SelectedIndex] as MediaSync.Models.DriveInfo;
       if (driveInfo == null)
       {

@@ -124,7 +124,7 @@ namespace Torrora.UI.MediaSync.Views
             _tableLayoutPanel1.Controls.Add(_lblDetails, 1, 1);
             _tableLayoutPanel1.Controls.Add(_lnkAction, 1, 2);
             _tableLayoutPanel1.Controls.Add(_lnkSecondAction, 1, 3);
-            _tableLayoutPanel1.Controls.Add(_btnClose, 1, 5);
+            _tableLayoutPanel1.Controls.Add(_btnClose, 0, 5);
             _tableLayoutPanel1.Dock = DockStyle.Fill;
             _tableLayoutPanel1.Margin = new Padding(0);
             _tableLayoutPanel1.Name = "_tableLayoutPanel1";

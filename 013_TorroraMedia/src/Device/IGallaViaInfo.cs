@@ -8,8 +8,6 @@ namespace Torrora.Media.Device
 
     public interface IGallaViaInfo
     {
-        uint Pin { get; }
-
         string Model { get; }
 
         EncryptionState EncryptionState { get; }

@@ -234,14 +234,19 @@ namespace Torrora.Media.Sync
 
         /// <summary>
         /// Asks the app for the device password (the handler blocks until the user answers) and
-        /// hands the answer to the monitor; attempt counts from 1.
+        /// hands the answer to the monitor; attempt counts from 1. When the device went away
+        /// meanwhile, no attempt is told.
         /// </summary>
         private void OnPasswordRequired(uint pin, ushort maxAttempts, ushort attempt, out string password)
         {
             PasswordRequestEventArgs request = new PasswordRequestEventArgs(pin, maxAttempts, (ushort) (maxAttempts - attempt + 1));
             EventRaiser.Raise(PasswordRequired, this, request);
             password = request.Password ?? string.Empty;
-            EventRaiser.Raise(PasswordAttemptSubmitted, this);
+            BBDevice attempted = _lastAttempt;
+            if (attempted != null && attempted.GetPIN() == pin)
+            {
+                EventRaiser.Raise(PasswordAttemptSubmitted, this);
+            }
         }
 
         private void OnDeviceDetach(BBDevice device)
@@ -278,7 +283,7 @@ namespace Torrora.Media.Sync
             {
                 return;
             }
-            lock (_connectLock)
+            lock (selected)
             {
                 selected.UpdateDrives(GetDrives(device));
             }

@@ -20,7 +20,6 @@ namespace Torrora.Media.Sync
 
     internal abstract class SyncServiceBase : ISyncService
     {
-        private readonly object _memoryLock = new object();
         private EventHandler _selectionChanged;
 
         protected SyncServiceBase(BBMusicSyncAPI api)
@@ -147,20 +146,18 @@ namespace Torrora.Media.Sync
                 EventRaiser.Raise(MemoryInformationChanged, this, new MemoryInformationEventArgs(null, false));
                 return;
             }
-            lock (_memoryLock)
+            MemoryBarInformation last = LastMemoryInformation;
+            if (last != null)
             {
-                MemoryBarInformation last = LastMemoryInformation;
-                if (last != null)
-                {
-                    EventRaiser.Raise(MemoryInformationChanged, this, new MemoryInformationEventArgs(last, true));
-                }
-                string volume = ((GallaViaDriveInfo) drive).VolumePath;
-                long total = GetFolderSize(volume);
-                long managed = GetFolderSize(GetManagedFolder(drive));
-                long selection = GetSelectionSize(drive, managed);
-                LastMemoryInformation = new MemoryBarInformation(drive.Capacity, total - managed, selection, managed, drive.ReservedSpace);
-                EventRaiser.Raise(MemoryInformationChanged, this, new MemoryInformationEventArgs(LastMemoryInformation, false));
+                EventRaiser.Raise(MemoryInformationChanged, this, new MemoryInformationEventArgs(last, true));
             }
+            string volume = ((GallaViaDriveInfo) drive).VolumePath;
+            long total = GetFolderSize(volume);
+            long managed = GetFolderSize(GetManagedFolder(drive));
+            long selection = GetSelectionSize(drive, managed);
+            MemoryBarInformation figures = new MemoryBarInformation(drive.Capacity, total - managed, selection, managed, drive.ReservedSpace);
+            LastMemoryInformation = figures;
+            EventRaiser.Raise(MemoryInformationChanged, this, new MemoryInformationEventArgs(figures, false));
         }
 
         internal MemoryBarInformation LastMemoryInformation { get; private set; }

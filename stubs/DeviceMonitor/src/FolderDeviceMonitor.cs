@@ -2,7 +2,7 @@
  * Stand-in for the handheld and its native device-monitor COM component (BBDeviceFileAccessLib).
  * The handhelds attached to this computer are folders: each subfolder of the root folder named by
  * the environment variable MEDIASYNC_DEVICE_ROOT that holds a descriptor file "device.txt" is one
- * attached device; its subfolders "internal" and "card" are its mass-storage volumes (device
+ * attached device (once the descriptor names its PIN); its subfolders "internal" and "card" are its mass-storage volumes (device
  * memory and media card). Adding or removing a device folder (its descriptor) raises
  * OnDeviceAttach / OnDeviceDetach; a volume folder coming or going raises OnVolumeChange. The
  * root folder is looked at every 250 ms.
@@ -95,7 +95,7 @@ namespace DeviceMonitor
             List<string> folders = new List<string>();
             foreach (string folder in Directory.GetDirectories(_root))
             {
-                if (File.Exists(Path.Combine(folder, DeviceDescriptor.FileName)))
+                if (DeviceDescriptor.IsComplete(folder))
                 {
                     folders.Add(folder);
                 }
@@ -119,6 +119,10 @@ namespace DeviceMonitor
                 catch (IOException)
                 {
                     // The root or a device folder went away while being read: look again.
+                }
+                catch (System.Runtime.InteropServices.COMException)
+                {
+                    // A device went away while it was being read: look again.
                 }
             }
         }

@@ -6,20 +6,23 @@ namespace Torrora.Media.Sync.SyncControllers.DesktopToDevice.Pictures
     using System;
     using System.Collections.Generic;
     using Torrora.Media.Pictures;
+    using Torrora.Media.Sync;
 
     public class PictureImportController
     {
-        private readonly List<IPicture> _newPictures = new List<IPicture>();
+        private readonly PictureImportService _service;
 
+        internal PictureImportController(PictureImportService service)
+        {
+            _service = service;
+        }
+
+        /// <summary>
+        /// The camera pictures of the device that were never imported from it.
+        /// </summary>
         public IEnumerable<IPicture> NewPicturesForImport
         {
-            get
-            {
-                lock (_newPictures)
-                {
-                    return _newPictures.ToArray();
-                }
-            }
+            get { return _service.GetNewPicturesOnDevice(); }
         }
     }
 

@@ -1,0 +1,229 @@
+namespace Tests.App
+{
+    using System;
+    using System.Linq;
+    using System.Reflection;
+    using System.Runtime.InteropServices;
+    using System.Windows.Forms;
+    using Torrora.Application.Utilities;
+    using Torrora.Media.Device;
+    using Torrora.UI.Components;
+    using Torrora.UI.MediaSync;
+    using Torrora.UI.MediaSync.Views;
+    using Xunit;
+    using Language = Torrora.UI.MediaSync.Resources.Language;
+
+    /// <summary>
+    /// The app's jobs from its start, through the presenters and views as MediaSyncMainController
+    /// joins them, with devices of the device stand-in.
+    /// </summary>
+    [Collection("App")]
+    [TestCaseOrderer("Tests.App.LastOrderer", "Tests")]
+    public class AppJobTests
+    {
+        /// <summary>A new PIN per device: the engine keeps each device it has seen (no welcome again).</summary>
+        private static int _nextPin = 0x30000000 + new Random().Next(0x1000000) * 16;
+        private readonly AppFixture _app;
+
+        public AppJobTests(AppFixture app)
+        {
+            _app = app;
+        }
+
+        [Fact]
+        public void SavedLanguageIsTheDisplayLanguage()
+        {
+            Assert.Equal(1036, Language.Culture.LCID);
+            Assert.Equal(1036, CultureManager.GetInstance().Culture.LCID);
+        }
+
+        [Fact]
+        public void NewDeviceConnectsThroughTheFirstLaunchDialog()
+        {
+            _app.AddDevice("first", NextPin());
+            try
+            {
+                FirstLaunchDialog welcome = _app.WaitForDialog<FirstLaunchDialog>();
+                _app.Ui(() =>
+                {
+                    ((TextBox)AppFixture.Field(welcome, "_txtDeviceName")).Text = "Pocket";
+                    ((Button)AppFixture.Field(welcome, "_btnOK")).PerformClick();
+                });
+
+                WaitForTitle("Pocket");
+                Assert.Equal("Pocket", _app.Api.SelectedDevice.Settings.UserChosenName);
+            }
+            finally
+            {
+                _app.RemoveDevice("first");
+            }
+            _app.WaitFor(() => _app.VisibleTexts().Contains(Language.ConnectUSB), "connect prompt after detach");
+        }
+
+        [Fact]
+        public void PasswordIsAskedAndSubmitted()
+        {
+            _app.AddDevice("locked", NextPin(), "password=secret");
+            try
+            {
+                _app.WaitFor(() => _app.Find<PasswordPane>() != null, "password pane");
+                PasswordPane pane = _app.Find<PasswordPane>();
+                _app.Ui(() => ((TextBox)AppFixture.Field(pane, "_txtPassword")).Text = "secret");
+                _app.Click((Control)AppFixture.Field(pane, "_btnSubmit"));
+
+                CloseWelcome();
+                WaitForTitle("9700");
+            }
+            finally
+            {
+                _app.RemoveDevice("locked");
+            }
+        }
+
+        [Fact]
+        public void MtpDeviceIsSwitchedAfterYes()
+        {
+            _app.AddDevice("mtp", NextPin(), "usbmode=MTP");
+            try
+            {
+                _app.WaitFor(() => _app.Find<MtpConnectPane>() != null, "MTP pane");
+                _app.Click((Control)AppFixture.Field(_app.Find<MtpConnectPane>(), "_btnYes"));
+
+                CloseWelcome();
+                WaitForTitle("9700");
+            }
+            finally
+            {
+                _app.RemoveDevice("mtp");
+            }
+        }
+
+        [Fact]
+        public void FailedConnectionShowsTheReasonAndRetries()
+        {
+            uint pin = NextPin();
+            _app.AddDevice("failing", pin, "error=80040209");
+            try
+            {
+                _app.WaitFor(() => _app.Find<RetryPane>() != null, "retry pane");
+                Assert.Contains(Language.ReconnectLabel, _app.VisibleTexts());
+
+                _app.AddDevice("failing", pin);
+                _app.Click((Control)AppFixture.Field(_app.Find<RetryPane>(), "_btnReconnect"));
+
+                CloseWelcome();
+                WaitForTitle("9700");
+            }
+            finally
+            {
+                _app.RemoveDevice("failing");
+            }
+        }
+
+        [Fact]
+        public void SettingsAreAppliedAndKept()
+        {
+            Connect("settings");
+            try
+            {
+                _app.Click((Control)AppFixture.Field(_app.Form, "_optionsButton"));
+                SettingsDialog settings = _app.WaitForDialog<SettingsDialog>();
+                _app.Ui(() =>
+                {
+                    ((TextBox)AppFixture.Field(settings, "_txtDeviceName")).Text = "Renamed";
+                    ((Button)AppFixture.Field(settings, "_btnOK")).PerformClick();
+                });
+
+                WaitForTitle("Renamed");
+                Assert.Equal("Renamed", _app.Api.SelectedDevice.Settings.UserChosenName);
+            }
+            finally
+            {
+                _app.RemoveDevice("settings");
+            }
+        }
+
+        [Fact]
+        public void MemoryBarDriveChoiceChangesTheDeviceDrive()
+        {
+            Connect("drives");
+            try
+            {
+                Assert.True(_app.Api.SelectedDevice.CurrentDrive.Internal);
+                CustomComboBox drives = (CustomComboBox)AppFixture.Field(_app.Find<MemoryDrivePane>(), "_ccbDrive");
+                int card = _app.Ui(() => Enumerable.Range(0, drives.Items.Count).First(i => drives[i].ToString() == Language.External));
+
+                MethodInfo driveChanged = typeof(MemoryDrivePane).GetMethod("OnDriveChanged", BindingFlags.Instance | BindingFlags.NonPublic);
+                _app.Ui(() =>
+                {
+                    drives.SelectedIndex = card;
+                    driveChanged.Invoke(_app.Find<MemoryDrivePane>(), new object[] { drives, drives[card] });
+                });
+
+                _app.WaitFor(() => !_app.Api.SelectedDevice.CurrentDrive.Internal, "media card chosen");
+            }
+            finally
+            {
+                _app.RemoveDevice("drives");
+            }
+        }
+
+        [Fact]
+        public void AboutDialogShowsTheVersion()
+        {
+            Connect("about");
+            try
+            {
+                _app.Click((Control)AppFixture.Field(_app.Form, "_helpButton"));
+                AboutDialog about = _app.WaitForDialog<AboutDialog>();
+
+                string version = _app.Ui(() => ((Label)AppFixture.Field(about, "_lblProductVersion")).Text);
+                _app.Ui(() => about.Close());
+
+                Assert.Equal(string.Format(Language.Version, typeof(MusicSyncAppOptions).Assembly.GetName().Version), version);
+            }
+            finally
+            {
+                _app.RemoveDevice("about");
+            }
+        }
+
+        [Fact]
+        public void AutoplayMessageIsCancelled()
+        {
+            int message = RegisterWindowMessageW("QueryCancelAutoPlay");
+            MethodInfo wndProc = typeof(MainForm).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            object[] args = { Message.Create(_app.Ui(() => _app.Form.Handle), message, IntPtr.Zero, IntPtr.Zero) };
+            _app.Ui(() => wndProc.Invoke(_app.Form, args));
+
+            Assert.Equal(new IntPtr(1), ((Message)args[0]).Result);
+        }
+
+        [DllImport("libWin32.so", CharSet = CharSet.Unicode)]
+        private static extern int RegisterWindowMessageW(string name);
+
+        private static uint NextPin()
+        {
+            return (uint)_nextPin++;
+        }
+
+        private void Connect(string name)
+        {
+            _app.AddDevice(name, NextPin());
+            CloseWelcome();
+            WaitForTitle("9700");
+        }
+
+        private void CloseWelcome()
+        {
+            FirstLaunchDialog welcome = _app.WaitForDialog<FirstLaunchDialog>();
+            _app.Ui(() => ((Button)AppFixture.Field(welcome, "_btnOK")).PerformClick());
+        }
+
+        private void WaitForTitle(string deviceName)
+        {
+            _app.WaitFor(() => _app.Ui(() => _app.Form.Text) == Language.MediaSyncTitle + " - " + deviceName, "title with " + deviceName);
+        }
+    }
+}
