@@ -38,8 +38,9 @@ namespace Torrora.UI.Components
         protected void InvokeHandler(MethodInvoker method)
         {
             // Off the UI thread, BeginInvoke queues the delegate and returns at once. On the UI
-            // thread it runs inline.
-            if (InvokeRequired)
+            // thread, or while the form has no window (as .NET's InvokeRequired; Mono says true
+            // once a closed dialog's window is gone, and BeginInvoke then throws), it runs inline.
+            if (InvokeRequired && IsHandleCreated)
             {
                 BeginInvoke(method);
             }

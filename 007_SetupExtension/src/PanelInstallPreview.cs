@@ -585,7 +585,8 @@ namespace SetupExtension
             if(true==ValidPath)
             {
                 // A valid drive exists in the path but are there special characters
-                if(-1 != path.IndexOfAny(new char[]{'/',';','*','?','\"','<','>','|'}))
+                // '/' is refused only where it is not the folder separator itself.
+                if(-1 != path.Replace(System.IO.Path.DirectorySeparatorChar, '\\').IndexOfAny(new char[]{'/',';','*','?','\"','<','>','|'}))
                 {
                     string strProblemMessage = _locRm.GetString("IDS_INVALID_CHARS", _ci);
                     MessageBox.Show(strProblemMessage, _productDisplayName);
@@ -619,11 +620,11 @@ namespace SetupExtension
             }
             if(true==ValidPath)
             {
-                System.Environment.GetEnvironmentVariable("windir");
+                string strWinDir = System.Environment.GetEnvironmentVariable("windir");
                 // Lower-casing both sides makes the test case-insensitive. Because it is a plain
                 // prefix test, it refuses the windir folder, everything below it, and any sibling
-                // whose name begins with the same characters.
-                if( path.ToLower().StartsWith(System.Environment.GetEnvironmentVariable("windir").ToLower()))
+                // whose name begins with the same characters. Without a windir (Mono) nothing is refused.
+                if( null != strWinDir && path.ToLower().StartsWith(strWinDir.ToLower()))
                 {
                     string strProblemMessage = string.Format(_locRm.GetString("IDS_INSTALL_WINDIR", _ci),new string [] {});
                     MessageBox.Show(strProblemMessage, _productDisplayName);
@@ -661,10 +662,24 @@ namespace SetupExtension
             ManagementObjectSearcher searchFixedDrives   = new ManagementObjectSearcher(LocalFixedDrives);
 
             // foreach loop to save off the returned objects 
-            foreach (ManagementObject drive in searchFixedDrives.Get())
+            try
             {
-                LogicalFixedDrives[Count] = drive["name"].ToString();
-                Count++;
+                foreach (ManagementObject drive in searchFixedDrives.Get())
+                {
+                    LogicalFixedDrives[Count] = drive["name"].ToString();
+                    Count++;
+                }
+            }
+            catch (NotImplementedException)
+            {
+                // No WMI (Mono): the fixed drives come from the file system instead.
+                foreach (System.IO.DriveInfo drive in System.IO.DriveInfo.GetDrives())
+                {
+                    if (drive.DriveType == System.IO.DriveType.Fixed && Count < LogicalFixedDrives.Length)
+                    {
+                        LogicalFixedDrives[Count++] = drive.Name;
+                    }
+                }
             }
 
             // return an array of strings with local fixed drive(s) in it

@@ -18,7 +18,6 @@ namespace Tests.App
     /// joins them, with devices of the device stand-in.
     /// </summary>
     [Collection("App")]
-    [TestCaseOrderer("Tests.App.LastOrderer", "Tests")]
     public class AppJobTests
     {
         /// <summary>A new PIN per device: the engine keeps each device it has seen (no welcome again).</summary>
@@ -140,6 +139,29 @@ namespace Tests.App
             finally
             {
                 _app.RemoveDevice("settings");
+            }
+        }
+
+        [Fact]
+        public void EncryptedDeviceReminderCanBeTurnedOff()
+        {
+            RegistryManager.SetShowEncryptionReminderSetting(true);
+            _app.AddDevice("encrypted", NextPin(), "encryption=ENCRYPTED");
+            try
+            {
+                CloseWelcome();
+                DoNotRemindDialog reminder = _app.WaitForDialog<DoNotRemindDialog>();
+                _app.Ui(() =>
+                {
+                    ((CheckBox)AppFixture.Field(reminder, "_chkDoNotRemind")).Checked = true;
+                    ((Button)AppFixture.Field(reminder, "_btnClose")).PerformClick();
+                });
+
+                _app.WaitFor(() => !RegistryManager.GetShowEncryptionReminderSetting(), "reminder turned off");
+            }
+            finally
+            {
+                _app.RemoveDevice("encrypted");
             }
         }
 

@@ -128,7 +128,7 @@ namespace Torrora.UI.MediaSync.Views
             _tableLayoutPanel1.Controls.Add(_pictInfo, 0, 0);
             _tableLayoutPanel1.Controls.Add(_lblTitle, 1, 0);
             _tableLayoutPanel1.Controls.Add(_lblDescription, 1, 1);
-            _tableLayoutPanel1.Controls.Add(_btnClose, 1, 7);
+            _tableLayoutPanel1.Controls.Add(_btnClose, 0, 7);
             _tableLayoutPanel1.Controls.Add(_chkDoNotRemind, 1, 5);
             _tableLayoutPanel1.Dock = DockStyle.Fill;
             _tableLayoutPanel1.Location = new Point(14, 14);
