@@ -96,16 +96,18 @@ namespace Torrora.UI.MediaSync.Views
         /// <param name="progressPercentage">The update progress percentage.</param>
         public void SetProgress(int progressPercentage)
         {
+            // The first progress report switches to the downloading layout, which resets the
+            // bar to 0 and shows it, and then the value is applied: SetProgress(40) from
+            // DownloadAvailable ends with a visible bar at 40. The switch is made on the calling
+            // thread, so a result state set after this report is not overwritten by it.
+            if (State != AutoUpdateState.DownloadUpdates)
+            {
+                State = AutoUpdateState.DownloadUpdates;
+            }
             InvokeHandler(delegate
             {
-                // The first progress report switches to the downloading layout, which resets the
-                // bar to 0 and shows it, and then the value is applied: SetProgress(40) from
-                // DownloadAvailable ends with a visible bar at 40. The bar keeps the ProgressBar
-                // default range of 0 to 100, and ProgressBar throws for values outside it.
-                if (State != AutoUpdateState.DownloadUpdates)
-                {
-                    State = AutoUpdateState.DownloadUpdates;
-                }
+                // The bar keeps the ProgressBar default range of 0 to 100, and ProgressBar throws
+                // for values outside it.
                 _progressBar.Value = progressPercentage;
             });
         }
