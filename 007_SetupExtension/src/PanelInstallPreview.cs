@@ -655,6 +655,8 @@ namespace SetupExtension
             string [] LogicalFixedDrives = new string[10];
             int Count = 0;
 
+            try
+            {
             // Create a query that specifies that the type of drive we're after is a local drive
             SelectQuery LocalFixedDrives  = new SelectQuery("select name from win32_logicaldisk where drivetype=3");
 
@@ -662,8 +664,6 @@ namespace SetupExtension
             ManagementObjectSearcher searchFixedDrives   = new ManagementObjectSearcher(LocalFixedDrives);
 
             // foreach loop to save off the returned objects 
-            try
-            {
                 foreach (ManagementObject drive in searchFixedDrives.Get())
                 {
                     LogicalFixedDrives[Count] = drive["name"].ToString();

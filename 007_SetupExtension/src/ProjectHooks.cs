@@ -666,12 +666,13 @@ namespace SetupExtension
 					// try to terminate MSI so it will initiate its rollback
 					_iEventPublisher.GenericEventPublisher.SuspendMsiForCancel();
 					// MSI stays suspended while the question is on screen. It is resumed on both
-					// answers, and on Yes it is resumed before the rollback is triggered.
+					// answers; on Yes the rollback is triggered first, so the held progress
+					// message already answers cancel.
 					if (ConfirmCancelInstall() == DialogResult.Yes)
 					{
 						_iEventPublisher.GenericEventPublisher.SetupCancelled = "1";
-						_iEventPublisher.GenericEventPublisher.ResumeMsiForCancel();
 						_iEventPublisher.GenericEventPublisher.TriggerMsiRollback();
+						_iEventPublisher.GenericEventPublisher.ResumeMsiForCancel();
 					}
 					else
 					{

@@ -348,7 +348,7 @@ namespace SetupExtension
                         IniWrapper.GetPrivateProfileString(sectionName, "InstallSLA", "Default", stringBuilder, stringBuilder.Capacity, strIniFilename);
                         if (stringBuilder.ToString() == "Default")
                         {
-                            stringBuilder.Insert(0, "license_" + sectionName + ".rtf");
+                            stringBuilder.Replace("Default", "license_" + sectionName + ".rtf");
                         }
                         _licenseList[i].InstallSLA = stringBuilder.ToString();
                     }

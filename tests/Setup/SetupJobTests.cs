@@ -11,7 +11,7 @@ namespace Tests.Setup
     /// Runs Setup.exe (SetupMain → SetupApp) from a copy of the sample media folder, against a
     /// fresh Windows Installer state folder and application data folder.
     /// </summary>
-    public class SetupJobTests : IDisposable
+    public partial class SetupJobTests : IDisposable
     {
         private const string CoreCode = "{5C0B7E3A-6F0D-4E43-9D55-3B8E9B6A1D01}";
         private const string DriverCode = "{8A41C2D9-0B6E-4F7A-8C3D-2E5F7A9B1C02}";
@@ -83,7 +83,13 @@ namespace Tests.Setup
 
         private string Run(params string[] args)
         {
-            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(SetupFolder, "Setup.exe") + "\" " + string.Join(" ", args));
+            return Run(Path.Combine(SetupFolder, "Setup.exe"), args, null);
+        }
+
+        /// <summary>Runs a program with mono in the media folder and returns its standard output.</summary>
+        private string Run(string program, string[] args, Action<ProcessStartInfo> environment)
+        {
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + program + "\" " + string.Join(" ", args));
             start.UseShellExecute = false;
             start.RedirectStandardOutput = true;
             start.WorkingDirectory = _media;
@@ -91,6 +97,10 @@ namespace Tests.Setup
             start.EnvironmentVariables["WINDOWS_INSTALLER_STATE"] = State;
             start.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(_root, "appdata");
             start.EnvironmentVariables["PATH"] = Path.Combine(RepoRoot, "stubs", "notepad") + ":" + Environment.GetEnvironmentVariable("PATH");
+            if (environment != null)
+            {
+                environment(start);
+            }
             using (Process p = Process.Start(start))
             {
                 string output = p.StandardOutput.ReadToEnd();
