@@ -88,16 +88,18 @@ namespace Tests.Setup
         }
 
         [Fact]
-        public void CancelDuringTheInstallRollsBackTheRunningPackage()
+        public void ProgressShowsTheInstallAndCancelRollsBackTheRunningPackage()
         {
             // A package file that is a pipe holds the install until the driver writes to it.
             string pipe = Path.Combine(_media, "Block.dat");
             Process.Start("mkfifo", "\"" + pipe + "\"").WaitForExit();
             File.AppendAllText(Path.Combine(_media, "MediaSync.msi"), "File=Block.dat\n");
 
-            Wizard(Then(ToOptions, "click:ButtonNext", "panel:_panelProgress", "file:" + Path.Combine(InstallFolder, "MediaSync.ini"),
-                "click:ButtonCancel", "message", "click:Yes", "feed:" + pipe, "panel:_panelSetupCompleteError", "click:ButtonCancel"));
+            string output = Wizard(Then(ToOptions, "click:ButtonNext", "panel:_panelProgress", "file:" + Path.Combine(InstallFolder, "MediaSync.ini"),
+                "text:Label", "click:ButtonCancel", "message", "click:Yes", "feed:" + pipe, "panel:_panelSetupCompleteError", "click:ButtonCancel"));
 
+            // The progress panel shows the installer's progress.
+            Assert.Contains("text Label=Installing GallaVia Media Sync...", output);
             Assert.Equal("", Products);
             Assert.False(File.Exists(Path.Combine(InstallFolder, "MediaSync.ini")));
             string log = SetupLog;
