@@ -13,7 +13,8 @@ namespace Tests.Setup
     /// Steps: <c>panel:NAME</c> waits for the wizard panel; <c>click:NAME|TEXT</c> clicks a button;
     /// <c>message</c> waits for a message box and prints its text; <c>select:COMBO=ITEM</c>;
     /// <c>tick:CHECKBOX=True|False</c>; <c>folder:PATH</c> picks a folder in the open folder dialog;
-    /// <c>file:FILE</c> waits for a file; <c>feed:FILE</c> writes to a pipe; <c>text:NAME</c> prints a control's text. A control is found by its name, type name or text.
+    /// <c>file:FILE</c> waits for a file; <c>feed:FILE</c> writes to a pipe; <c>text:NAME</c> prints a
+    /// control's text; <c>items:COMBO</c> a combo box's items. A control is found by its name, type name or text.
     /// </summary>
     internal static class WizardDriver
     {
@@ -84,7 +85,7 @@ namespace Tests.Setup
 
         private static string Do(Form form, string verb, string name, string value)
         {
-            Control control = verb == "panel" || verb == "message" || verb == "folder" || verb == "feed" || verb == "file" ? null : Named(form, name);
+            Control control = Named(form, name);
             switch (verb)
             {
                 case "panel":

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Tests.AutoUpdate;
 using Xunit;
 
@@ -42,10 +43,7 @@ namespace Tests.Setup
 
         private static string[] Then(string[] first, params string[] next)
         {
-            string[] all = new string[first.Length + next.Length];
-            first.CopyTo(all, 0);
-            next.CopyTo(all, first.Length);
-            return all;
+            return first.Concat(next).ToArray();
         }
 
         [Fact]
