@@ -173,7 +173,10 @@ namespace Tests.App
             {
                 Assert.True(_app.Api.SelectedDevice.CurrentDrive.Internal);
                 CustomComboBox drives = (CustomComboBox)AppFixture.Field(_app.Find<MemoryDrivePane>(), "_ccbDrive");
-                int card = _app.Ui(() => Enumerable.Range(0, drives.Items.Count).First(i => drives[i].ToString() == Language.External));
+                // The pane lists the connected device's drives once it has caught up with the connection.
+                int card = -1;
+                _app.WaitFor(() => (card = _app.Ui(() => Enumerable.Range(0, drives.Items.Count).Where(i => drives[i].ToString() == Language.External
+                    && _app.Api.SelectedDevice.Drives.Contains(((Torrora.UI.MediaSync.Models.DriveInfo)drives[i]).Drive)).DefaultIfEmpty(-1).First())) >= 0, "the device's drives");
 
                 MethodInfo driveChanged = typeof(MemoryDrivePane).GetMethod("OnDriveChanged", BindingFlags.Instance | BindingFlags.NonPublic);
                 _app.Ui(() =>

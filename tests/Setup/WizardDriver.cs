@@ -10,11 +10,11 @@ namespace Tests.Setup
     /// Entry point of Tests.exe when a wizard test starts it as its own process in a media folder:
     /// runs Setup's Main there, as Setup.exe does, while a second thread acts as the user on the
     /// open windows, one argument (step) at a time, and prints what it sees.
-    /// Steps: <c>panel:NAME</c> waits for the wizard panel; <c>click:NAME|TEXT</c> clicks a button;
+    /// Steps: <c>panel:NAME</c> waits until the wizard shows that panel alone; <c>click:NAME|TEXT</c> clicks a button;
     /// <c>message</c> waits for a message box and prints its text; <c>select:COMBO=ITEM</c>;
     /// <c>tick:CHECKBOX=True|False</c>; <c>folder:PATH</c> picks a folder in the open folder dialog;
-    /// <c>file:FILE</c> waits for a file; <c>feed:FILE</c> writes to a pipe; <c>text:NAME</c> prints a
-    /// control's text; <c>items:COMBO</c> a combo box's items. A control is found by its name, type name or text.
+    /// <c>file:FILE</c> waits for a file; <c>feed:FILE</c> writes to a pipe; <c>text:NAME[=START]</c> prints a
+    /// control's text (once it starts so); <c>items:COMBO</c> a combo box's items. A control is found by its name, type name or text.
     /// </summary>
     internal static class WizardDriver
     {
@@ -42,29 +42,28 @@ namespace Tests.Setup
             }
         }
 
-        /// <summary>Retries a step on the open windows until it succeeds (gives a line to print).</summary>
+        /// <summary>Retries a step on the topmost window until it succeeds (gives a line to print).</summary>
         private static string Wait(string step, Func<Form, string> attempt)
         {
             for (int i = 0; i < 600; i++)
             {
-                Form[] forms = Application.OpenForms.Cast<Form>().Where(f => f.Visible).Reverse().ToArray();
-                foreach (Form form in forms)
+                // As for the user, only the topmost window takes the step: a window behind a modal
+                // one would act inside that window's loop, before its result is handled.
+                string seen = null;
+                try
                 {
-                    string seen = null;
-                    try
-                    {
-                        seen = (string)form.Invoke((Func<string>)(() => attempt(form)));
-                    }
-                    catch (ObjectDisposedException)
-                    {
-                    }
-                    catch (InvalidOperationException)
-                    {
-                    }
-                    if (seen != null)
-                    {
-                        return seen;
-                    }
+                    Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+                    seen = form == null ? null : (string)form.Invoke((Func<string>)(() => attempt(form)));
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+                catch (InvalidOperationException)
+                {
+                }
+                if (seen != null)
+                {
+                    return seen;
                 }
                 Thread.Sleep(100);
             }
@@ -89,7 +88,9 @@ namespace Tests.Setup
             switch (verb)
             {
                 case "panel":
-                    return All(form).Any(c => c is UserControl && c.Visible && c.Name == name) ? "panel " + name : null;
+                    // The one panel showing: the welcome panel starts out visible beneath the init panel.
+                    string[] shown = form.Controls.OfType<UserControl>().Where(c => c.Visible).Select(c => c.Name).ToArray();
+                    return shown.Length == 1 && shown[0] == name ? "panel " + name : null;
                 case "message":
                     FieldInfo text = form.GetType().GetField("msgbox_text", Any);
                     return text == null ? null : "message " + text.GetValue(form);
@@ -145,14 +146,21 @@ namespace Tests.Setup
                 case "file":
                     return System.IO.File.Exists(name) ? "file " + name : null;
                 case "feed":
-                    // Lets a package file that is a pipe be read to its end.
-                    System.IO.File.WriteAllText(name, "data");
+                    // Lets a package file that is a pipe be read to its end; the reader may close it
+                    // before the write ends.
+                    try
+                    {
+                        System.IO.File.WriteAllText(name, "data");
+                    }
+                    catch (System.IO.IOException)
+                    {
+                    }
                     return "fed " + name;
                 case "items":
                     ComboBox list = control as ComboBox;
                     return list == null ? null : "items " + string.Join("|", list.Items.Cast<object>());
                 case "text":
-                    return control == null || control.Text == "" ? null : "text " + name + "=" + control.Text;
+                    return control == null || control.Text == "" || !control.Text.StartsWith(value) ? null : "text " + name + "=" + control.Text;
             }
             throw new ArgumentException(verb);
         }

@@ -55,7 +55,8 @@ namespace Tests.Setup
             string output = Wizard("panel:_panelWelcome", "select:Welcome_ComboBoxCountry=Germany", "click:ButtonNext",
                 "panel:_panelLicense", "text:RichTextBox", "click:I accept the terms of the license agreement", "click:ButtonNext",
                 "panel:_panelInstallPreview", "tick:InstallPreview_CheckBoxShortcut=False",
-                "click:InstallPreview_ButtonBrowse", "folder:" + target, "click:OK", "click:ButtonNext",
+                "click:InstallPreview_ButtonBrowse", "folder:" + target, "click:OK",
+                "text:InstallPreview_LabelInstallPath=" + target, "click:ButtonNext",
                 "panel:_panelProgress", "panel:_panelSetupCompleteSuccess", "text:Label", "click:ButtonCancel");
 
             // No server answers: the media's licence for the chosen country.

@@ -91,9 +91,9 @@ namespace Tests.Utilities
             }
             finally
             {
-                if (Directory.Exists(oldOwn))
-                    Directory.Delete(oldOwn, true);
-                Directory.Delete(oldOther, true);
+                // The logger's clean-up pass may still be removing emptied day folders.
+                foreach (string folder in new[] { oldOwn, oldOther })
+                    try { Directory.Delete(folder, true); } catch (DirectoryNotFoundException) { }
             }
         }
 
