@@ -86,7 +86,7 @@ namespace Torrora.Media.Sync
             Progress(DataTransportStatus.StatusMessage.SynchProgress, string.Empty, 0, 0);
 
             string folder = GetManagedFolder(drive);
-            long available = drive.Capacity - drive.ReservedSpace - (FolderSize(drive.VolumePath) - FolderSize(folder));
+            long available = GetAvailableSpace(drive, folder);
             List<MusicTrack> selected = SelectedTracks(playlists);
             List<MusicTrack> tracks = new List<MusicTrack>();
             List<MusicTrack> overflow = new List<MusicTrack>();
@@ -202,11 +202,6 @@ namespace Torrora.Media.Sync
             return new SyncResult(mediaSource, SyncResultStatus.Success, notTransferred);
         }
 
-        private void Progress(DataTransportStatus.StatusMessage message, string fileName, int current, int total)
-        {
-            Api.RaiseSyncProgress(new FileSyncStatusEventArgs(new DataTransportStatus(message), fileName, current, total));
-        }
-
         private string GetTarget(string folder, MusicTrack track)
         {
             string artist = track.IsCompilation ? Strings.Compilations : track.Artist.ArtistName;
@@ -294,11 +289,6 @@ namespace Torrora.Media.Sync
             }
             string result = builder.ToString().Trim(' ', '.');
             return result.Length == 0 ? "_" : result;
-        }
-
-        private static long FolderSize(string folder)
-        {
-            return Directory.Exists(folder) ? Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Sum(file => new FileInfo(file).Length) : 0;
         }
     }
 }

@@ -9,7 +9,6 @@ namespace Torrora.Media.Sync
     using System;
     using System.Collections.Generic;
     using System.IO;
-    using System.Threading;
     using Torrora.Application.Utilities.Constants;
     using Torrora.Application.Utilities.FileSystem;
     using Torrora.Media.Device;
@@ -24,7 +23,6 @@ namespace Torrora.Media.Sync
         private const string ImportedPictureSetting = "IMPORTED_PICTURE";
 
         private readonly PictureImportController _controller;
-        private int _importing;
         private volatile bool _stopRequested;
         private bool _activated;
 
@@ -94,7 +92,7 @@ namespace Torrora.Media.Sync
         /// </summary>
         public bool IsRunning
         {
-            get { return Api.SelectedDevice != null && _importing == 0; }
+            get { return Api.SelectedDevice != null && !IsTransferring; }
         }
 
         public bool IsDestinationDriveAvailable
@@ -236,32 +234,8 @@ namespace Torrora.Media.Sync
             IFolderPath destination = PictureImportPath;
             SettingsFile deviceSettings = PictureService.DeviceSettings;
             _stopRequested = false;
-            Interlocked.Increment(ref _importing);
-            ThreadPool.QueueUserWorkItem(delegate
-            {
-                Api.RaiseSyncStarted();
-                List<FileNotTransferred> failures = new List<FileNotTransferred>();
-                SyncResultStatus status;
-                try
-                {
-                    status = Import(pictures, destination, deviceSettings, info.OverflowAccepted, failures);
-                }
-                catch (UnauthorizedAccessException)
-                {
-                    status = SyncResultStatus.AccessFault;
-                }
-                catch (IOException e)
-                {
-                    status = Api.SelectedDevice == null ? SyncResultStatus.BlackBerryDisconnected : PictureService.IsDiskFull(e) ? SyncResultStatus.DriveFull : SyncResultStatus.Failure;
-                }
-                finally
-                {
-                    Interlocked.Decrement(ref _importing);
-                }
-                Progress(DataTransportStatus.StatusMessage.SyncComplete, null, 0, 0);
-                Api.RaiseSyncCompleted(new SyncResult(mediaSource, status, failures));
-                OnSelectionChanged(EventArgs.Empty);
-            });
+            TransferInBackground(mediaSource, failures => Import(pictures, destination, deviceSettings, info.OverflowAccepted, failures),
+                () => Api.SelectedDevice == null, () => OnSelectionChanged(EventArgs.Empty));
         }
 
         internal override void StopTransfer()
@@ -358,11 +332,6 @@ namespace Torrora.Media.Sync
                 target = Path.Combine(folder, Path.GetFileNameWithoutExtension(name) + " (" + number + ")" + Path.GetExtension(name));
             }
             return target;
-        }
-
-        private void Progress(DataTransportStatus.StatusMessage message, string fileName, int current, int total)
-        {
-            Api.RaiseSyncProgress(new FileSyncStatusEventArgs(new DataTransportStatus(message), fileName, current, total));
         }
     }
 }

@@ -32,7 +32,6 @@ namespace Torrora.Media.Sync
         private SettingsFile _deviceSettings;
         private bool _started;
         private int _adding;
-        private int _syncing;
         private volatile bool _stopRequested;
 
         public PictureService(BBMusicSyncAPI api)
@@ -217,7 +216,7 @@ namespace Torrora.Media.Sync
         /// </summary>
         public bool IsSelectionChanging
         {
-            get { return IsRunning && _syncing == 0; }
+            get { return IsRunning && !IsTransferring; }
         }
 
         public override bool WarnIfNothingToSync
@@ -419,32 +418,8 @@ namespace Torrora.Media.Sync
             }
             bool preserveQuality = RegistryManager.GetPreservePictureQuality();
             _stopRequested = false;
-            Interlocked.Increment(ref _syncing);
-            ThreadPool.QueueUserWorkItem(delegate
-            {
-                Api.RaiseSyncStarted();
-                List<FileNotTransferred> failures = new List<FileNotTransferred>();
-                SyncResultStatus status;
-                try
-                {
-                    status = Transfer(drive, preserveQuality, info.OverflowAccepted, failures);
-                }
-                catch (UnauthorizedAccessException)
-                {
-                    status = SyncResultStatus.AccessFault;
-                }
-                catch (IOException e)
-                {
-                    status = !drive.IsReady ? SyncResultStatus.BlackBerryDisconnected : IsDiskFull(e) ? SyncResultStatus.DriveFull : SyncResultStatus.Failure;
-                }
-                finally
-                {
-                    Interlocked.Decrement(ref _syncing);
-                }
-                Progress(DataTransportStatus.StatusMessage.SyncComplete, null, 0, 0);
-                Api.RaiseSyncCompleted(new SyncResult(mediaSource, status, failures));
-                UpdateMemoryInformation();
-            });
+            TransferInBackground(mediaSource, failures => Transfer(drive, preserveQuality, info.OverflowAccepted, failures),
+                () => !drive.IsReady, UpdateMemoryInformation);
         }
 
         internal override void StopTransfer()
@@ -457,7 +432,7 @@ namespace Torrora.Media.Sync
             Progress(DataTransportStatus.StatusMessage.SynchProgress, null, 0, 0);
             string managedFolder = GetManagedFolder(drive);
             List<PlannedPicture> plan = Plan(managedFolder, preserveQuality);
-            long available = drive.Capacity - drive.ReservedSpace - (GetFolderSize(((GallaViaDriveInfo) drive).VolumePath) - GetFolderSize(managedFolder));
+            long available = GetAvailableSpace(drive, managedFolder);
             long total = 0;
             foreach (PlannedPicture picture in plan)
             {
@@ -564,31 +539,6 @@ namespace Torrora.Media.Sync
                     Directory.Delete(child);
                 }
             }
-        }
-
-        internal static bool IsDiskFull(IOException e)
-        {
-            const int diskFull = unchecked((int) 0x80070070);
-            const int handleDiskFull = unchecked((int) 0x80070027);
-            return e.HResult == diskFull || e.HResult == handleDiskFull;
-        }
-
-        private void Progress(DataTransportStatus.StatusMessage message, string fileName, int current, int total)
-        {
-            Api.RaiseSyncProgress(new FileSyncStatusEventArgs(new DataTransportStatus(message), fileName, current, total));
-        }
-
-        private static long GetFolderSize(string folder)
-        {
-            long size = 0;
-            if (Directory.Exists(folder))
-            {
-                foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
-                {
-                    size += new FileInfo(file).Length;
-                }
-            }
-            return size;
         }
 
         private class PlannedPicture

@@ -12,15 +12,18 @@
 namespace Torrora.Media.Sync
 {
     using System;
+    using System.Collections.Generic;
     using System.IO;
     using System.Threading;
     using Torrora.Media.Device;
     using Torrora.Media.DynamicManageLogic;
     using Torrora.Media.Sync.Events;
+    using Torrora.Media.Transport;
 
     internal abstract class SyncServiceBase : ISyncService
     {
         private EventHandler _selectionChanged;
+        private int _transfers;
 
         protected SyncServiceBase(BBMusicSyncAPI api)
         {
@@ -119,6 +122,61 @@ namespace Torrora.Media.Sync
             });
         }
 
+        /// <summary>
+        /// A transfer started by TransferInBackground has not ended yet.
+        /// </summary>
+        protected bool IsTransferring
+        {
+            get { return _transfers != 0; }
+        }
+
+        /// <summary>
+        /// Runs a transfer on a worker thread between SyncStarted and SyncCompleted. Denied access
+        /// ends it as an access fault; another file error as the device gone (when disconnected
+        /// says so), a full disk or a failure. completed runs last.
+        /// </summary>
+        protected void TransferInBackground(MediaSource mediaSource, Func<List<FileNotTransferred>, SyncResultStatus> transfer, Func<bool> disconnected, Action completed)
+        {
+            Interlocked.Increment(ref _transfers);
+            ThreadPool.QueueUserWorkItem(delegate
+            {
+                Api.RaiseSyncStarted();
+                List<FileNotTransferred> failures = new List<FileNotTransferred>();
+                SyncResultStatus status;
+                try
+                {
+                    status = transfer(failures);
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    status = SyncResultStatus.AccessFault;
+                }
+                catch (IOException e)
+                {
+                    status = disconnected() ? SyncResultStatus.BlackBerryDisconnected : IsDiskFull(e) ? SyncResultStatus.DriveFull : SyncResultStatus.Failure;
+                }
+                finally
+                {
+                    Interlocked.Decrement(ref _transfers);
+                }
+                Progress(DataTransportStatus.StatusMessage.SyncComplete, null, 0, 0);
+                Api.RaiseSyncCompleted(new SyncResult(mediaSource, status, failures));
+                completed();
+            });
+        }
+
+        private static bool IsDiskFull(IOException e)
+        {
+            const int diskFull = unchecked((int) 0x80070070);
+            const int handleDiskFull = unchecked((int) 0x80070027);
+            return e.HResult == diskFull || e.HResult == handleDiskFull;
+        }
+
+        protected void Progress(DataTransportStatus.StatusMessage message, string fileName, int current, int total)
+        {
+            Api.RaiseSyncProgress(new FileSyncStatusEventArgs(new DataTransportStatus(message), fileName, current, total));
+        }
+
         protected string GetManagedFolder(IGallaViaDriveInfo drive)
         {
             return ManagedMedia.GetFolder(drive, ManagedFolderName);
@@ -161,6 +219,15 @@ namespace Torrora.Media.Sync
         }
 
         internal MemoryBarInformation LastMemoryInformation { get; private set; }
+
+        /// <summary>
+        /// Bytes this service may fill on the drive: its capacity less the reserved space and what
+        /// the files outside the managed folder take.
+        /// </summary>
+        protected static long GetAvailableSpace(IGallaViaDriveInfo drive, string managedFolder)
+        {
+            return drive.Capacity - drive.ReservedSpace - (GetFolderSize(((GallaViaDriveInfo) drive).VolumePath) - GetFolderSize(managedFolder));
+        }
 
         private static long GetFolderSize(string folder)
         {
