@@ -159,7 +159,7 @@ namespace Torrora.Media.Sync
                         throw new DeviceConnectException(UsbFailureReason.NotInMassStorageMode);
                     }
                     uint pin = device.GetPIN();
-                    connected = new GallaViaInfo(pin, info.GetModel(), ToEncryptionState(info.GetEncryptionState()), drives, GetDeviceSettingsPath(pin));
+                    connected = new GallaViaInfo(pin, info.GetModel(), ToEncryptionState(info.GetEncryptionState()), drives, GetDeviceSettingsPath(pin, ConstantFileNames.SettingsFilename));
                 }
                 catch (COMException e)
                 {
@@ -215,9 +215,12 @@ namespace Torrora.Media.Sync
             }
         }
 
-        private static string GetDeviceSettingsPath(uint pin)
+        /// <summary>
+        /// A settings file of the device with this PIN, in its folder under the application data.
+        /// </summary>
+        internal static string GetDeviceSettingsPath(uint pin, string fileName)
         {
-            return Path.Combine(Path.Combine(ConstantFolders.ApplicationData.ToString(), pin.ToString("X8")), ConstantFileNames.SettingsFilename);
+            return Path.Combine(Path.Combine(ConstantFolders.ApplicationData.ToString(), pin.ToString("X8")), fileName);
         }
 
         /// <summary>

@@ -398,8 +398,7 @@ namespace Torrora.Media.Sync
             {
                 return null;
             }
-            string folder = Path.Combine(ConstantFolders.ApplicationData.ToString(), ((GallaViaInfo) device).Pin.ToString("X8"));
-            return new SettingsFile(Path.Combine(folder, MusicSettingsName + ConstantFileExtensions.ExtensionDot + ConstantFileExtensions.Settings));
+            return new SettingsFile(BBMusicSyncAPI.GetDeviceSettingsPath(((GallaViaInfo) device).Pin, MusicSettingsName + ConstantFileExtensions.ExtensionDot + ConstantFileExtensions.Settings));
         }
     }
 }

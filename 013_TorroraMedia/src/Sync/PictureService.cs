@@ -265,7 +265,7 @@ namespace Torrora.Media.Sync
             }
             lock (_lock)
             {
-                _deviceSettings = new SettingsFile(Path.Combine(Path.Combine(ConstantFolders.ApplicationData.ToString(), ((GallaViaInfo) device).Pin.ToString("X8")), ConstantFileNames.MediaSyncLibraryFileName));
+                _deviceSettings = new SettingsFile(BBMusicSyncAPI.GetDeviceSettingsPath(((GallaViaInfo) device).Pin, ConstantFileNames.MediaSyncLibraryFileName));
                 _selectedPictureLists.Clear();
                 foreach (string folder in GetList(_deviceSettings, SelectedPictureFolderSetting))
                 {
