@@ -89,11 +89,7 @@ namespace Tests.App
         /// <summary>Writes a device folder; the stand-in attaches it.</summary>
         public void AddDevice(string name, uint pin, params string[] lines)
         {
-            string folder = Path.Combine(Root, name);
-            Directory.CreateDirectory(Path.Combine(folder, "internal"));
-            Directory.CreateDirectory(Path.Combine(folder, "card"));
-            File.WriteAllLines(Path.Combine(folder, "device.txt"),
-                new[] { "pin=" + pin.ToString("X8"), "model=9700", "capacity.internal=64M", "capacity.card=1G" }.Concat(lines).ToArray());
+            Tests.Media.DeviceConnectionTests.WriteDevice(Path.Combine(Root, name), pin, new[] { "model=9700", "capacity.internal=64M", "capacity.card=1G" }.Concat(lines));
         }
 
         /// <summary>

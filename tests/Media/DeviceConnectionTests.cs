@@ -285,8 +285,8 @@ namespace Tests.Media
         }
 
         /// <summary>
-        /// A device folder with both volumes and its descriptor (written last); the engine's
-        /// settings for that PIN are removed so the device is new to this computer.
+        /// A device folder with both volumes and its descriptor; the engine's settings for that
+        /// PIN are removed so the device is new to this computer.
         /// </summary>
         private string AddDevice(string name, uint pin, params string[] lines)
         {
@@ -296,12 +296,29 @@ namespace Tests.Media
                 Directory.Delete(settings, true);
             }
             string folder = Path.Combine(_root, name);
+            WriteDevice(folder, pin, lines);
+            return folder;
+        }
+
+        /// <summary>
+        /// A device folder of the device stand-in: both volumes, then the descriptor, written
+        /// last and whole (replacing one already there), so the stand-in reads it as it is.
+        /// </summary>
+        internal static void WriteDevice(string folder, uint pin, IEnumerable<string> lines)
+        {
             Directory.CreateDirectory(Path.Combine(folder, "internal"));
             Directory.CreateDirectory(Path.Combine(folder, "card"));
             string temp = Path.Combine(folder, "device.tmp");
+            string descriptor = Path.Combine(folder, "device.txt");
             File.WriteAllLines(temp, new[] { "pin=" + pin.ToString("X8") }.Concat(lines).ToArray());
-            File.Move(temp, Path.Combine(folder, "device.txt"));
-            return folder;
+            if (File.Exists(descriptor))
+            {
+                File.Replace(temp, descriptor, null);
+            }
+            else
+            {
+                File.Move(temp, descriptor);
+            }
         }
     }
 }

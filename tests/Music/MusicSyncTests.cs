@@ -364,11 +364,9 @@ namespace Tests.Music
         /// </summary>
         private void Connect(params string[] lines)
         {
-            string descriptor = Path.Combine(_device, "device.txt");
-            if (!File.Exists(descriptor))
+            if (!File.Exists(Path.Combine(_device, "device.txt")))
             {
-                File.WriteAllLines(descriptor + ".tmp", new[] { "pin=" + Pin.ToString("X8"), "model=9700" }.Concat(lines).ToArray());
-                File.Move(descriptor + ".tmp", descriptor);
+                Tests.Media.DeviceConnectionTests.WriteDevice(_device, Pin, new[] { "model=9700" }.Concat(lines));
             }
             _api = BBMusicSyncAPI.Instance;
             _service = _api.GetService<IMusicService>();

@@ -269,10 +269,7 @@ namespace Tests.Pictures
         {
             if (!File.Exists(Path.Combine(_device, "device.txt")))
             {
-                Directory.CreateDirectory(Path.Combine(_device, "internal"));
-                Directory.CreateDirectory(Path.Combine(_device, "card"));
-                File.WriteAllLines(Path.Combine(_device, "device.tmp"), new[] { "pin=" + Pin.ToString("X8"), "model=9700" }.Concat(descriptor).ToArray());
-                File.Move(Path.Combine(_device, "device.tmp"), Path.Combine(_device, "device.txt"));
+                Tests.Media.DeviceConnectionTests.WriteDevice(_device, Pin, new[] { "model=9700" }.Concat(descriptor));
             }
             _api = BBMusicSyncAPI.Instance;
             _api.DeviceConnectionFinished += (sender, e) => _events.Add("DeviceConnectionFinished");
