@@ -34,7 +34,6 @@ namespace Torrora.Media.Sync
         private const string DeviceInvalidNameCharacters = "\\/:*?\"<>|";
 
         private int _syncRunning;
-        private volatile bool _stopRequested;
 
         public override void ExecuteSync(SyncInfo info, MediaSource mediaSource)
         {
@@ -48,7 +47,7 @@ namespace Torrora.Media.Sync
             {
                 return;
             }
-            _stopRequested = false;
+            StopRequested = false;
             List<MusicPlaylist> playlists;
             List<MusicTrack> libraryTracks;
             lock (_lock)
@@ -72,11 +71,6 @@ namespace Torrora.Media.Sync
             });
             thread.IsBackground = true;
             thread.Start();
-        }
-
-        internal override void StopTransfer()
-        {
-            _stopRequested = true;
         }
 
         private SyncResult RunSync(SyncInfo info, MediaSource mediaSource, GallaViaDriveInfo drive, List<MusicPlaylist> playlists, List<MusicTrack> libraryTracks)
@@ -142,7 +136,7 @@ namespace Torrora.Media.Sync
             {
                 MusicTrack track = toCopy[i];
                 string fileName = Path.GetFileName(track.FilePath);
-                if (_stopRequested)
+                if (StopRequested)
                 {
                     status = SyncResultStatus.Failure;
                     break;

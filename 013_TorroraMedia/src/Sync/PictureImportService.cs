@@ -23,7 +23,6 @@ namespace Torrora.Media.Sync
         private const string ImportedPictureSetting = "IMPORTED_PICTURE";
 
         private readonly PictureImportController _controller;
-        private volatile bool _stopRequested;
         private bool _activated;
 
         public PictureImportService(BBMusicSyncAPI api)
@@ -233,14 +232,9 @@ namespace Torrora.Media.Sync
             List<IPicture> pictures = new List<IPicture>(IsAllPicturesImport ? GetAllPicturesOnDevice() : _controller.NewPicturesForImport);
             IFolderPath destination = PictureImportPath;
             SettingsFile deviceSettings = PictureService.DeviceSettings;
-            _stopRequested = false;
+            StopRequested = false;
             TransferInBackground(mediaSource, failures => Import(pictures, destination, deviceSettings, info.OverflowAccepted, failures),
                 () => Api.SelectedDevice == null, () => OnSelectionChanged(EventArgs.Empty));
-        }
-
-        internal override void StopTransfer()
-        {
-            _stopRequested = true;
         }
 
         private SyncResultStatus Import(List<IPicture> pictures, IFolderPath destination, SettingsFile deviceSettings, bool overflowAccepted, List<FileNotTransferred> failures)
@@ -268,7 +262,7 @@ namespace Torrora.Media.Sync
             long used = 0;
             for (int i = 0; i < pictures.Count; i++)
             {
-                if (_stopRequested)
+                if (StopRequested)
                 {
                     status = SyncResultStatus.UserCancelled;
                     break;

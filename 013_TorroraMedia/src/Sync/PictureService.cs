@@ -32,7 +32,6 @@ namespace Torrora.Media.Sync
         private SettingsFile _deviceSettings;
         private bool _started;
         private int _adding;
-        private volatile bool _stopRequested;
 
         public PictureService(BBMusicSyncAPI api)
             : base(api)
@@ -417,14 +416,9 @@ namespace Torrora.Media.Sync
                 throw new DriveNotReadyException("No drive of a device to sync pictures to.");
             }
             bool preserveQuality = RegistryManager.GetPreservePictureQuality();
-            _stopRequested = false;
+            StopRequested = false;
             TransferInBackground(mediaSource, failures => Transfer(drive, preserveQuality, info.OverflowAccepted, failures),
                 () => !drive.IsReady, UpdateMemoryInformation);
-        }
-
-        internal override void StopTransfer()
-        {
-            _stopRequested = true;
         }
 
         private SyncResultStatus Transfer(IGallaViaDriveInfo drive, bool preserveQuality, bool overflowAccepted, List<FileNotTransferred> failures)
@@ -475,7 +469,7 @@ namespace Torrora.Media.Sync
 
             for (int i = 0; i < fitting.Count; i++)
             {
-                if (_stopRequested)
+                if (StopRequested)
                 {
                     return SyncResultStatus.UserCancelled;
                 }

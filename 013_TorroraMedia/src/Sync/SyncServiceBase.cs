@@ -24,6 +24,7 @@ namespace Torrora.Media.Sync
     {
         private EventHandler _selectionChanged;
         private int _transfers;
+        private volatile bool _stopRequested;
 
         protected SyncServiceBase(BBMusicSyncAPI api)
         {
@@ -65,8 +66,18 @@ namespace Torrora.Media.Sync
         /// <summary>
         /// Cancels a sync run of this service.
         /// </summary>
-        internal virtual void StopTransfer()
+        internal void StopTransfer()
         {
+            _stopRequested = true;
+        }
+
+        /// <summary>
+        /// StopTransfer was called since the running sync began; a sync clears it when it starts.
+        /// </summary>
+        protected bool StopRequested
+        {
+            get { return _stopRequested; }
+            set { _stopRequested = value; }
         }
 
         /// <summary>
