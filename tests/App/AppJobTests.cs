@@ -60,13 +60,18 @@ namespace Tests.App
         }
 
         [Fact]
-        public void PasswordIsAskedAndSubmitted()
+        public void PasswordIsAskedAgainAfterAWrongOneAndSubmitted()
         {
-            _app.AddDevice("locked", NextPin(), "password=secret");
+            _app.AddDevice("locked", NextPin(), "password=secret", "maxattempts=3");
             try
             {
-                _app.WaitFor(() => _app.Find<PasswordPane>() != null, "password pane");
-                PasswordPane pane = _app.Find<PasswordPane>();
+                PasswordPane pane = PasswordPrompt(1);
+                _app.Ui(() => ((TextBox)AppFixture.Field(pane, "_txtPassword")).Text = "wrong");
+                _app.Click((Control)AppFixture.Field(pane, "_btnSubmit"));
+                // The window is still busy (as while it paints the overlay) when the device asks again.
+                _app.Form.BeginInvoke((Action)(() => System.Threading.Thread.Sleep(1000)));
+
+                PasswordPrompt(2);
                 _app.Ui(() => ((TextBox)AppFixture.Field(pane, "_txtPassword")).Text = "secret");
                 _app.Click((Control)AppFixture.Field(pane, "_btnSubmit"));
 
@@ -249,6 +254,21 @@ namespace Tests.App
         private void WaitForTitle(string deviceName)
         {
             _app.WaitFor(() => _app.Ui(() => _app.Form.Text) == Language.MediaSyncTitle + " - " + deviceName, "title with " + deviceName);
+        }
+
+        /// <summary>
+        /// Waits until the password page is the page shown (a hidden page still says Visible under
+        /// Mono) and asks for the given attempt of 3; returns its pane.
+        /// </summary>
+        private PasswordPane PasswordPrompt(int attempt)
+        {
+            GlobalStatusPane status = _app.Find<GlobalStatusPane>();
+            CustomTabControl pages = (CustomTabControl)AppFixture.Field(status, "_tabDeviceStatus");
+            PasswordPane pane = (PasswordPane)AppFixture.Field(status, "_panePassword");
+            Label label = (Label)AppFixture.Field(pane, "_lblEnterDevicePassword");
+            string text = string.Format(Language.PasswordLabel + " (" + Language.PasswordAttemptsLabel + ")", attempt, 3);
+            _app.WaitFor(() => _app.Ui(() => pages.SelectedTab == pane.Parent && label.Text == text), "password page asking for attempt " + attempt);
+            return pane;
         }
     }
 }

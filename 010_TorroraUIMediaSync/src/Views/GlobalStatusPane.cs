@@ -40,6 +40,11 @@ namespace Torrora.UI.MediaSync.Views
 		/// switch.
 		/// </summary>
 		private int _tabSwitchDelay;
+		/// <summary>
+		/// The page last asked for; off the UI thread the switch to it is only queued, so the
+		/// selected page can still be the one before.
+		/// </summary>
+		private CustomTabPage _shownTab;
 
 		#endregion
 
@@ -194,12 +199,12 @@ namespace Torrora.UI.MediaSync.Views
 
 		private void ShowView(CustomTabPage page)
 		{
-			// If the page is already showing, nothing happens and the pending delay is kept for
-			// the next real switch. Example: with TabSwitchDelay set to 500 and the status page
+			// If the page is already showing or asked for, nothing happens and the pending delay
+			// is kept for the next real switch. Example: with TabSwitchDelay set to 500 and the status page
 			// selected, ShowView(ActiveView.Progress) blocks the calling thread for 500 ms,
 			// selects the progress page, then sets the delay to 0, so a following
 			// ShowView(ActiveView.Retry) switches at once.
-			CustomTabPage tab = _tabDeviceStatus.SelectedTab;
+			CustomTabPage tab = _shownTab;
 
 			if (page != tab)
 			{
@@ -207,6 +212,7 @@ namespace Torrora.UI.MediaSync.Views
 				System.Threading.Thread.Sleep(_tabSwitchDelay);
 
 				// Switch to the new tab
+				_shownTab = page;
 				InvokeHandler(delegate { _tabDeviceStatus.SelectedTab = page; });
 
 				// Reset the tab switch delay to 0ms
