@@ -38,7 +38,7 @@ namespace Torrora.UI.MediaSync.Views
 			this._tlpGlobalStatus.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
 			this._tlpGlobalStatus.ColumnCount = 2;
 			this._tlpGlobalStatus.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-			this._tlpGlobalStatus.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+			this._tlpGlobalStatus.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
 			this._tlpGlobalStatus.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 20F));
 			this._tlpGlobalStatus.Controls.Add(this._tabDeviceStatus, 1, 0);
 			this._tlpGlobalStatus.Controls.Add(this._paneDevice, 0, 0);

@@ -156,7 +156,7 @@ namespace Torrora.UI.MediaSync.Views
             this.tableLayoutPanel1.AutoSize = true;
             this.tableLayoutPanel1.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             this.tableLayoutPanel1.ColumnCount = 3;
-            this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+            this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
             this.tableLayoutPanel1.Controls.Add(this._btnYes, 1, 2);
@@ -164,6 +164,7 @@ namespace Torrora.UI.MediaSync.Views
             this.tableLayoutPanel1.Controls.Add(this._lblQuestion, 0, 1);
             this.tableLayoutPanel1.Controls.Add(this._lblStatement, 0, 0);
             this.tableLayoutPanel1.Location = new System.Drawing.Point(56, 29);
+            this.tableLayoutPanel1.MinimumSize = new System.Drawing.Size(600, 0);
             this.tableLayoutPanel1.Name = "tableLayoutPanel1";
             this.tableLayoutPanel1.RowCount = 3;
             this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle());

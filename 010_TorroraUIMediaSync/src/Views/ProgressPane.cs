@@ -407,7 +407,7 @@ namespace Torrora.UI.MediaSync.Views
             // ProgressPane
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.AutoSize = true;
             this.Controls.Add(this.tblMainLayout);
             this.Name = "ProgressPane";
