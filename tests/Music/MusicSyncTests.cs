@@ -233,6 +233,24 @@ namespace Tests.Music
         }
 
         [Fact]
+        public void PlaylistsOfTheSameNameGetAFileEach()
+        {
+            Song("a.mp3", "Alpha", "Ann", "First", 100);
+            Song("b.mp3", "Beta", "Bob", "Second", 100);
+            ITunes(new[] { "a.mp3", "b.mp3" }, new[] { "Mix:1", "Mix:2" });
+            Connect();
+            _service.Activate();
+            Take(_refreshed);
+            _service.AddPlaylistForSync(_service.GetPlaylists()[0]);
+            _service.AddPlaylistForSync(_service.GetPlaylists()[1]);
+
+            _service.ExecuteSync(new SyncInfo(false, false), MediaSource.Music);
+            Assert.Equal(SyncResultStatus.Success, Take(_results).Status);
+            Assert.Equal(new[] { "Ann/First/a.mp3" }, File.ReadAllLines(Path.Combine(DeviceMusic, "Mix.m3u")));
+            Assert.Equal(new[] { "Bob/Second/b.mp3" }, File.ReadAllLines(Path.Combine(DeviceMusic, "Mix (2).m3u")));
+        }
+
+        [Fact]
         public void SelectionThatDoesNotFitAsksThenSyncsWhatFits()
         {
             Song("a.mp3", "Alpha", "Ann", "First", 20000);
@@ -301,19 +319,30 @@ namespace Tests.Music
         }
 
         [Fact]
-        public void DeleteRemovesOnlyTheMusicTheEnginePutThere()
+        public void DeleteRemovesOnlyTheMusicTheEnginePutThereAndThePicturesFiguresFollow()
         {
             Directory.CreateDirectory(DeviceMusic);
-            File.WriteAllBytes(Path.Combine(DeviceMusic, "x.mp3"), new byte[10]);
+            File.WriteAllBytes(Path.Combine(DeviceMusic, "x.mp3"), new byte[1000]);
             File.WriteAllBytes(Path.Combine(_device, "internal", "home", "user", "mine.mp3"), new byte[10]);
             Connect();
             ManualResetEvent deleted = new ManualResetEvent(false);
             _service.MediaDeleteCompleted += (s, e) => deleted.Set();
+            BlockingCollection<long> pictureUsedSizes = new BlockingCollection<long>();
+            _api.GetService<IPictureService>().MemoryInformationChanged += (s, e) =>
+            {
+                if (!e.IsUpdating && e.MemoryInformation != null)
+                {
+                    pictureUsedSizes.Add(e.MemoryInformation.UsedSize);
+                }
+            };
 
             _service.DeleteManagedMediaInBackground(_api.SelectedDevice.CurrentDrive, MediaSource.Music);
             Assert.True(deleted.WaitOne(10000));
             Assert.False(Directory.Exists(DeviceMusic));
             Assert.True(File.Exists(Path.Combine(_device, "internal", "home", "user", "mine.mp3")));
+            while (Take(pictureUsedSizes) >= 1000)
+            {
+            }
         }
 
         [Fact]

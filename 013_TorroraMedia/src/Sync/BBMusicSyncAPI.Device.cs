@@ -299,7 +299,7 @@ namespace Torrora.Media.Sync
             UpdateMemoryInformation();
         }
 
-        private void UpdateMemoryInformation()
+        internal void UpdateMemoryInformation()
         {
             foreach (ISyncService service in _services.Values)
             {

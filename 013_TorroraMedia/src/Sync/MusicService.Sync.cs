@@ -178,13 +178,14 @@ namespace Torrora.Media.Sync
                     WriteAlbumArt(album.Key, album);
                 }
                 Progress(DataTransportStatus.StatusMessage.UpdatingPlaylists, string.Empty, 0, 0);
+                HashSet<string> written = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
                 foreach (MusicPlaylist playlist in playlists)
                 {
-                    WritePlaylist(folder, playlist.Name, playlist.Tracks.Where(tracks.Contains), targets);
+                    WritePlaylist(folder, playlist.Name, playlist.Tracks.Where(tracks.Contains), targets, written);
                 }
                 if (autofill.Count > 0)
                 {
-                    WritePlaylist(folder, Strings.AutofillTrack, autofill.Where(tracks.Contains), targets);
+                    WritePlaylist(folder, Strings.AutofillTrack, autofill.Where(tracks.Contains), targets, written);
                 }
             }
             catch (IOException)
@@ -258,7 +259,11 @@ namespace Torrora.Media.Sync
             }
         }
 
-        private static void WritePlaylist(string folder, string name, IEnumerable<MusicTrack> tracks, Dictionary<MusicTrack, string> targets)
+        /// <summary>
+        /// Writes one playlist file; a name already written (the device does not tell case apart)
+        /// gets " (2)", " (3)" and so on.
+        /// </summary>
+        private static void WritePlaylist(string folder, string name, IEnumerable<MusicTrack> tracks, Dictionary<MusicTrack, string> targets, HashSet<string> written)
         {
             List<string> lines = new List<string>();
             foreach (MusicTrack track in tracks)
@@ -267,7 +272,12 @@ namespace Torrora.Media.Sync
             }
             if (lines.Count > 0)
             {
-                File.WriteAllLines(DevicePlaylistFile.GetPath(folder, DeviceName(name)), lines.ToArray(), new UTF8Encoding(false));
+                string fileName = DeviceName(name);
+                for (int n = 2; !written.Add(fileName); n++)
+                {
+                    fileName = DeviceName(name) + " (" + n + ")";
+                }
+                File.WriteAllLines(DevicePlaylistFile.GetPath(folder, fileName), lines.ToArray(), new UTF8Encoding(false));
             }
         }
 

@@ -117,7 +117,7 @@ namespace Torrora.Media.Sync
 
         /// <summary>
         /// Deletes, on a worker thread, everything this service put on the drive, then tells
-        /// MediaDeleteCompleted and the new memory figures.
+        /// MediaDeleteCompleted and the new memory figures of every service.
         /// </summary>
         public void DeleteManagedMediaInBackground(IGallaViaDriveInfo drive, MediaSource source)
         {
@@ -129,7 +129,7 @@ namespace Torrora.Media.Sync
                     Directory.Delete(folder, true);
                 }
                 EventRaiser.Raise(MediaDeleteCompleted, this);
-                UpdateMemoryInformation();
+                Api.UpdateMemoryInformation();
             });
         }
 
