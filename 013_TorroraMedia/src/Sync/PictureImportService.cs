@@ -232,7 +232,6 @@ namespace Torrora.Media.Sync
             List<IPicture> pictures = new List<IPicture>(IsAllPicturesImport ? GetAllPicturesOnDevice() : _controller.NewPicturesForImport);
             IFolderPath destination = PictureImportPath;
             SettingsFile deviceSettings = PictureService.DeviceSettings;
-            StopRequested = false;
             TransferInBackground(mediaSource, failures => Import(pictures, destination, deviceSettings, info.OverflowAccepted, failures),
                 () => Api.SelectedDevice == null, () => OnSelectionChanged(EventArgs.Empty));
         }

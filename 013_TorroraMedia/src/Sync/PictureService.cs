@@ -416,7 +416,6 @@ namespace Torrora.Media.Sync
                 throw new DriveNotReadyException("No drive of a device to sync pictures to.");
             }
             bool preserveQuality = RegistryManager.GetPreservePictureQuality();
-            StopRequested = false;
             TransferInBackground(mediaSource, failures => Transfer(drive, preserveQuality, info.OverflowAccepted, failures),
                 () => !drive.IsReady, UpdateMemoryInformation);
         }

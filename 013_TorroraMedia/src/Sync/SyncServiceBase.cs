@@ -142,12 +142,13 @@ namespace Torrora.Media.Sync
         }
 
         /// <summary>
-        /// Runs a transfer on a worker thread between SyncStarted and SyncCompleted. Denied access
-        /// ends it as an access fault; another file error as the device gone (when disconnected
-        /// says so), a full disk or a failure. completed runs last.
+        /// Clears StopRequested, then runs a transfer on a worker thread between SyncStarted and
+        /// SyncCompleted. Denied access ends it as an access fault; another file error as the
+        /// device gone (when disconnected says so), a full disk or a failure. completed runs last.
         /// </summary>
         protected void TransferInBackground(MediaSource mediaSource, Func<List<FileNotTransferred>, SyncResultStatus> transfer, Func<bool> disconnected, Action completed)
         {
+            StopRequested = false;
             Interlocked.Increment(ref _transfers);
             ThreadPool.QueueUserWorkItem(delegate
             {
