@@ -163,14 +163,7 @@ namespace Tests.Music
             Connect();
             _service.Activate();
             Take(_refreshed);
-            BlockingCollection<long> syncSizes = new BlockingCollection<long>();
-            _service.MemoryInformationChanged += (s, e) =>
-            {
-                if (!e.IsUpdating && e.MemoryInformation != null)
-                {
-                    syncSizes.Add(e.MemoryInformation.SyncSize);
-                }
-            };
+            BlockingCollection<long> syncSizes = Figures(_service, m => m.SyncSize);
 
             _service.DisableSelectionChanges();
             _service.AddPlaylistForSync(_service.GetPlaylists()[0]);
@@ -327,14 +320,7 @@ namespace Tests.Music
             Connect();
             ManualResetEvent deleted = new ManualResetEvent(false);
             _service.MediaDeleteCompleted += (s, e) => deleted.Set();
-            BlockingCollection<long> pictureUsedSizes = new BlockingCollection<long>();
-            _api.GetService<IPictureService>().MemoryInformationChanged += (s, e) =>
-            {
-                if (!e.IsUpdating && e.MemoryInformation != null)
-                {
-                    pictureUsedSizes.Add(e.MemoryInformation.UsedSize);
-                }
-            };
+            BlockingCollection<long> pictureUsedSizes = Figures(_api.GetService<IPictureService>(), m => m.UsedSize);
 
             _service.DeleteManagedMediaInBackground(_api.SelectedDevice.CurrentDrive, MediaSource.Music);
             Assert.True(deleted.WaitOne(10000));
@@ -499,6 +485,20 @@ namespace Tests.Music
             }
             xml.Append("</array></dict></plist>");
             File.WriteAllText(Path.Combine(_music, "iTunes", ConstantFileNames.ITunesDefaultLibraryFilename), xml.ToString());
+        }
+
+        /// <summary>One figure of each set of memory figures the service tells once computed.</summary>
+        private static BlockingCollection<long> Figures(ISyncService service, Func<Torrora.Media.Device.IMemoryBarInformation, long> figure)
+        {
+            BlockingCollection<long> figures = new BlockingCollection<long>();
+            service.MemoryInformationChanged += (s, e) =>
+            {
+                if (!e.IsUpdating && e.MemoryInformation != null)
+                {
+                    figures.Add(figure(e.MemoryInformation));
+                }
+            };
+            return figures;
         }
 
         private static T Take<T>(BlockingCollection<T> items)
