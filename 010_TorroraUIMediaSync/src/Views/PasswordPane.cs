@@ -41,6 +41,8 @@ namespace Torrora.UI.MediaSync.Views
             // typed.
             _btnSubmit.Enabled = false;
             _ttHelp = new ToolTip();
+            // The AutoSize table grows once its label's font and text are set; place it again then.
+            this.tableLayoutPanel1.SizeChanged += delegate { this.OnResize(EventArgs.Empty); };
         }
 
         /// <summary>
