@@ -3,6 +3,8 @@
  * checks ask whether a state has a direct edge to another state, or reaches it through a chain of
  * edges, skipping edges that point back to the same state.
  */
+using System.Collections.Generic;
+
 namespace Torrora.Application.Tasks.States
 {
     public abstract class StateMachineDefinition
@@ -21,12 +23,20 @@ namespace Torrora.Application.Tasks.States
 
         public bool CanEventuallyTransitionFromTo(State current, State desiredState)
         {
+            return CanEventuallyTransitionFromTo(current, desiredState, new HashSet<State>());
+        }
+
+        private bool CanEventuallyTransitionFromTo(State current, State desiredState, HashSet<State> visited)
+        {
+            if (!visited.Add(current))
+                return false;
+
             foreach (var transition in current.Transitions)
             {
                 if (transition == desiredState)
                     return true;
 
-                if (transition != current && CanEventuallyTransitionFromTo(transition, desiredState))
+                if (transition != current && CanEventuallyTransitionFromTo(transition, desiredState, visited))
                     return true;
             }
 
