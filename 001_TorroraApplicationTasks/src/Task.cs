@@ -34,6 +34,8 @@ namespace Torrora.Application.Tasks
         private readonly string _name;
         private object _result;
         private TimeSpan _currentMaxDelay;
+        private bool _cancelInvoked;
+        private int _delayRunQueued;
 
         public TaskExceptionDelegate ExceptionDelegate
         {
@@ -303,8 +305,9 @@ namespace Torrora.Application.Tasks
             // then sets the flag and cancels the children before the delegate runs.
             lock (_cancellingLock)
             {
-                if (_isCancelRequested)
+                if (_isCancelRequested || _cancelInvoked)
                     return;
+                _cancelInvoked = true;
             }
 
             base.Cancel();
@@ -449,6 +452,7 @@ namespace Torrora.Application.Tasks
             _currentMaxDelay = delay;
             _delayTimer.Interval = Constants.TaskDelayInterval;
             _delayTimer.AutoReset = true;
+            Interlocked.Exchange(ref _delayRunQueued, 0);
             _delayTimer.Start();
         }
 
@@ -460,13 +464,14 @@ namespace Torrora.Application.Tasks
             if (IsCancelRequested || _currentMaxDelay.TotalSeconds <= 0)
             {
                 _currentMaxDelay = TimeSpan.FromSeconds(0);
-                // The timer is stopped before queueing, so an auto-resetting timer queues Run only
-                // once.
+                // The timer is stopped and a flag guards the queueing, so an auto-resetting timer
+                // queues Run only once.
                 _delayTimer.Stop();
-                ThreadPool.QueueUserWorkItem((unused) =>
-                {
-                    Run();
-                });
+                if (Interlocked.Exchange(ref _delayRunQueued, 1) == 0)
+                    ThreadPool.QueueUserWorkItem((unused) =>
+                    {
+                        Run();
+                    });
             }
             else
             {
