@@ -178,13 +178,13 @@ namespace Torrora.UI.Components
             set
             {
                 _buttonGroup = value;
-                // The group hover image replaces only the default hover image. Every other case,
-                // including a custom hover image or clearing the group, resets to the default.
+                // The group hover image replaces only the default hover image. Clearing the group
+                // restores the default from the group image, and a custom hover image is kept.
                 if (_buttonGroup != null && HoverBackgroundImage == _defaultHoverImage)
                 {
                     HoverBackgroundImage = _defaultHoverGroupImage;
                 }
-                else
+                else if (_buttonGroup == null && HoverBackgroundImage == _defaultHoverGroupImage)
                 {
                     HoverBackgroundImage = _defaultHoverImage;
                 }
