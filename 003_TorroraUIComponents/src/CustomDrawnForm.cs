@@ -25,8 +25,8 @@ namespace Torrora.UI.Components
                 case 0x00A0://WM_NCMOUSEMOVE
                     WndProcOnNCMouseMove(ref m); 
                     break;
-                case 0x02A3://WM_MOUSELEAVE
-                    // The message commented as WM_MOUSELEAVE is sent to the OnNCMouseLeave hook.
+                case 0x02A2://WM_NCMOUSELEAVE
+                    // The message commented as WM_NCMOUSELEAVE is sent to the OnNCMouseLeave hook.
                     WndProcOnNCMouseLeave(ref m); 
                     break;
                 default: 
