@@ -43,6 +43,10 @@ namespace Torrora.UI.Components
             int nHeightEllipse // height of ellipse
         );
 
+        [DllImport("Gdi32.dll", EntryPoint = "DeleteObject")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         public override Font Font
         {
             // Always returns the theme default, whatever was last assigned.
@@ -103,7 +107,14 @@ namespace Torrora.UI.Components
             {
                 // The region is rebuilt from the new client size on every resize. With the default
                 // corners, the ellipse is 5 by 5.
-                Region = Region.FromHrgn(CreateRoundRectRgn(0, 0, ClientRectangle.Width, ClientRectangle.Height, _cornerX, _cornerY));
+                IntPtr hrgn = CreateRoundRectRgn(0, 0, ClientRectangle.Width, ClientRectangle.Height, _cornerX, _cornerY);
+                Region oldRegion = Region;
+                Region = Region.FromHrgn(hrgn);
+                DeleteObject(hrgn);
+                if (oldRegion != null)
+                {
+                    oldRegion.Dispose();
+                }
             }
         }
 

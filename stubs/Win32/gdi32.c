@@ -1,7 +1,7 @@
 /*
- * Stands in for the Windows gdi32.dll function CreateRoundRectRgn. Under Mono, Region.FromHrgn
- * takes an HRGN to be a libgdiplus GpRegion pointer (it clones it), so the rounded region is built
- * with the libgdiplus flat API.
+ * Stands in for the Windows gdi32.dll functions CreateRoundRectRgn and DeleteObject. Under Mono,
+ * Region.FromHrgn takes an HRGN to be a libgdiplus GpRegion pointer (it clones it), so the rounded
+ * region is built with the libgdiplus flat API, and DeleteObject frees that region.
  */
 #include <stdint.h>
 #include <stddef.h>
@@ -16,6 +16,7 @@ extern int GdipAddPathArcI(GpPath *path, int x, int y, int width, int height, fl
 extern int GdipClosePathFigure(GpPath *path);
 extern int GdipDeletePath(GpPath *path);
 extern int GdipCreateRegionPath(GpPath *path, GpRegion **region);
+extern int GdipDeleteRegion(GpRegion *region);
 typedef struct { int x, y, width, height; } GpRect;
 extern int GdipCreateRegionRectI(const GpRect *rect, GpRegion **region);
 
@@ -46,4 +47,9 @@ void *CreateRoundRectRgn(int left, int top, int right, int bottom, int ellipseWi
     GdipCreateRegionPath(path, &region);
     GdipDeletePath(path);
     return region;
+}
+
+int DeleteObject(void *object)
+{
+    return object && GdipDeleteRegion(object) == 0;
 }
