@@ -40,7 +40,7 @@ namespace Torrora.UI.Components
             InterpolationLow = 100;
             InterpolationStep = 10;
 
-            _timer = new Timer();
+            _timer = new Timer(components);
             _timer.Interval = 33;
             _timer.Tick += TimerTick;
         }
