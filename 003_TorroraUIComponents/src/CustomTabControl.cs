@@ -495,7 +495,7 @@ namespace Torrora.UI.Components
                 }
                 int newWidth;
                 // Because of the range check, an out-of-range ImageIndex adds no icon room here.
-                if (imageIndex > -1 && imageIndex < ImageList.Count)
+                if (imageIndex > -1 && ImageList != null && imageIndex < ImageList.Count)
                 {
                     // Example: text 60 wide with TabHeight 20 and a valid icon gives a slot width
                     // of 80.
@@ -517,6 +517,7 @@ namespace Torrora.UI.Components
         protected override void OnControlRemoved(ControlEventArgs e)
         {
             base.OnControlRemoved(e);
+            int removedIndex = _tabs.IndexOf(e.Control);
             _tabs.Remove(e.Control);
             CalculateTabDimensions();
             // Resetting to -1 after the last removal lets the next added page be selected
@@ -524,6 +525,14 @@ namespace Torrora.UI.Components
             if (Controls.Count <= 0)
             {
                 _selectedIndex = -1;
+            }
+            else if (removedIndex != -1 && removedIndex < _selectedIndex)
+            {
+                _selectedIndex--;
+            }
+            else if (removedIndex != -1 && removedIndex == _selectedIndex)
+            {
+                SelectedIndex = Math.Min(_selectedIndex, _tabs.Count - 1);
             }
         }
 
@@ -533,6 +542,7 @@ namespace Torrora.UI.Components
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
+            base.OnMouseDown(e);
             int hitIndex = TabHitTest(e.X, e.Y);
             // The call is ignored when the click is outside the strip or past the last header
             // (-1), or when it hits the selected header, so no repeat SelectedTabChanged is
@@ -545,10 +555,13 @@ namespace Torrora.UI.Components
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
+            base.OnMouseMove(e);
             int hoverIndex = TabHitTest(e.X, e.Y);
+            if (hoverIndex == SelectedIndex)
+                hoverIndex = -1;
             // Hover over the selected header is not recorded, and a repaint happens only when the
             // hovered header changes.
-            if (hoverIndex != SelectedIndex && hoverIndex != _hoverIndex)
+            if (hoverIndex != _hoverIndex)
             {
                 _hoverIndex = hoverIndex;
                 Invalidate();
@@ -557,6 +570,7 @@ namespace Torrora.UI.Components
 
         protected override void OnMouseLeave(EventArgs e)
         {
+            base.OnMouseLeave(e);
             // Clears hover so that the last hovered header goes back to TabFontColor.
             if (_hoverIndex != -1)
             {
@@ -650,11 +664,11 @@ namespace Torrora.UI.Components
 
         private void DrawTabContent(Graphics graphics, int index, Color color)
         {
-            // Any ImageIndex other than -1 is used directly as an index into _images here.
+            // An ImageIndex inside _images draws that icon; any other value draws text only.
             var ctp = _tabs[index] as CustomTabPage;
             int imageIndex = ctp.ImageIndex;
             //if text and image
-            if (imageIndex != -1)
+            if (imageIndex > -1 && _images != null && imageIndex < _images.Count)
             {
                 // The icon is a square of side _tabHeight at the slot's left margin, and the text
                 // starts right after it.
@@ -663,7 +677,7 @@ namespace Torrora.UI.Components
                 {
                     // The vertical offset centres the tallest measured text in the strip:
                     // _tabHeight 30 and text height 18 give 6 plus the top margin.
-                    graphics.DrawString(_tabs[index].Text, TabFont, b,
+                    graphics.DrawString(_tabs[index].Text, TabFont ?? Font, b,
                         index * (_tabWidth + _tabMargin.Horizontal) + _tabMargin.Left + _tabHeight,
                         (_tabHeight - _maxTextSize.Height) / 2 + _tabMargin.Top);
                 }
@@ -682,7 +696,7 @@ namespace Torrora.UI.Components
                     var textCenter = textSize.Width / 2;
                     var x = tabStart + tabCenter - textCenter;
 
-                    graphics.DrawString(_tabs[index].Text, TabFont, b, x,
+                    graphics.DrawString(_tabs[index].Text, TabFont ?? Font, b, x,
                         (_tabHeight - _maxTextSize.Height) / 2 + _tabMargin.Top);
                 }
             }
@@ -784,6 +798,12 @@ namespace Torrora.UI.Components
                             graphics.FillRectangle(b, tileRegion);
                         }
 
+                    }
+
+                    if (TabLeft != null)
+                    {
+                        var leftRegion = new Rectangle(region.X, region.Y, TabLeft.Width, region.Height);
+                        graphics.DrawImage(TabLeft, leftRegion);
                     }
 
                     if (TabRight != null)

@@ -145,6 +145,11 @@ namespace Tests.Controls
                 Assert.Same(second, tabs.SelectedTab);
                 Assert.Equal(tabs.DisplayRectangle, second.Bounds);
                 Assert.Equal(24, second.Top);
+
+                tabs.Controls.Remove(second);
+                Assert.Equal(0, tabs.SelectedIndex);
+                Pump(() => tabs.SelectedTab == first);
+                Assert.Same(first, tabs.SelectedTab);
             }
         }
 
