@@ -112,10 +112,12 @@ namespace Torrora.UI.Components
             }
             if (_isMouseOver)
             {
-                Font font = new Font(Font, FontStyle.Bold | FontStyle.Underline);
-                TextRenderer.DrawText(graphics, Text, font, ClientRectangle,
-                    Enabled ? Color.FromArgb(103, 195, 232) : Color.Gray,
-                    TextFormatFlags.PathEllipsis | TextFormatFlags.VerticalCenter | TextAlign);
+                using (Font font = new Font(Font, FontStyle.Bold | FontStyle.Underline))
+                {
+                    TextRenderer.DrawText(graphics, Text, font, ClientRectangle,
+                        Enabled ? Color.FromArgb(103, 195, 232) : Color.Gray,
+                        TextFormatFlags.PathEllipsis | TextFormatFlags.VerticalCenter | TextAlign);
+                }
                 return;
             }
             TextRenderer.DrawText(graphics, Text, Font, ClientRectangle, Enabled ? ForeColor : Color.Gray,
@@ -125,7 +127,8 @@ namespace Torrora.UI.Components
         protected override void OnMouseEnter(EventArgs e)
         {
             // When the control is disabled, the hover flag keeps its value and the base handler is
-            // skipped, so MouseEnter subscribers are not notified; leaving behaves the same way.
+            // skipped, so MouseEnter subscribers are not notified. Leaving always clears the flag,
+            // but skips the base handler the same way.
             if (Enabled)
             {
                 _isMouseOver = true;
@@ -136,12 +139,12 @@ namespace Torrora.UI.Components
 
         protected override void OnMouseLeave(EventArgs e)
         {
+            _isMouseOver = false;
             if (Enabled)
             {
-                _isMouseOver = false;
                 base.OnMouseLeave(e);
-                Invalidate();
             }
+            Invalidate();
         }
     }
 }
