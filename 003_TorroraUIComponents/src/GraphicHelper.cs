@@ -35,8 +35,10 @@ namespace Torrora.UI.Components
             {
                 if (corner != 0)
                 {
-                    var highLightPath = ControlHelper.GetRoundPath(area, corner);
-                    g.FillPath(brush, highLightPath);
+                    using (var highLightPath = ControlHelper.GetRoundPath(area, corner))
+                    {
+                        g.FillPath(brush, highLightPath);
+                    }
                 }
                 else
                 {
@@ -64,9 +66,10 @@ namespace Torrora.UI.Components
                 }
             }
 
-            var tickPen = new Pen(item.TickColor, 2);
-
-            g.DrawLine(tickPen, new Point(width, parentRect.Top), new Point(width, parentRect.Bottom));
+            using (var tickPen = new Pen(item.TickColor, 2))
+            {
+                g.DrawLine(tickPen, new Point(width, parentRect.Top), new Point(width, parentRect.Bottom));
+            }
         }
 
         internal static void DrawItem(Graphics g, IStorageProgressItem item, Rectangle area, int corner)
@@ -79,8 +82,10 @@ namespace Torrora.UI.Components
                 {
                     if (corner != 0)
                     {
-                        var itemPath = ControlHelper.GetRoundPath(area, corner);
-                        g.FillPath(brush, itemPath);
+                        using (var itemPath = ControlHelper.GetRoundPath(area, corner))
+                        {
+                            g.FillPath(brush, itemPath);
+                        }
                     }
                     else
                     {
@@ -96,10 +101,12 @@ namespace Torrora.UI.Components
             // 100 by 40 becomes 98 by 38.
             var ctlRect = new Rectangle(area.X, area.Y, area.Width - 2, area.Height - 2);
 
-            GraphicsPath borderPath = ControlHelper.GetRoundPath(ctlRect, radius);
-            var borderPen = new Pen(color, 1);
-            g.DrawPath(borderPen, borderPath);
-            borderPen.Dispose();
+            using (GraphicsPath borderPath = ControlHelper.GetRoundPath(ctlRect, radius))
+            {
+                var borderPen = new Pen(color, 1);
+                g.DrawPath(borderPen, borderPath);
+                borderPen.Dispose();
+            }
         }
 
         #region Button
@@ -112,8 +119,8 @@ namespace Torrora.UI.Components
         internal static void DrawButton(Graphics g, Rectangle client, Color innerColor, Color outerColor, int corner, float spread)
         {
             using (var path = new GraphicsPath())
+            using (GraphicsPath buttonPath = ControlHelper.GetRoundPath(client, corner))
             {
-                GraphicsPath buttonPath = ControlHelper.GetRoundPath(client, corner);
 
                 // In the wide case the circle, 1.4 times the width across, is centred on the
                 // middle of the bottom edge; for 100 by 30 it spans x - 20 to x + 120 and y - 40
@@ -194,8 +201,10 @@ namespace Torrora.UI.Components
             {
                 if (corner != 0)
                 {
-                    var highLightPath = ControlHelper.GetRoundPath(area, corner);
-                    g.FillPath(brush, highLightPath);
+                    using (var highLightPath = ControlHelper.GetRoundPath(area, corner))
+                    {
+                        g.FillPath(brush, highLightPath);
+                    }
                 }
                 else
                 {
