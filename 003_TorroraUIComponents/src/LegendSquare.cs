@@ -25,7 +25,7 @@ namespace Torrora.UI.Components {
 
             GraphicHelper.DrawItem(graph, _item, rect, 3);
 
-            GraphicsPath graphicsPath = ControlHelper.GetRoundPath(rect, 3);
+            using (GraphicsPath graphicsPath = ControlHelper.GetRoundPath(rect, 3))
             using (var borderPen = new Pen(Colors.MemoryBarBorderColor, 1f)) {
                 graph.DrawPath(borderPen, graphicsPath);
             }
