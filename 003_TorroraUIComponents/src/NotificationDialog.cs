@@ -209,6 +209,7 @@ namespace Torrora.UI.Components
 
             brush = new LinearGradientBrush(ClientRectangle, GradientStartColor, GradientEndColor, LinearGradientMode.Vertical);
             e.Graphics.FillRectangle(brush, ClientRectangle);
+            brush.Dispose();
         }
 
         /// <summary>
