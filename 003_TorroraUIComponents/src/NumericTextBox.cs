@@ -16,9 +16,9 @@ namespace Torrora.UI.Components
         /// <param name="e">Event args.</param>
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            // A digit key is rejected only when Shift alone is held, since Modifiers must equal
-            // Shift exactly; Ctrl or Alt with a digit still passes.
-            bool keyDown = ((Keys.D0 <= e.KeyCode && e.KeyCode <= Keys.D9) || (Keys.NumPad0 <= e.KeyCode && e.KeyCode <= Keys.NumPad9)) && (e.Modifiers != Keys.Shift);
+            // A digit key is accepted only when no modifier is held; Shift, Ctrl or Alt
+            // (including AltGr) with a digit is rejected.
+            bool keyDown = ((Keys.D0 <= e.KeyCode && e.KeyCode <= Keys.D9) || (Keys.NumPad0 <= e.KeyCode && e.KeyCode <= Keys.NumPad9)) && (e.Modifiers == Keys.None);
             bool ctrlA = (e.KeyCode == Keys.A) && e.Modifiers == Keys.Control;
             bool skipSuppression = (e.KeyCode == Keys.Z && e.Modifiers == Keys.Control) || (e.KeyCode == Keys.X && e.Modifiers == Keys.Control) || (e.KeyCode == Keys.C && e.Modifiers == Keys.Control) || (e.KeyCode == Keys.V && e.Modifiers == Keys.Control) || (e.KeyCode == Keys.Delete) || (e.KeyCode == Keys.Back);
             bool navigation = (e.KeyCode == Keys.Up) || (e.KeyCode == Keys.Right) || (e.KeyCode == Keys.Down) || (e.KeyCode == Keys.Left) || (e.KeyCode == Keys.Home) || (e.KeyCode == Keys.End);
