@@ -148,7 +148,10 @@ namespace Torrora.UI.Components
 
         private void RefreshBackgroundImage()
         {
+            var previous = Overlay.BackgroundImage;
             Overlay.BackgroundImage = CreateSnapshotOfContentPanel();
+            if (previous != null)
+                previous.Dispose();
         }
 
         /// <summary>
