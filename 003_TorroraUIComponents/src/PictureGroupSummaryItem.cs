@@ -72,7 +72,7 @@ namespace Torrora.UI.Components {
             set {
                 InvokeSyncHandler(delegate
                                       {
-                                          if (_provider != null) {
+                                          if (_provider != null && !ReferenceEquals(_provider, value)) {
                                               _provider.Dispose();
                                           }
 
