@@ -73,6 +73,9 @@ namespace Torrora.UI.Components {
             _tblItems.SuspendLayout();
 
             _tblItems.RowCount = 0;
+            for (int i = _tblItems.Controls.Count - 1; i >= 0; i--) {
+                _tblItems.Controls[i].Dispose();
+            }
             _tblItems.Controls.Clear();
             _tblItems.RowStyles.Clear();
 
