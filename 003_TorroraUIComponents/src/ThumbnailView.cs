@@ -164,6 +164,11 @@ namespace Torrora.UI.Components
                 }
                 // Clears the view, subscribes to the new provider's events and sizes the virtual
                 // list to its Count.
+                if (_thumbProvider != null)
+                {
+                    _thumbProvider.ThumbnailLoaded -= UpdateImage;
+                    _thumbProvider.ThumbnailsCleared -= ThumbnailsCleared;
+                }
                 Reset();
                 _thumbProvider = provider;
                 _thumbProvider.ThumbnailLoaded += UpdateImage;
@@ -232,7 +237,7 @@ namespace Torrora.UI.Components
                         // then puts the placeholder back at slot 0, because the setter adds it to
                         // the now empty list. If no default image was ever set, nothing is added.
                         VirtualListSize = 0;
-                        _itemsCache.Clear();
+                        lock (_itemsCache) { _itemsCache.Clear(); }
                         LargeImageList.Images.Clear();
                         DefaultImage = _defaultImage;
                     }
@@ -243,9 +248,14 @@ namespace Torrora.UI.Components
         {
             int index = e.ItemIndex;
             ListViewItem cachedItem;
+            bool cached;
+            lock (_itemsCache)
+            {
+                cached = _itemsCache.TryGetValue(index, out cachedItem);
+            }
             // On a cache miss, the item is built from whatever the provider currently has for this
             // index.
-            if (!_itemsCache.TryGetValue(index, out cachedItem))
+            if (!cached)
             {
                 Thumbnail thumb;
                 _thumbProvider.TryGetThumbnail(index, out thumb);
@@ -316,7 +326,7 @@ namespace Torrora.UI.Components
                         // Index 0 is the placeholder. A new image takes the index equal to the
                         // current count, which is the slot Add fills: with the placeholder and 5
                         // thumbnails, the count is 6 and the new image lands at 6.
-                        int imageIndex = 0;
+                        int imageIndex = _defaultImage != null ? 0 : -1;
                         if (addThumb)
                         {
                             imageIndex = LargeImageList.Images.Count;
@@ -343,8 +353,8 @@ namespace Torrora.UI.Components
                 // Builds a fresh image list with the placeholder at slot 0, disposing the old
                 // list, and drops all cached items. The virtual list size is left as it was.
                 CreateImageList();
-                LargeImageList.Images.Add(DefaultImage);
-                _itemsCache.Clear();
+                DefaultImage = _defaultImage;
+                lock (_itemsCache) { _itemsCache.Clear(); }
             });
         }
 
