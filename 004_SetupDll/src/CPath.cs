@@ -135,7 +135,7 @@ namespace SetupDll
             string strReturn = "";
             int iOffset = 2;
 			
-            iOffset = strSavePath.IndexOf('\\', iOffset);
+            iOffset = strSavePath.Length >= iOffset ? strSavePath.IndexOf('\\', iOffset) : -1;
 
             // If we found the backslash, return the folder it ends.
             if (iOffset >= 0) 
