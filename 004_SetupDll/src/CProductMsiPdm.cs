@@ -43,7 +43,7 @@ namespace SetupDll
         }
         /// <summary>
         /// The MSI resolve path is used only when the manager's managed product reports installed;
-        /// SelectManaged's result is used without a null check.
+        /// when SelectManaged returns no product, the file is initialized as not installed.
         /// </summary>
         public void InitializePdm()
         {
@@ -51,7 +51,7 @@ namespace SetupDll
             if (!string.IsNullOrEmpty(this.ProductCode))
             {
                 IProductMsi managed = _iProductMsiManager.SelectManaged();
-                if (!managed.IsInstalled())
+                if (managed == null || !managed.IsInstalled())
                 {
                     this.InitializeFile(false);
                 }
