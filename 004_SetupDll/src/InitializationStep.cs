@@ -403,6 +403,7 @@ namespace SetupDll
                 CPath.LopOffLastItem(msiHandle.FileName, ref strPathOnly);
 
                 // Sequence Failed
+                InstallerWrapper.MsiInterop.MsiCloseHandle(ipMsiHandle);
                 SetupLog.WriteToLog(String.Format(
                     "Setup failed to open the msi file: {0}",
                     msiHandle.FileName));
@@ -482,7 +483,7 @@ namespace SetupDll
 
             // Now we'll compare.
             // We'll just loop from 0 - 3 assuming that all versions probably have 4 number strings.
-            string [] strInstWI = msiVersion.FileVersion.Split('.');
+            string [] strInstWI = new string[] { msiVersion.FileMajorPart.ToString(), msiVersion.FileMinorPart.ToString(), msiVersion.FileBuildPart.ToString(), msiVersion.FilePrivatePart.ToString() };
             // fContinue stays true while parts are equal, and i is the index of the part being
             // compared.
             bool fContinue = true;
@@ -505,7 +506,7 @@ namespace SetupDll
                 else if (iInstalledWINumber == iRequiredWINumber)
                 {
                     // If we just checked the last number return from this method.
-                    if (i == 3)
+                    if (i == 3 || i == strMinWi.Length - 1)
                     {
                         // Equal at index 3 means all four parts match, which counts as new enough.
                         return false;
