@@ -143,8 +143,8 @@ namespace SetupDll
         }
 
         /// <summary>
-        /// Raised only from Run's outer catch, right after the view event, and also without a null
-        /// check.
+        /// Raised only from Run's outer catch, right after the view event, and only when a setup
+        /// application has subscribed.
         /// </summary>
         event SetupAppDelegate _informAppOfException;
         /// <summary>
@@ -719,7 +719,10 @@ namespace SetupDll
                 // Reached when the notifications, the finish step outside the inner try, or the
                 // completion event throw; neither NotifyTerminate nor completion follows on this
                 // path.
-                _informAppOfException(e);
+                if (_informAppOfException != null)
+                {
+                    _informAppOfException(e);
+                }
             }
         }
 
@@ -994,6 +997,8 @@ namespace SetupDll
                 {
                     // Reads the new package's UpgradeCode, then its ProductVersion into a separate
                     // buffer.
+                    try
+                    {
                     MsiInterop.MsiGetProperty(hMSIHandle, "UpgradeCode", upgradeCode, ref uiLength);
 
                     uiLength = 255;
@@ -1027,8 +1032,12 @@ namespace SetupDll
                         }
                     }
 
-                    // Closes the package handle whether or not a related product was found.
-                    MsiInterop.MsiCloseHandle(hMSIHandle);
+                    }
+                    finally
+                    {
+                        // Closes the package handle whether or not a related product was found.
+                        MsiInterop.MsiCloseHandle(hMSIHandle);
+                    }
                 }
             }
 
@@ -1192,12 +1201,13 @@ namespace SetupDll
             // Numbers not listed, including null, fall to the default English branch.
             switch (langNumber)
             {
-                // English uses no transform file and writes no TRANSFORMS value; the other
+                // English uses no transform file and clears TRANSFORMS; the other
                 // branches point TRANSFORMS at a file under SourcePath.
                 case "1033":    //english
                     _iProperties.SetProperty("langXXXX", "en-US");
                     _iProperties.SetProperty("currentLang", "English");
                     _iProperties.SetProperty("transformFile", "");
+                    _iProperties.SetProperty("TRANSFORMS", "");
                     _iProperties.SetProperty("PSZ_PREFERREDLANGUAGE", "1033");
                     _iProperties.SetProperty("PSZ_LANGUAGE", "en");
                     // Replacing _ci makes later localized exception text use the new culture.
@@ -1369,6 +1379,7 @@ namespace SetupDll
                     _iProperties.SetProperty("langXXXX", "en-US");
                     _iProperties.SetProperty("currentLang", "English");
                     _iProperties.SetProperty("transformFile", "");
+                    _iProperties.SetProperty("TRANSFORMS", "");
                     _iProperties.SetProperty("PSZ_PREFERREDLANGUAGE", "1033");
                     _iProperties.SetProperty("PSZ_LANGUAGE", "en");
                     _ci = new CultureInfo("en-US");
