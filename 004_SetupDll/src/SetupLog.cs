@@ -63,7 +63,7 @@ namespace SetupDll
             if (String.IsNullOrEmpty(msiLogFile))
             {
                 DateTime currentTime = DateTime.Now;
-                string dateTime = currentTime.ToString("yyyyMMddhhmmss", System.Globalization.DateTimeFormatInfo.InvariantInfo);
+                string dateTime = currentTime.ToString("yyyyMMddHHmmss", System.Globalization.DateTimeFormatInfo.InvariantInfo);
                 string msiFileName = "SETUP_MSI_" + dateTime + ".log";
                 msiLogFile = Path.Combine(Path.GetTempPath(), msiFileName);
                 iProperties.SetProperty("MsiLogFile", msiLogFile);
