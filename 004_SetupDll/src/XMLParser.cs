@@ -65,6 +65,7 @@ namespace SetupDll
         {
             // First check to make sure the XML file exists.
             // If it doesn't exit with an error code.
+            bool bGotMsi = false;
             try
             {
                 if (!File.Exists(xmlFileName))
@@ -155,19 +156,20 @@ namespace SetupDll
                     }
 
                     // Okay all is well - pass this attribute to our properties.
-                    if (!bGotProductName)
-                    {
-                        // We didn't get a value for ProductDisplayName. That is a catastrophic
-                        // error.
-                        SetupLog.WriteToLog("The ProductDisplayName element could not be found in the Settings node of the Setup.xml file. Setup must exit.");
-                        // This runs after each Setting, not once after all of them, so the first
-                        // Setting must be ProductDisplayName; otherwise the flag is set here and
-                        // the next flag check returns false.
-                        _iProperties.SetProperty("XMLParsingError", "1");
-                    }
-
                     // Finally pass the property.
                     _iProperties.SetProperty(strAttribute, strValue);
+                }
+
+                if (!bGotProductName)
+                {
+                    // We didn't get a value for ProductDisplayName. That is a catastrophic
+                    // error.
+                    SetupLog.WriteToLog("The ProductDisplayName element could not be found in the Settings node of the Setup.xml file. Setup must exit.");
+                    // This runs once after all Settings, so ProductDisplayName may be in any
+                    // position.
+                    _iProperties.SetProperty("XMLParsingError", "1");
+
+                    return false;
                 }
 
                 // Get our list of Packages
@@ -216,6 +218,7 @@ namespace SetupDll
                                         // values and reads child elements.
                                         CProductMsi Msi = new CProductMsi(_iProperties, _iProdMsiMgr);
                                         Msi.ProductType = "Msi";
+                                        bGotMsi = true;
 
                                         if (ParseMsiNode(Pak, Msi))
                                             _iProdMsiMgr.UpdateProduct(Msi, _iProdMsiMgr.GetProductCount().ToString());
@@ -244,6 +247,15 @@ namespace SetupDll
                 // flag is set as on every other failure path.
                 SetupLog.WriteToLog(e.Message);
                 SetupLog.WriteToLog("An unexpected error has occurred while parsing the Setup.xml file. Check the formatting (tags, values, quotes, etc.)");
+                _iProperties.SetProperty("XMLParsingError", "1");
+
+                return false;
+            }
+
+            // With any Msi node present, exactly one managed="1" value is required overall.
+            if (bGotMsi && managedCount != 1)
+            {
+                SetupLog.WriteToLog("One msi node must have a Managed attribute value of 1 in the Setup.xml file. Setup must exit.");
                 _iProperties.SetProperty("XMLParsingError", "1");
 
                 return false;
@@ -448,10 +460,9 @@ namespace SetupDll
                 return false;
             }
 
-            // Checked after each node against the running total, so the first Msi node parsed must
-            // be managed="1" and no later Msi or pdm may be. For example, a first Msi with managed
-            // 0 fails at count 0, and two managed nodes fail at count 2.
-            if (managedCount != 1)
+            // Checked after each node against the running total, so a second managed node fails
+            // at count 2; a missing managed node is caught once all nodes are read.
+            if (managedCount > 1)
             {
                 SetupLog.WriteToLog("One msi node must have a Managed attribute value of 1 in the Setup.xml file. Setup must exit.");
                 // We don't have a package with the Managed attribute. We need to stop.
@@ -513,6 +524,9 @@ namespace SetupDll
 
             foreach (XmlNode props in propsNode.ChildNodes)
             {
+                if (props.NodeType != XmlNodeType.Element)
+                    continue;
+
                 string strName = "";
                 string strValue = "";
 

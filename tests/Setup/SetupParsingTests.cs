@@ -40,7 +40,7 @@ namespace Tests.Setup
         public void ValidFileGivesSettingsAndPackagesInFileOrder()
         {
             CProductMsiManager manager = new CProductMsiManager(_props);
-            string packages = Msi("{A}", "1", "a.msi", "<Properties><P name=\"LANG\" value=\"de\"/></Properties><Pdm productCode=\"{D}\" managed=\"0\" file=\"" + Path.Combine(_folder, "b.msi") + "\" displayName=\"D\" cmdline=\"Y=2\"/>");
+            string packages = Msi("{A}", "1", "a.msi", "<Properties><!-- language --><P name=\"LANG\" value=\"de\"/></Properties><Pdm productCode=\"{D}\" managed=\"0\" file=\"" + Path.Combine(_folder, "b.msi") + "\" displayName=\"D\" cmdline=\"Y=2\"/>");
             for (int i = 0; i < 11; i++)
             {
                 packages += Msi("{B" + i + "}", "0", "b.msi", "");
@@ -62,9 +62,10 @@ namespace Tests.Setup
         }
 
         [Fact]
-        public void ProductDisplayNameMustComeFirst()
+        public void ProductDisplayNameMayComeInAnyPositionButMustBeThere()
         {
-            Assert.False(Read("<Setting name=\"InstallFolder\" value=\"App\"/>" + Name, Msi("{A}", "1", "a.msi", ""), new CProductMsiManager(_props)));
+            Assert.True(Read("<Setting name=\"InstallFolder\" value=\"App\"/>" + Name, Msi("{A}", "1", "a.msi", ""), new CProductMsiManager(_props)));
+            Assert.False(Read("<Setting name=\"InstallFolder\" value=\"App\"/>", Msi("{A}", "1", "a.msi", ""), new CProductMsiManager(_props)));
             Assert.Equal("1", _props.GetProperty("XMLParsingError"));
         }
 
@@ -76,10 +77,10 @@ namespace Tests.Setup
         }
 
         [Fact]
-        public void ExactlyOneManagedPackageAndItComesFirst()
+        public void ExactlyOneManagedPackageInAnyPosition()
         {
+            Assert.True(Read(Name, Msi("{B}", "0", "b.msi", "") + Msi("{A}", "1", "a.msi", ""), new CProductMsiManager(_props)));
             Assert.False(Read(Name, Msi("{A}", "1", "a.msi", "") + Msi("{B}", "1", "b.msi", ""), new CProductMsiManager(_props)));
-            Assert.False(Read(Name, Msi("{B}", "0", "b.msi", "") + Msi("{A}", "1", "a.msi", ""), new CProductMsiManager(_props)));
         }
 
         [Fact]
