@@ -150,9 +150,10 @@ namespace SetupExtension
 
 		private void DoMouseClick()
 		{
-			// The point is built from the form's desktop location plus 10 pixels and then
-			// converted with PointToScreen.
-			System.Drawing.Point p = this.PointToScreen(new System.Drawing.Point(DesktopLocation.X + 10, DesktopLocation.Y + 10));
+			// The point is built from the form's desktop location plus 10 pixels, and the
+			// cursor is moved there before the click.
+			System.Drawing.Point p = new System.Drawing.Point(DesktopLocation.X + 10, DesktopLocation.Y + 10);
+			System.Windows.Forms.Cursor.Position = p;
 			// The down and up flags are combined into a single call, which gives one
 			// press-and-release of the left button.
 			MsiInterop.mouse_event(MOUSEEVENTF_LEFTDOWN | MOUSEEVENTF_LEFTUP, p.X, p.Y, 0, 0);
@@ -344,8 +345,9 @@ namespace SetupExtension
 
 		private void mainForm_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			// Only the two completion panels get a Cancel result. Every other step sets None.
-			if (string.Compare(panelList[iPanelListCounter].Name, "_panelSetupCompleteSuccess") == 0 ||
+			// Only the two completion panels, or an index past the last panel, get a Cancel result. Every other step sets None.
+			if (iPanelListCounter >= panelList.Length ||
+				string.Compare(panelList[iPanelListCounter].Name, "_panelSetupCompleteSuccess") == 0 ||
 				string.Compare(panelList[iPanelListCounter].Name, "_panelSetupCompleteError") == 0)
 			{
 				DialogResult = DialogResult.Cancel;		// allow user to force terminate the form
