@@ -14,7 +14,7 @@ namespace Net.Torrora.AutoUpdateLib.Signature
     /// <summary>
     /// The bytes stay in native memory, so read them through pbData with cbData as the length.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 4)]
+    [StructLayout(LayoutKind.Sequential)]
     internal struct CRYPTOAPI_BLOB
     {
         public uint cbData;
@@ -25,7 +25,7 @@ namespace Net.Torrora.AutoUpdateLib.Signature
 	/// Issuer and SerialNumber together identify the signing certificate, while AuthAttrs and
 	/// UnauthAttrs hold the signer's signed and unsigned attribute sets.
 	/// </summary>
-	[StructLayout(LayoutKind.Sequential, Pack = 4)]
+	[StructLayout(LayoutKind.Sequential)]
     internal struct CMSG_SIGNER_INFO
     {
         public uint dwVersion;
