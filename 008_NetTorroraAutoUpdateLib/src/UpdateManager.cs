@@ -109,8 +109,8 @@ namespace Net.Torrora.AutoUpdateLib
             _updateManagerType = managerType;
             _applicationName = appName;
             _appVersion = new VersionInfo();
-            // For example, appName MyApp gives the payload path C:\Updates\MyApp.
-            _payloadPath = DefaultPayloadPath + appName;
+            // For example, appName MyApp gives the payload path C:\Updates\MyApp\.
+            _payloadPath = DefaultPayloadPath + appName + "\\";
             _schemaFile = DefaultSchemaFileName;
             _schemaURL = schemaURL;
 
@@ -206,12 +206,12 @@ namespace Net.Torrora.AutoUpdateLib
 					// A missing or empty File list is reported through the exception event rather
 					// than thrown, so GetPayload still returns normally.
 					UpdateException ex = new UpdateException("Unable to generate payload job. No downloadable file details specified.");
-					UpdateManagerException(this, new UpdateManagerEventArgs(ex, UpdateManagerEventArgs.FailureReason.ErrorNoPayloadDetails));
+					if (UpdateManagerException != null) UpdateManagerException(this, new UpdateManagerEventArgs(ex, UpdateManagerEventArgs.FailureReason.ErrorNoPayloadDetails));
 				}
 			}
 			catch(UpdateException ex)
 			{
-				UpdateManagerException(this, new UpdateManagerEventArgs(ex, UpdateManagerEventArgs.FailureReason.ErrorNoPayloadDetails));
+				if (UpdateManagerException != null) UpdateManagerException(this, new UpdateManagerEventArgs(ex, UpdateManagerEventArgs.FailureReason.ErrorNoPayloadDetails));
 			}
 		}
 
@@ -309,27 +309,27 @@ namespace Net.Torrora.AutoUpdateLib
         private void HandleDownloadProgress(object sender, UpdateManagerEventArgs args)
         {
             // The args pass through untouched, so subscribers see exactly the downloader's data.
-            UpdateManagerDownloadProgress(this, args);
+            if (UpdateManagerDownloadProgress != null) UpdateManagerDownloadProgress(this, args);
         }
 
 	    private void HandleDownloaderException(object sender, UpdateManagerEventArgs args)
 	    {
-	        UpdateManagerException(this, args);
+	        if (UpdateManagerException != null) UpdateManagerException(this, args);
 	    }
 
 	    private void HandleDownloaderMessage(object sender, UpdateManagerEventArgs e)
 	    {
-	        UpdateManagerMessage(this, e);
+	        if (UpdateManagerMessage != null) UpdateManagerMessage(this, e);
 	    }
 
 	    private void HandleSchemaDownloadCompleted(object sender, UpdateManagerEventArgs e)
 	    {
-	        UpdateManagerSchemaDownloaded(this, e);
+	        if (UpdateManagerSchemaDownloaded != null) UpdateManagerSchemaDownloaded(this, e);
 	    }
 
 	    private void HandlePayloadDownloadCompleted(object sender, UpdateManagerEventArgs e)
 	    {
-	        UpdateManagerPayloadDownloaded(this, e);
+	        if (UpdateManagerPayloadDownloaded != null) UpdateManagerPayloadDownloaded(this, e);
 	    }
 
 	    /// <summary>
