@@ -165,7 +165,7 @@ namespace Torrora.UI.MediaSync
         {
             if (e.Column == this.lvColumnSorter.SortColumn)
             {
-                if (this.mSongListView.Sorting == SortOrder.Ascending)
+                if (this.lvColumnSorter.Order == SortOrder.Ascending)
                 {
                     this.mSongListView.Sorting = SortOrder.Descending;
                     this.lvColumnSorter.Order = SortOrder.Descending;
@@ -233,10 +233,12 @@ namespace Torrora.UI.MediaSync
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && (components != null))
+            if (disposing)
             {
                 MediaSyncApplicationContext.LocaleChanged -= InitializeStrings;
-
+            }
+            if (disposing && (components != null))
+            {
                 components.Dispose();
             }
             base.Dispose(disposing);
