@@ -52,11 +52,11 @@ namespace Torrora.UI.MediaSync.Controls.Com
         /// <summary>
         /// Icon
         /// </summary>
-        Icon = 3,
+        Icon = 4,
         /// <summary>
         /// Doc printing
         /// </summary>
-        DocPrint = 4
+        DocPrint = 8
     }
 
     /// <summary>
