@@ -35,7 +35,7 @@ namespace Torrora.UI.MediaSync.Controls
         // This method is inherited from the IComparer interface.  It compares the two objects passed using a case insensitive comparison.
         public int Compare(object x, object y)
         {
-            // Starts at 0, which stays the answer for an unparsable integer pair; SortOrder.None
+            // Starts at 0, which stays the answer for equal items; SortOrder.None
             // is treated like Ascending at the end.
             int compareResult = 0;
             ListViewItem listViewX = (ListViewItem)x;
@@ -50,15 +50,23 @@ namespace Torrora.UI.MediaSync.Controls
             }
             else // compare as integer
             {
-                // If either text is not an integer, int.Parse throws and the empty catch leaves
-                // the result at 0, so the pair counts as equal.
+                // Integer texts sort before non-integer texts, and two non-integer texts are
+                // compared as strings ignoring case.
                 try
                 {
                     // Example: in column 0 the same texts parse to 10 and 9 and give 1, so 9 sorts
                     // first when ascending.
-                    int intX = int.Parse(listViewX.SubItems[ColumnToSort].Text);
-                    int intY = int.Parse(listViewY.SubItems[ColumnToSort].Text);
-                    if (intX > intY)
+                    int intX;
+                    int intY;
+                    bool isIntX = int.TryParse(listViewX.SubItems[ColumnToSort].Text, out intX);
+                    bool isIntY = int.TryParse(listViewY.SubItems[ColumnToSort].Text, out intY);
+                    if (!isIntX && !isIntY)
+                        compareResult = ObjectCompare.Compare(listViewX.SubItems[ColumnToSort].Text, listViewY.SubItems[ColumnToSort].Text);
+                    else if (!isIntX)
+                        compareResult = 1;
+                    else if (!isIntY)
+                        compareResult = -1;
+                    else if (intX > intY)
                         compareResult = 1;
                     else if (intX < intY)
                         compareResult = -1;
