@@ -24,6 +24,15 @@ namespace Torrora.UI.MediaSync.Controls
             MediaSyncApplicationContext.LocaleChanged += InitializeStrings;
        }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                MediaSyncApplicationContext.LocaleChanged -= InitializeStrings;
+            }
+            base.Dispose(disposing);
+        }
+
         /// <summary>
         /// Returns false and ignores writes here; a subclass must override it to hold a checked
         /// state.
