@@ -47,13 +47,13 @@ namespace Torrora.UI.MediaSync.Models
                     {
                         foreach (string basePath in pictureListBasePaths)
                         {
-                            // The exact match is ordinal and returns the whole root path as the
+                            // The exact match ignores case and returns the whole root path as the
                             // group name.
-                            if(0 == String.CompareOrdinal(basePath, path))
+                            if(0 == String.Compare(basePath, path, StringComparison.OrdinalIgnoreCase))
                             {
                                 return basePath;
                             }
-                            else if (path.StartsWith(basePath, StringComparison.InvariantCultureIgnoreCase))
+                            else if (path.Length > basePath.Length && (path[basePath.Length] == '\\' || path[basePath.Length] == '/') && path.StartsWith(basePath, StringComparison.InvariantCultureIgnoreCase))
                             {
                                 // The prefix test ignores case, and the extra 1 skips the
                                 // separator that follows the root.
