@@ -57,7 +57,14 @@ namespace Torrora.UI.MediaSync.Presenters
                 {
                     // The "as" cast yields null when the value is absent or is not a string, for
                     // example a DWORD.
-                    version = k.GetValue("InstallVersion") as string;
+                    try
+                    {
+                        version = k.GetValue("InstallVersion") as string;
+                    }
+                    finally
+                    {
+                        k.Close();
+                    }
                 }
 
                 //If we can't get it from the registry, assume it's the same as the assembly version
