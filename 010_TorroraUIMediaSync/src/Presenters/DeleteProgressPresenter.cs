@@ -133,7 +133,9 @@ namespace Torrora.UI.MediaSync.Presenters
                 // Detaching the handlers stops the services from calling into this presenter after
                 // it is disposed.
                 UnsubscribeFromEvents();
+                _deleteWaitLock.Dispose();
             }
+            base.Dispose(disposing);
         }
     }
 }
