@@ -116,7 +116,10 @@ namespace Torrora.UI.MediaSync.Presenters
 				Bitmap imageBitMap;
 				using (FileStream xmlStream = new FileStream(imageFilePath.ToString(), FileMode.Open))
 				{
-					imageBitMap = new Bitmap(xmlStream);
+					using (Bitmap streamBitmap = new Bitmap(xmlStream))
+					{
+						imageBitMap = new Bitmap(streamBitmap);
+					}
 				}
 
 				_view.Image = imageBitMap;
