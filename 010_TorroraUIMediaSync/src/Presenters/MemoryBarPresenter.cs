@@ -143,6 +143,7 @@ namespace Torrora.UI.MediaSync.Presenters
             else
             {
                 _view.Clear();
+                _view.RefreshMemoryView();
             }
         }
 
