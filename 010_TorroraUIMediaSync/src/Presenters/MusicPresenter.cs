@@ -122,7 +122,14 @@ namespace Torrora.UI.MediaSync.Presenters
         {
             if (ShowOverflowMessage())
             {
-                ExecuteSync(true);    
+                try
+                {
+                    ExecuteSync(true);
+                }
+                catch (DriveNotReadyException e)
+                {
+                    LogManager.BBMSLogger.WriteExceptionToLog(e, LogConstants.LOG_ID_DISCONNECT);
+                }
             }
         }
 
