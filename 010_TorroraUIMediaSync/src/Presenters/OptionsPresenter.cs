@@ -564,9 +564,9 @@ namespace Torrora.UI.MediaSync.Presenters
                 _currentDrive = device.CurrentDrive;
                 // A missing drive, or one whose settings are incomplete, gets the default 10
                 // percent and a replacement drive. With no current drive and several drives, the
-                // last non-Internal drive in enumeration order is taken, which stays null if every
-                // drive is Internal. Otherwise the first drive is used, which requires at least
-                // one drive.
+                // last non-Internal drive in enumeration order is taken, falling back to the first
+                // drive if every drive is Internal. Otherwise the first drive is used, which
+                // requires at least one drive.
                 if (_currentDrive == null || _currentDrive.SettingsComplete == false)
                 {
                     _reservedSpace = 10;
@@ -577,6 +577,8 @@ namespace Torrora.UI.MediaSync.Presenters
                             if (!drive.Internal)
                                 _currentDrive = drive;
                         }
+                        if (_currentDrive == null)
+                            _currentDrive = device.Drives[0];
                     }
                     else
                         _currentDrive = device.Drives[0];
