@@ -95,9 +95,9 @@ namespace Torrora.UI.MediaSync.Presenters
                 }
                 catch (Win32Exception ex)
                 {
-                    // One particular ErrorCode is logged under the file-missing id, and every
+                    // One particular NativeErrorCode is logged under the file-missing id, and every
                     // other Win32 failure under the general id. Nothing is rethrown to the caller.
-                    if (ex.ErrorCode == -2147467259)
+                    if (ex.NativeErrorCode == 2)
                     {
                         LogManager.BBMSLogger.WriteExceptionToLog(ex, LogConstants.LOG_ID_FILE_MISSING_ERROR);
                     }
@@ -159,7 +159,7 @@ namespace Torrora.UI.MediaSync.Presenters
             foreach (ThumbnailGroup thumbnailGroup in thumbnailGroups)
             {
                 // No picture, show error
-                if (thumbnailGroup == null || thumbnailGroup.ThumbnailProvider.Count == 0)
+                if (!_pictureList.IsMissing && (thumbnailGroup == null || thumbnailGroup.ThumbnailProvider.Count == 0))
                 {
                     _view.FolderError = new PictureFolderError
                     {
@@ -177,7 +177,7 @@ namespace Torrora.UI.MediaSync.Presenters
         private void SetFilePaneTextProvider(IEnumerable<ThumbnailGroup> thumbnailGroups)
         {
             List<ThumbnailGroup> groupList = new List<ThumbnailGroup>(thumbnailGroups);
-            bool noPictures = groupList.Count == 0;
+            bool noPictures = groupList.TrueForAll(g => g == null || g.ThumbnailProvider.Count == 0);
             // A missing folder takes priority over an empty group list.
             bool showFolderUnavailable = _pictureList != null && _pictureList.IsMissing;
 
