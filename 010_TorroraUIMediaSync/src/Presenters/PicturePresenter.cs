@@ -411,6 +411,7 @@ namespace Torrora.UI.MediaSync.Presenters
 				this.UnSubscribeFromEvents();
 				this._pictureFilePresenter.Dispose();
 				this._pictureFolderPresenter.Dispose();
+				this._pictureImportPresenter.Dispose();
 			}
 		}
 		private void UnSubscribeFromEvents()
