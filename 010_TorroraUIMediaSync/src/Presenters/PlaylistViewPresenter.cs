@@ -118,6 +118,8 @@ namespace Torrora.UI.MediaSync.Presenters
 		/// </summary>
 		private void OnDataSourceLoadFailed(object sender, MediaSourceEventArgs eventArgs)
 		{
+			this._view.WaitCursor = false;
+			this._view.WaitAnimationVisible = false;
 			if (eventArgs.MediaSource == MediaSource.ITunes || eventArgs.MediaSource == MediaSource.WMP)
 			{
 				this.HideMusicControls(Language.LibraryLoadFailed, false);
