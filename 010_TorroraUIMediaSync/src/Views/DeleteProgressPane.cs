@@ -108,7 +108,17 @@ namespace Torrora.UI.MediaSync.Views {
 				// after PerformDelete returns or throws, so the pane reaches its finished state
 				// either way.
 				ThreadStart execute = _presenter.PerformDelete;
-				execute.BeginInvoke( result => Finished = true, null );
+				execute.BeginInvoke( result => {
+					try {
+						execute.EndInvoke( result );
+					}
+					catch ( Exception ex ) {
+						Content = ex.Message;
+					}
+					finally {
+						Finished = true;
+					}
+				}, null );
 			}
 			else
 				Finished = true;
