@@ -173,6 +173,8 @@ namespace Torrora.UI.MediaSync.Views
 		{
 			base.OnClosed(e);
 
+			MediaSyncApplicationContext.LocaleChanged -= InitializeStrings;
+
 			// Any close not made through OK calls CancelChanges on the presenter and then
 			// ApplyChanges.
 			if ((_presenter != null) && (_changesApplied == false)) {
