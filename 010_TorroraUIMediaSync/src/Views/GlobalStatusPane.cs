@@ -226,7 +226,10 @@ namespace Torrora.UI.MediaSync.Views
 			{
 				// The presenter is disposed together with the pane, and the locale handler is
 				// removed so the application context no longer references this pane.
-				_presenter.Dispose();
+				if (_presenter != null)
+				{
+					_presenter.Dispose();
+				}
 				MediaSyncApplicationContext.LocaleChanged -= InitializeStrings;
 				
 				if (components != null)
