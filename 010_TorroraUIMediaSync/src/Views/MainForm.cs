@@ -361,8 +361,10 @@ namespace Torrora.UI.MediaSync.Views {
     				{
                         InvokeHandler(() =>
                                           {
-                                              UnsupportedMediaItemList dlg = new UnsupportedMediaItemList(result);
-                                              dlg.ShowDialog(this);
+                                              using (UnsupportedMediaItemList dlg = new UnsupportedMediaItemList(result))
+                                              {
+                                                  dlg.ShowDialog(this);
+                                              }
                                           });
     				};
         }
@@ -450,13 +452,15 @@ namespace Torrora.UI.MediaSync.Views {
             bool result = false;
             InvokeSyncHandler(() =>
                                   {
-                                      DoNotRemindDialog dlg = new DoNotRemindDialog(dialogTitle, message);
+                                      using (DoNotRemindDialog dlg = new DoNotRemindDialog(dialogTitle, message))
+                                      {
                                       DoNotRemindPresenter presenter = new DoNotRemindPresenter(dlg);
                                       presenter.Start();
                                       dlg.ShowDialog(this);
                                       // Read only after the modal dialog closes, so it reflects
                                       // the user's final choice.
                                       result = dlg.DoNotRemind;
+                                      }
                                   });
             return result;
         }
@@ -484,11 +488,13 @@ namespace Torrora.UI.MediaSync.Views {
         /// </summary>
         public void DisplayHelp()
         {
-            AboutDialog aboutDialog = new AboutDialog();
+            using (AboutDialog aboutDialog = new AboutDialog())
+            {
             IAboutPresenter presenter = new AboutPresenter(aboutDialog, ApplicationPresenters.MainPresenter.AutoUpdater);
             presenter.Start();
 
             aboutDialog.ShowDialog(this);
+            }
         }
 
         #endregion
