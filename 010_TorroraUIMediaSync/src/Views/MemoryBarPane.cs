@@ -26,6 +26,7 @@ namespace Torrora.UI.MediaSync.Views
         private readonly StorageProgressItem _capacity;
         private readonly StorageProgressItem _freeSpace;
         private IMemoryBarPresenter _presenter;
+        private bool _detailsVisible;
         private readonly StorageProgressItem _syncSpace;
         private readonly StorageProgressItem _usedSpace;
         /// <summary>
@@ -38,6 +39,7 @@ namespace Torrora.UI.MediaSync.Views
         public MemoryBarPane()
         {
             InitializeComponent();
+            _detailsVisible = _lgdMemoryDetails.Visible;
             _syncSpace = new StorageProgressItem();
             _usedSpace = new StorageProgressItem();
             _freeSpace = new StorageProgressItem();
@@ -141,6 +143,7 @@ namespace Torrora.UI.MediaSync.Views
                 // When hidden, the sync segment takes the same colours as the used segment, so the
                 // bar shows one combined block. When shown, it takes the colours stored through
                 // SyncColorStart and SyncColorEnd.
+                _detailsVisible = value;
                 InvokeHandler(() =>
                 {
                     if (value)
@@ -295,9 +298,9 @@ namespace Torrora.UI.MediaSync.Views
                 _lblOverflow.Text = Language.ExceededMemoryWarning;
                 _lblUpdating.Text = Language.CalculatingSpace;
                 _prgMemoryBar.BaseItem.Name = Language.TotalStorageLabel;
-                // Assigning the property to itself reruns its setter, which reloads the link text
-                // for the new locale.
-                DetailsVisible = DetailsVisible;
+                // Assigning the stored state reruns the setter, which reloads the link text for the
+                // new locale.
+                DetailsVisible = _detailsVisible;
                 _usedSpace.Name = Language.OtherStorageLabel;
                 _syncSpace.Name = Language.PlaylistStorageLabel;
                 _freeSpace.Name = Language.FreeSpaceLabel;
