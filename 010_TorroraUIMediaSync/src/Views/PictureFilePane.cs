@@ -100,7 +100,13 @@ namespace Torrora.UI.MediaSync.Views
                                   {
                                       _stackPanel.SuspendLayout();
                                       DisposeOldThumbnailProvider();
+                                      Control[] oldItems = new Control[_stackPanel.Controls.Count];
+                                      _stackPanel.Controls.CopyTo(oldItems, 0);
                                       _stackPanel.Controls.Clear();
+                                      foreach (Control oldItem in oldItems)
+                                      {
+                                          oldItem.Dispose();
+                                      }
                                       _stackPanel.ResumeLayout();
                                       // Blanks the count so a cleared pane shows no stale total.
                                       _lblItemCount.Text = string.Empty;
@@ -161,9 +167,12 @@ namespace Torrora.UI.MediaSync.Views
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && (components != null))
+            if (disposing)
             {
                 MediaSyncApplicationContext.LocaleChanged -= InitializeStrings;
+            }
+            if (disposing && (components != null))
+            {
                 components.Dispose();
             }
             base.Dispose(disposing);
