@@ -473,7 +473,7 @@ namespace Torrora.UI.MediaSync.Views
 			// 
 			this._tblOuter.ColumnCount = 1;
 			this._tblOuter.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-			this._tblOuter.Controls.Add(this._tblWait, 0, 2);
+			this._tblOuter.Controls.Add(this._tblWait, 0, 1);
 			this._tblOuter.Controls.Add(this._pvwPictureFolders, 0, 2);
 			this._tblOuter.Controls.Add(this._tblHeader, 0, 0);
 			this._tblOuter.Dock = System.Windows.Forms.DockStyle.Fill;
