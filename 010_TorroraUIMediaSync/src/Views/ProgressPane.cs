@@ -81,6 +81,7 @@ namespace Torrora.UI.MediaSync.Views
                 })
                 );
                 syncLock.WaitOne();
+                syncLock.Close();
                 
                 return isVisible;
 
