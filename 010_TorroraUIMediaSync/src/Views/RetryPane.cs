@@ -69,6 +69,7 @@ namespace Torrora.UI.MediaSync.Views
             this.InvokeHandler(delegate
             {
                 this._btnReconnect.Text = Torrora.UI.MediaSync.Resources.Language.Retry;
+                this.OnResize(System.EventArgs.Empty);
             });
         }
 
@@ -125,11 +126,15 @@ namespace Torrora.UI.MediaSync.Views
         /// <param name="disposing"><c>true</c> to release both managed and unmanaged resources; <c>false</c> to release only unmanaged resources.</param>
         protected override void Dispose(bool disposing)
         {
-            if (disposing && (this.components != null))
+            if (disposing)
             {
                 // Removing the handler from the static event stops the event from keeping the pane
                 // alive and calling InitializeStrings on it.
                 MediaSyncApplicationContext.LocaleChanged -= InitializeStrings;
+            }
+
+            if (disposing && (this.components != null))
+            {
                 this.components.Dispose();
             }
 
