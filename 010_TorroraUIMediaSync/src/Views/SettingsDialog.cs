@@ -426,6 +426,11 @@ namespace Torrora.UI.MediaSync.Views
 
     protected override void Dispose(bool disposing)
     {
+      if (disposing)
+      {
+        MediaSyncApplicationContext.LocaleChanged -= InitializeStrings;
+      }
+
       if (disposing && components != null)
       {
         components.Dispose();
@@ -547,6 +552,7 @@ namespace Torrora.UI.MediaSync.Views
         return;
       }
 
+      _trackBarValue = _trkReservedSpace.Value;
       _presenter.SetReservedSpaceForDrive(driveInfo.Drive, true);
       if (_trkReservedSpace.Value == _trackBarValue)
       {
