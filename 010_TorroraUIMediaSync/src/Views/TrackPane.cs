@@ -318,14 +318,15 @@ namespace Torrora.UI.MediaSync.Views
                 _lstTracks.Columns[3].Text = string.Empty;
                 _lstTracks.Columns[4].Text = string.Empty;
 
-                // Rows are renumbered by their current display position. After a descending sort
-                // of five rows, a locale change turns the numbers 5,4,3,2,1 into 1,2,3,4,5.
+                // Rows keep their playlist number across a locale change, so sorting by number
+                // still restores playlist order.
                 for (int index = 0; index < _lstTracks.Items.Count; index++)
                 {
                     TrackListViewItem item = _lstTracks.Items[index] as TrackListViewItem;
 
+                    string number = item.Text;
                     item.InitializeStrings();
-                    item.Text = (index + 1).ToString(CultureInfo.CurrentCulture);
+                    item.Text = number;
                 }
 
                 // New label text can change the header button sizes, so the splitters are
@@ -628,9 +629,10 @@ namespace Torrora.UI.MediaSync.Views
         {
             // initialize the header indicators
             _hdrTrackNumber.OptionalImage = Properties.Resources.uparrow;
-            // Only the number column gets the up arrow. The sorter's SortColumn is left unchanged
-            // here, so the next header click is judged against the last clicked column.
+            // Only the number column gets the up arrow. The sorter's SortColumn goes back to the
+            // number column, so the next header click is judged against it.
             _lstTracks.Sorting = SortOrder.Ascending;
+            _lvwColumnSorter.SortColumn = 0;
 
             // set all the indicator images
             _lvwColumnSorter.Order = SortOrder.Ascending;
@@ -647,13 +649,13 @@ namespace Torrora.UI.MediaSync.Views
         {
             try
             {
-                // SplitterDistance follows each column width. All four assignments share one try,
+                // SplitterDistance follows each column width less the splitter. All four assignments share one try,
                 // so if the split container rejects a value with InvalidOperationException, the
                 // splitters after it keep their old positions.
-                _spltFirst.SplitterDistance = _lstTracks.Columns[0].Width;
-                _spltSecond.SplitterDistance = _lstTracks.Columns[1].Width;
-                _spltThird.SplitterDistance = _lstTracks.Columns[2].Width;
-                _spltFourth.SplitterDistance = _lstTracks.Columns[3].Width;
+                _spltFirst.SplitterDistance = _lstTracks.Columns[0].Width - SplitterWidth;
+                _spltSecond.SplitterDistance = _lstTracks.Columns[1].Width - SplitterWidth;
+                _spltThird.SplitterDistance = _lstTracks.Columns[2].Width - SplitterWidth;
+                _spltFourth.SplitterDistance = _lstTracks.Columns[3].Width - SplitterWidth;
             }
             catch (InvalidOperationException)
             {
