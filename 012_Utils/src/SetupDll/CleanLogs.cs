@@ -185,10 +185,10 @@ namespace Torrora.Application.Logging
                   {
                      for( int i = 0, j = Files.Length; i < j; i++ )
                      {
-                        // IndexOf > 0 requires the keyword to appear after the first character of
-                        // the name. Only files directly in each folder are considered, although
-                        // folder sizes include subfolders.
-                        if( Files[ i ].Name.IndexOf( _fileNameKeyword ) > 0 )
+                        // IndexOf >= 0 matches the keyword anywhere in the name. Only files
+                        // directly in each folder are considered, although folder sizes include
+                        // subfolders.
+                        if( Files[ i ].Name.IndexOf( _fileNameKeyword ) >= 0 )
                         {
                            lSize = Files[ i ].Length;
 
