@@ -59,9 +59,10 @@ namespace Torrora.Application.Logging
         {
             if (_listener != null)
             {
-                // The field is not cleared, so a later Open on the same instance finds it set and
-                // returns false.
+                // The field is cleared, so a later Open on the same instance can create a new
+                // listener.
                 _listener.Close();
+                _listener = null;
             }
         }
 
