@@ -440,12 +440,13 @@ namespace Torrora.Application.Utilities.FileSystem
 		{
 			Validate.ParamNotNull(patterns, "patterns");
 
-			// Every pattern is tested against every file, so a file that matches two patterns is
-			// yielded twice, and patterns is enumerated once per file.
+			// Patterns are tested against each file until one matches, so a file is yielded at
+			// most once, and patterns is enumerated once per file.
 			foreach (FilePath file in this.GetChildFiles()) {
 				foreach (var pattern in patterns) {
 					if (NativeMethods.PathMatchSpec(file.FileName, pattern)) {
 						yield return file;
+						break;
 					}
 				}
 			}
