@@ -157,7 +157,7 @@ namespace Torrora.Application.Utilities
 
             if( rk != null )
             {
-               return ( int )rk.GetValue( regValue );
+               using( rk ) return ( int )rk.GetValue( regValue );
             }
          }
          catch
@@ -178,7 +178,7 @@ namespace Torrora.Application.Utilities
 
             if ( rk != null )
             {
-               return ( int )rk.GetValue( regValue );
+               using( rk ) return ( int )rk.GetValue( regValue );
             }
          }
          catch
@@ -224,7 +224,7 @@ namespace Torrora.Application.Utilities
 
          if( rk != null )
          {
-            value = rk.GetValue( valueName );
+            using( rk ) value = rk.GetValue( valueName );
          }
 
          return value;
@@ -242,7 +242,7 @@ namespace Torrora.Application.Utilities
 
             if( rk != null )
             {
-               rk.SetValue( strKeyAttrib, value );
+               using( rk ) rk.SetValue( strKeyAttrib, value );
             }
          }
          catch
