@@ -122,11 +122,12 @@ namespace Torrora.UI.MediaSync.Views {
 
 		// ------------------------------------------------------------------------
 		protected override void Dispose(bool disposing) {
-			if (disposing && (components != null)) {
+			if (disposing) {
 				// Removing the handler before disposing stops later locale changes from relabeling
 				// disposed controls.
 				MediaSyncApplicationContext.LocaleChanged -= InitializeStrings;
-				components.Dispose();
+				if (components != null)
+					components.Dispose();
 			}
 
 			base.Dispose(disposing);
