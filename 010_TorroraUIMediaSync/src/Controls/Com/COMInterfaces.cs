@@ -60,7 +60,7 @@ namespace Torrora.UI.MediaSync.Controls.Com
     }
 
     /// <summary>
-    /// SAO164: Interop for OleObject
+    /// Interop for OleObject
     /// http://support.microsoft.com/default.aspx?scid=kb;EN-US;q247170
     /// </summary>
     [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("00000112-0000-0000-C000-000000000046"), ComVisible(true)]
@@ -139,14 +139,14 @@ namespace Torrora.UI.MediaSync.Controls.Com
         );
 
         /// <summary>
-        /// SAO288: Set the extents
+        /// Set the extents
         /// </summary>
         /// <param name="dwDrawAspect">Dual Format ID</param>
         /// <param name="psizel">Extent</param>
         void SetExtent(uint dwDrawAspect, [MarshalAs(UnmanagedType.Interface)] object psizel);
 
         /// <summary>
-        /// SAO289: Get the extensts
+        /// Get the extensts
         /// </summary>
         /// <param name="dwDrawAspect">ID for the dual format</param>
         /// <returns>The extent</returns>
@@ -162,28 +162,28 @@ namespace Torrora.UI.MediaSync.Controls.Com
         void Unadvise(uint dwConnection);
 
         /// <summary>
-        /// SAO291: The container enumerates its advises on the OLE object it manages
+        /// The container enumerates its advises on the OLE object it manages
         /// </summary>
         /// <returns></returns>
         [return: MarshalAs(UnmanagedType.Interface)]
         object EnumAdvise();
 
         /// <summary>
-        /// SAO290: The container retrieves certain miscellaneous status bits of the OLE object it manages
+        /// The container retrieves certain miscellaneous status bits of the OLE object it manages
         /// </summary>
         /// <param name="dwAspect">The display aspect of the OLE object of interest (Dual Format)</param>
         /// <returns>The status bits that apply to the specified aspect of the object</returns>
         uint GetMiscStatus([MarshalAs(UnmanagedType.U4)]DVASPECT dwAspect);
 
         /// <summary>
-        /// SAO292: The container sets the color scheme to be used when OLE object activates user interface tools
+        /// The container sets the color scheme to be used when OLE object activates user interface tools
         /// </summary>
         /// <param name="pLogpal">A pointer to LOGPALETTE retrieved from IOlecontrolSite interface</param>
         void SetColorScheme([MarshalAs(UnmanagedType.Interface)] object pLogpal);
     }
 
     /// <summary>
-    /// SAO131: Interop for OleClientSite
+    /// Interop for OleClientSite
     /// </summary>
     [ComImport(), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("00000118-0000-0000-C000-000000000046"), ComVisible(true)]
     public interface IOleClientSite
