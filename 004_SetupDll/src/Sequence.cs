@@ -999,39 +999,38 @@ namespace SetupDll
                     // buffer.
                     try
                     {
-                    MsiInterop.MsiGetProperty(hMSIHandle, "UpgradeCode", upgradeCode, ref uiLength);
+                        MsiInterop.MsiGetProperty(hMSIHandle, "UpgradeCode", upgradeCode, ref uiLength);
 
-                    uiLength = 255;
-                    MsiInterop.MsiGetProperty(hMSIHandle, "ProductVersion", currentVersion, ref uiLength);
-
-                    // Takes the first product registered under that upgrade code, index 0; only
-                    // that one is compared, even if several related products exist.
-                    err = MsiInterop.MsiEnumRelatedProducts(upgradeCode.ToString(), 0, 0, productCode);
-
-
-                    //if we have an upgrade code, the latest version is replacing the old version
-                    //at least in theory.
-                    if (MSI_ERRORS.ERROR_SUCCESS == err)
-                    {
                         uiLength = 255;
-                        StringBuilder relatedVersion = new StringBuilder((int)uiLength);
+                        MsiInterop.MsiGetProperty(hMSIHandle, "ProductVersion", currentVersion, ref uiLength);
 
-                        // Reads the installed product's VersionString; if this read fails, the
-                        // result stays false and GetInstallMode reports Fresh.
-                        err = MsiInterop.MsiGetProductInfo(productCode.ToString(), (String)"VersionString", relatedVersion, ref uiLength);
+                        // Takes the first product registered under that upgrade code, index 0; only
+                        // that one is compared, even if several related products exist.
+                        err = MsiInterop.MsiEnumRelatedProducts(upgradeCode.ToString(), 0, 0, productCode);
 
+
+                        //if we have an upgrade code, the latest version is replacing the old version
+                        //at least in theory.
                         if (MSI_ERRORS.ERROR_SUCCESS == err)
                         {
-                            string newVersion = currentVersion.ToString();
-                            string previousVersion = relatedVersion.ToString();
-                            SetupLog.WriteToLog("IsUpgrade: New version = " + newVersion + ", Previous version = " + previousVersion);
-                            // Counts as an upgrade only when the new version is strictly greater.
-                            // An installed related product that is equal or newer gives false, so
-                            // GetInstallMode reports Fresh for it.
-                            isUpgrade = IsThisVersionGreater(newVersion, previousVersion);
-                        }
-                    }
+                            uiLength = 255;
+                            StringBuilder relatedVersion = new StringBuilder((int)uiLength);
 
+                            // Reads the installed product's VersionString; if this read fails, the
+                            // result stays false and GetInstallMode reports Fresh.
+                            err = MsiInterop.MsiGetProductInfo(productCode.ToString(), (String)"VersionString", relatedVersion, ref uiLength);
+
+                            if (MSI_ERRORS.ERROR_SUCCESS == err)
+                            {
+                                string newVersion = currentVersion.ToString();
+                                string previousVersion = relatedVersion.ToString();
+                                SetupLog.WriteToLog("IsUpgrade: New version = " + newVersion + ", Previous version = " + previousVersion);
+                                // Counts as an upgrade only when the new version is strictly greater.
+                                // An installed related product that is equal or newer gives false, so
+                                // GetInstallMode reports Fresh for it.
+                                isUpgrade = IsThisVersionGreater(newVersion, previousVersion);
+                            }
+                        }
                     }
                     finally
                     {
