@@ -345,7 +345,8 @@ namespace SetupExtension
 
 		private void mainForm_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			// Only the two completion panels, or an index past the last panel, get a Cancel result. Every other step sets None.
+			// Only the two completion panels, or an index past the last panel, get a Cancel result.
+			// Every other step sets None.
 			if (iPanelListCounter >= panelList.Length ||
 				string.Compare(panelList[iPanelListCounter].Name, "_panelSetupCompleteSuccess") == 0 ||
 				string.Compare(panelList[iPanelListCounter].Name, "_panelSetupCompleteError") == 0)

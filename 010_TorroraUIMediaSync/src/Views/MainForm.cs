@@ -454,12 +454,12 @@ namespace Torrora.UI.MediaSync.Views {
                                   {
                                       using (DoNotRemindDialog dlg = new DoNotRemindDialog(dialogTitle, message))
                                       {
-                                      DoNotRemindPresenter presenter = new DoNotRemindPresenter(dlg);
-                                      presenter.Start();
-                                      dlg.ShowDialog(this);
-                                      // Read only after the modal dialog closes, so it reflects
-                                      // the user's final choice.
-                                      result = dlg.DoNotRemind;
+                                          DoNotRemindPresenter presenter = new DoNotRemindPresenter(dlg);
+                                          presenter.Start();
+                                          dlg.ShowDialog(this);
+                                          // Read only after the modal dialog closes, so it reflects
+                                          // the user's final choice.
+                                          result = dlg.DoNotRemind;
                                       }
                                   });
             return result;
@@ -490,10 +490,10 @@ namespace Torrora.UI.MediaSync.Views {
         {
             using (AboutDialog aboutDialog = new AboutDialog())
             {
-            IAboutPresenter presenter = new AboutPresenter(aboutDialog, ApplicationPresenters.MainPresenter.AutoUpdater);
-            presenter.Start();
+                IAboutPresenter presenter = new AboutPresenter(aboutDialog, ApplicationPresenters.MainPresenter.AutoUpdater);
+                presenter.Start();
 
-            aboutDialog.ShowDialog(this);
+                aboutDialog.ShowDialog(this);
             }
         }
 

@@ -649,9 +649,9 @@ namespace Torrora.UI.MediaSync.Views
         {
             try
             {
-                // SplitterDistance follows each column width less the splitter. All four assignments share one try,
-                // so if the split container rejects a value with InvalidOperationException, the
-                // splitters after it keep their old positions.
+                // SplitterDistance follows each column width less the splitter. All four
+                // assignments share one try, so if the split container rejects a value with
+                // InvalidOperationException, the splitters after it keep their old positions.
                 _spltFirst.SplitterDistance = _lstTracks.Columns[0].Width - SplitterWidth;
                 _spltSecond.SplitterDistance = _lstTracks.Columns[1].Width - SplitterWidth;
                 _spltThird.SplitterDistance = _lstTracks.Columns[2].Width - SplitterWidth;
