@@ -63,9 +63,9 @@ namespace SetupDll
         /// </summary>
         public bool ReadConfigFile(string xmlFileName)
         {
+            bool bGotMsi = false;
             // First check to make sure the XML file exists.
             // If it doesn't exit with an error code.
-            bool bGotMsi = false;
             try
             {
                 if (!File.Exists(xmlFileName))
