@@ -211,7 +211,7 @@ namespace Torrora.UI.MediaSync.Controls.Com
     }
 
     /// <summary>
-    /// CBB179: Interop for IOleServiceProvider
+    /// Interop for IOleServiceProvider
     /// </summary>
     [ComImport, Guid("6d5140c1-7436-11ce-8034-00aa006009fa"),
     InterfaceType(ComInterfaceType.InterfaceIsIUnknown),
@@ -228,7 +228,7 @@ namespace Torrora.UI.MediaSync.Controls.Com
     }
 
     /// <summary>
-    /// CBB180: BadIOleServiceProvider as discussed in the Secrets of OLE Controls Containment book
+    /// BadIOleServiceProvider as discussed in the Secrets of OLE Controls Containment book
     /// </summary>
     [ComImport(), Guid("6d5140c1-7436-11ce-8034-00aa006009fa"), ComVisible(true)]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
@@ -243,7 +243,7 @@ namespace Torrora.UI.MediaSync.Controls.Com
     }
 
     /// <summary>
-    /// CBB181: Remote Media Services Interface definition for use with WMP 10
+    /// Remote Media Services Interface definition for use with WMP 10
     /// </summary>
     [ComImport(), Guid("CBB92747-741F-44fe-AB5B-F1A48F3B2A59"), ComVisible(true)]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
