@@ -108,8 +108,7 @@ namespace Torrora.Application.Tasks
                 builder.AddTransitionFromTo(ProgressingName, FailedName);
                 builder.AddTransitionFromTo(FinishingName, FailedName);
 
-                var definition = builder.Construct();
-                return definition;
+                return builder.Construct();
             }
 
             /// <summary>
@@ -208,8 +207,7 @@ namespace Torrora.Application.Tasks
             {
                 // The State objects are shared statics from one definition, so reference equality
                 // identifies the state.
-                bool isFailed = States.Failed == _machine.CurrentState;
-                return isFailed;
+                return States.Failed == _machine.CurrentState;
             }
         }
 
@@ -217,8 +215,7 @@ namespace Torrora.Application.Tasks
         {
             get
             {
-                bool isSuccessful = States.Completed == _machine.CurrentState;
-                return isSuccessful;
+                return States.Completed == _machine.CurrentState;
             }
         }
 
@@ -226,8 +223,7 @@ namespace Torrora.Application.Tasks
         {
             get
             {
-                bool isCancelled = States.Canceled == _machine.CurrentState;
-                return isCancelled;
+                return States.Canceled == _machine.CurrentState;
             }
         }
 
@@ -235,8 +231,7 @@ namespace Torrora.Application.Tasks
         {
             get
             {
-                bool hasEnded = _machine.HasEnded;
-                return hasEnded;
+                return _machine.HasEnded;
             }
         }
 
@@ -517,8 +512,7 @@ namespace Torrora.Application.Tasks
                     _machine.DoneTransition();
             }
 
-            bool found = operation != null;
-            return found;
+            return operation != null;
         }
 
         public void WhenComplete(Operation operation)

@@ -239,7 +239,7 @@ namespace Torrora.Application.AutoUpdate
             {
                 // If the path cannot be read, the method returns false without logging and without
                 // resetting the stored download.
-                updaterPath = RegistryManager.GetUpadatePath();
+                updaterPath = RegistryManager.GetUpdatePath();
             }
             catch
             {
@@ -372,7 +372,7 @@ namespace Torrora.Application.AutoUpdate
             bool outstandingVersion = false;            
             // The stored date is the file-time text written by HandlePayloadDownloaded.
             string strDate = RegistryManager.GetDownloadDate() ?? DefaultDownloadDate;
-            string updatePath = RegistryManager.GetUpadatePath() ?? string.Empty;
+            string updatePath = RegistryManager.GetUpdatePath() ?? string.Empty;
                         
             var status = RegistryManager.GetUpdateStatus();
             // A missing status value is treated as 0, which counts as no unfinished install.
@@ -413,10 +413,10 @@ namespace Torrora.Application.AutoUpdate
             if (outstandingVersion)
             {
                 // if content is over 7 days old warn user and redownload the content
-                DateTime sevenDaysAgo = DateTime.Now.AddDays(-6);
+                DateTime sixDaysAgo = DateTime.Now.AddDays(-6);
                 // Default used when the stored date does not parse: six days ago plus the seven
                 // days added below is tomorrow, so such a download is not expired.
-                DateTime downloaded = sevenDaysAgo.ToUniversalTime();
+                DateTime downloaded = sixDaysAgo.ToUniversalTime();
                 long lLongTime;
                 // A parsed file time replaces the default; a download stored eight days ago gives
                 // a time one day in the past after adding seven days, so it expires.

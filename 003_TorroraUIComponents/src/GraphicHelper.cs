@@ -114,7 +114,7 @@ namespace Torrora.UI.Components
         /// <summary>
         /// Fills a rounded rectangle with a PathGradientBrush on an ellipse sized from the
         /// control's aspect, so innerColor sits at the ellipse centre and fades to outerColor at
-        /// its torrora.
+        /// its rim.
         /// </summary>
         internal static void DrawButton(Graphics g, Rectangle client, Color innerColor, Color outerColor, int corner, float spread)
         {
@@ -165,7 +165,7 @@ namespace Torrora.UI.Components
                 using (var brush = new PathGradientBrush(path))
                 {
                     brush.CenterColor = innerColor;
-                    // One surround colour applies to every torrora point, and the spread
+                    // One surround colour applies to every rim point, and the spread
                     // FocusScales, from 0 to 1, set how much of the ellipse keeps the solid inner
                     // colour before blending starts.
                     brush.SurroundColors = new[] {outerColor};

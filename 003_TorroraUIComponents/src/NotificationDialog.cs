@@ -39,7 +39,7 @@ namespace Torrora.UI.Components
         private double _fadeRate;
         private int _fadeFramesDelay;
 
-        private int _diaplayTime;
+        private int _displayTime;
         private Color _gradientStartColor;
         private Color _gradientEndColor;
         private Color _headerColor;
@@ -63,7 +63,7 @@ namespace Torrora.UI.Components
             SetStyle(ControlStyles.UserPaint | ControlStyles.ResizeRedraw | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
             FadeRate = DefaultFadeRate;
             FadeFramesDelay = DefaultFadeFramesDelay;
-            DiaplayTime = DefaultDisplayTime;
+            DisplayTime = DefaultDisplayTime;
             GradientStartColor = DefaultGradientStartColor;
             GradientEndColor = DefaultGradientEndColor;
             _picClose.MouseEnter += (c, e) => _picClose.BackColor = Color.Gray;
@@ -139,18 +139,18 @@ namespace Torrora.UI.Components
         /// <summary>
         /// How long to display the content before fading.
         /// </summary>
-        public int DiaplayTime
+        public int DisplayTime
         {
             get
             {
-                return _diaplayTime;
+                return _displayTime;
             }
             set
             {
                 if (value <= 0)
                     throw new ArgumentOutOfRangeException("Value must be greater than 0");
 
-                _diaplayTime = value;
+                _displayTime = value;
             }
         }
 
@@ -265,8 +265,8 @@ namespace Torrora.UI.Components
                     _timer.Tick += FadeEffect(0, 1, FadeRate, AnimationStage.Display);
                     break;
                 case AnimationStage.Display:
-                    _timer.Interval = DiaplayTime;
-                    // Start and end are both 1 with delta 0, so the first tick, after DiaplayTime
+                    _timer.Interval = DisplayTime;
+                    // Start and end are both 1 with delta 0, so the first tick, after DisplayTime
                     // ms, finds the target already met and moves on to FadeOut.
                     _timer.Tick += FadeEffect(1, 1, 0, AnimationStage.FadeOut);
                     break;

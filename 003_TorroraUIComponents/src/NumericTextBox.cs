@@ -18,26 +18,26 @@ namespace Torrora.UI.Components
         {
             // A digit key is accepted only when no modifier is held; Shift, Ctrl or Alt
             // (including AltGr) with a digit is rejected.
-            bool keyDown = ((Keys.D0 <= e.KeyCode && e.KeyCode <= Keys.D9) || (Keys.NumPad0 <= e.KeyCode && e.KeyCode <= Keys.NumPad9)) && (e.Modifiers == Keys.None);
+            bool isDigit = ((Keys.D0 <= e.KeyCode && e.KeyCode <= Keys.D9) || (Keys.NumPad0 <= e.KeyCode && e.KeyCode <= Keys.NumPad9)) && (e.Modifiers == Keys.None);
             bool ctrlA = (e.KeyCode == Keys.A) && e.Modifiers == Keys.Control;
             bool skipSuppression = (e.KeyCode == Keys.Z && e.Modifiers == Keys.Control) || (e.KeyCode == Keys.X && e.Modifiers == Keys.Control) || (e.KeyCode == Keys.C && e.Modifiers == Keys.Control) || (e.KeyCode == Keys.V && e.Modifiers == Keys.Control) || (e.KeyCode == Keys.Delete) || (e.KeyCode == Keys.Back);
             bool navigation = (e.KeyCode == Keys.Up) || (e.KeyCode == Keys.Right) || (e.KeyCode == Keys.Down) || (e.KeyCode == Keys.Left) || (e.KeyCode == Keys.Home) || (e.KeyCode == Keys.End);
-            bool suppress = true;
+            bool allowKey = true;
 
-            // suppress is cleared for every other key, and a cleared suppress is what cancels the
-            // press. Ctrl+A selects all text here and is then swallowed as well. Allowed keys,
+            // allowKey is cleared for every other key, which cancels the press. Ctrl+A selects
+            // all text here and is then swallowed as well. Allowed keys,
             // including Ctrl+Z, X, C and V, Delete and Backspace, go on to the base handler.
-            if (!keyDown && !skipSuppression && !navigation)
+            if (!isDigit && !skipSuppression && !navigation)
             {
                 if (ctrlA)
                 {
                     SelectAll();
                 }
 
-                suppress = false;
+                allowKey = false;
             }
 
-            if (!suppress)
+            if (!allowKey)
             {
                 e.SuppressKeyPress = true;
                 e.Handled = true;

@@ -92,12 +92,12 @@ namespace BBDeviceFileAccessLib
 		/// back to the component as the password. With no handler set, no password (null) goes
 		/// back.
 		/// </summary>
-		public void OnPasswordRequired(uint pin, ushort retries, ushort maxRetries, out string password)
+		public void OnPasswordRequired(uint pin, ushort maxAttempts, ushort attempt, out string password)
 		{
 			_IBBDeviceFileAccessMonitorEvents_OnPasswordRequiredEventHandler handler = this.m_OnPasswordRequiredDelegate;
 			if (handler != null)
 			{
-				handler(pin, retries, maxRetries, out password);
+				handler(pin, maxAttempts, attempt, out password);
 			}
 			else
 			{
@@ -182,7 +182,7 @@ namespace BBDeviceFileAccessLib
 			// COM source exposes through its container.
 			Guid riid = new Guid(new byte[] { 141, 141, 76, 200, 12, 180, 137, 72, 165, 246, 55, 7, 106, 97, 146, 186 });
 			this.m_ConnectionPointContainer.FindConnectionPoint(ref riid, out connectionPoint);
-			this.m_ConnectionPoint = (IConnectionPoint)connectionPoint;
+			this.m_ConnectionPoint = connectionPoint;
 			this.m_aEventSinkHelpers = new System.Collections.ArrayList();
 		}
 

@@ -79,7 +79,7 @@ namespace Net.Torrora.AutoUpdateLib
         {
             if (!_webClient.IsBusy)
             {
-                XmlNode fileElement = xmlFileList[0] as XmlNode;
+                XmlNode fileElement = xmlFileList[0];
                 string filePath = fileElement.Attributes.GetNamedItem(SCHEMA_XML_ATTRIB_FILE_PATH).InnerText;
                 string fileName = Utils.getFileName(filePath);
                 var token = new DownloadToken("PAYLOAD_DOWNLOAD");
@@ -122,7 +122,7 @@ namespace Net.Torrora.AutoUpdateLib
                 GenerateExceptionMessage("Download cancelled", UpdateManagerEventArgs.FailureReason.ErrorCancelled);
                 return;
             }
-            switch (token.M_tokenType)
+            switch (token.TokenType)
             {
                 case "SCHEMA_DOWNLOAD":
                     {
@@ -200,7 +200,7 @@ namespace Net.Torrora.AutoUpdateLib
 
         private string m_downloadVersion;
         private string m_tokenType;
-        public string M_tokenType { get { return m_tokenType; } set { m_tokenType = value; } }
+        public string TokenType { get { return m_tokenType; } set { m_tokenType = value; } }
         public string DownloadVersion { get { return m_downloadVersion; } set { m_downloadVersion = value; } }
     }
 }

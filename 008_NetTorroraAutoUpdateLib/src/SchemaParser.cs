@@ -108,8 +108,7 @@ namespace Net.Torrora.AutoUpdateLib
                     updateCommand = UpdateCommand.RESET;
                 }
 
-                UpdateSchema us = new UpdateSchema(maxVersion, updateVersion, updateCommand, whatsNewUrl);
-                return us;
+                return new UpdateSchema(maxVersion, updateVersion, updateCommand, whatsNewUrl);
             }
             catch (Exception e)
             {

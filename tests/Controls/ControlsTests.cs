@@ -279,7 +279,7 @@ namespace Tests.Controls
         [Fact]
         public void NotificationDialogLoadsThroughTheFormBaseAndClosesAfterItsStages()
         {
-            var dialog = new NotificationDialog(new Label { Text = "Synchronized" }) { FadeRate = 0.5, FadeFramesDelay = 1, DiaplayTime = 20 };
+            var dialog = new NotificationDialog(new Label { Text = "Synchronized" }) { FadeRate = 0.5, FadeFramesDelay = 1, DisplayTime = 20 };
             bool loaded = false;
             dialog.Load += (s, e) => loaded = true;
             dialog.Show();

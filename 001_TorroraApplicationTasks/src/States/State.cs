@@ -37,8 +37,7 @@ namespace Torrora.Application.Tasks.States
         {
             // Compares by reference, since State does not override equality, so only the same
             // instance counts as a destination.
-            var found = _transitions.Contains(destination);
-            return found;
+            return _transitions.Contains(destination);
         }
 
         public int TransitionCount

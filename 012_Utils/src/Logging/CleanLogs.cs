@@ -35,7 +35,7 @@ namespace Torrora.Application.Logging
 
          // The product is computed in int before widening, so iMaxLogSize must stay below 2048 for
          // a positive limit; 50 gives 52,428,800 bytes.
-         _maxLogSize                = ( iMaxLogSize * 1024 * 1024 );
+         _maxLogSize                = ( iMaxLogSize * Constants.Megabyte );
          _logFolderTargetPercentage = dblLogFolderTargetPercentage;
       }
 
@@ -44,7 +44,7 @@ namespace Torrora.Application.Logging
          _appLogDirectory           = sAppLogDirectory;
          _fileNameKeyword           = sFileNameKeyword;
 
-         _maxLogSize                = ( iMaxLogSize * 1024 * 1024 );
+         _maxLogSize                = ( iMaxLogSize * Constants.Megabyte );
          _logFolderTargetPercentage = dblLogFolderTargetPercentage;
       }
 

@@ -143,7 +143,7 @@ namespace Torrora.Application.Logging
       {
          string outerExceptionStatus = isOuter ? "EXCEPTION: " : "INNER EXCEPTION: ";
 
-         //MS-5556: Stack trace shouldn't be excluded when an exception occurrs
+         //Stack trace shouldn't be excluded when an exception occurrs
          string stackTrace = GetStackTraceAsEscapedString( Ex );
 
          WriteLogEntry( string.Format( "{0}{1} -- MESSAGE: {2} -- STACK: {3}",

@@ -30,8 +30,8 @@ namespace Torrora.Application.Logging
         /// when a listener already exists or when creating one throws, since every exception here
         /// is swallowed.
         /// </summary>
-        public bool Open(string appName, string appCode, string filePath, int logLevel, int sevenConsoleLevel,
-                         int evenLogLevel, int threeSyslogLevel)
+        public bool Open(string appName, string appCode, string filePath, int logLevel, int consoleLevel,
+                         int eventLevel, int syslogLevel)
         {
             bool result = false;
             try

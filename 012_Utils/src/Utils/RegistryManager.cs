@@ -52,7 +52,7 @@ namespace Torrora.Application.Utilities
          return ( string )getRegKey( REGKEY_UPDATE, REGVAL_UPDATE_DOWNLOAD_DATE, Registry.CurrentUser );
       }
 
-      public static string       GetUpadatePath()
+      public static string       GetUpdatePath()
       {
          return ( string )getRegKey( REGKEY_UPDATE, REGVAL_UPDATE_PATH, Registry.CurrentUser );
       }

@@ -69,8 +69,7 @@ namespace Torrora.Application.Utilities.FileSystem
         {
             // The comparison is ordinal and case-insensitive, so "A.MP3" matches "a.mp3". A null
             // argument never matches a non-null FileName.
-            bool areSame = String.Compare(this.FileName, otherFileName, StringComparison.OrdinalIgnoreCase) == 0;
-            return areSame;
+            return String.Compare(this.FileName, otherFileName, StringComparison.OrdinalIgnoreCase) == 0;
         }
 
         #endregion
@@ -123,8 +122,7 @@ namespace Torrora.Application.Utilities.FileSystem
         {
             get
             {
-                var rounded = RoundUpFileSizeByClusterSize(this.FileSizeInBytes);
-                return rounded;
+                return RoundUpFileSizeByClusterSize(this.FileSizeInBytes);
             }
         }
 
@@ -140,8 +138,7 @@ namespace Torrora.Application.Utilities.FileSystem
             long bytesWithinLastCluster = sizeInBytes % bytesPerCluster;
             if (bytesWithinLastCluster == 0)
                 return sizeInBytes;
-            var size = sizeInBytes - bytesWithinLastCluster + bytesPerCluster;
-            return size;
+            return sizeInBytes - bytesWithinLastCluster + bytesPerCluster;
         }
 
         /// <summary>
@@ -204,7 +201,7 @@ namespace Torrora.Application.Utilities.FileSystem
                 // into the upper 32 bits, and the low half is widened through uint so its top bit
                 // is not sign-extended. For example, high 1 and low 0x80000000 give 4294967296 +
                 // 2147483648 = 6442450944.
-                size = (((long)data.nFileSizeHigh) << 32) | ((uint)data.nFileSizeLow);
+                size = (((long)data.nFileSizeHigh) << 32) | data.nFileSizeLow;
                 return true;
             }
             // The out parameter must be assigned on every path, so failure reports zero.
@@ -241,8 +238,7 @@ namespace Torrora.Application.Utilities.FileSystem
         /// <seealso cref="System.IO.File.GetLastWriteTimeUtc"/>
         public DateTime GetLastWriteTimeUtc()
         {
-            var dateTimeUtc = File.GetLastWriteTimeUtc(this.OriginalPath);
-            return dateTimeUtc;
+            return File.GetLastWriteTimeUtc(this.OriginalPath);
         }
 
         public void Delete()
@@ -405,8 +401,7 @@ namespace Torrora.Application.Utilities.FileSystem
                 access = FileAccess.Write;
             }
 
-            var stream = new FileStream(this.OriginalPath, mode, access);
-            return stream;
+            return new FileStream(this.OriginalPath, mode, access);
         }
 
         public Stream OpenRead()
@@ -417,10 +412,9 @@ namespace Torrora.Application.Utilities.FileSystem
             SafeFileHandle handle = this.OpenHandle();
             try
             {
-                var stream = new FileStream(handle, FileAccess.Read);
                 //We need to bind to the safe file handle constructors, since the normal one trust the winapi documentation and uses a simple 
                 //IntPtr instead of a SafeFileHandle.
-                return stream;
+                return new FileStream(handle, FileAccess.Read);
             }
             catch (Exception)
             {
