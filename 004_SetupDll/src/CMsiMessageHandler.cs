@@ -573,7 +573,7 @@ namespace SetupDll
 		 /// </summary>
 		 public void NotifyCancelSetup()
 		 {
-			  _handler(new IntPtr(2), (uint)INSTALLMESSAGE.SETUP_CANCELSETUP, "Not Used");
+			  _handler(new IntPtr((int)CONTEXT_TYPE.CONTEXT_SETUP), (uint)INSTALLMESSAGE.SETUP_CANCELSETUP, "Not Used");
 		 }
 
 		 /// <summary>
@@ -824,11 +824,11 @@ namespace SetupDll
 					if ((String.Compare(_iProperties.GetProperty("REFRESHINGSAMEVERSION"), "1") == 0) ||
 					 (String.Compare(_iProperties.GetProperty("UPGRADINGPREVIOUSVERSION"), "1") == 0))
 					{
-						 MsiInterop.MsiSetExternalUI(null, (uint)(iINSTALLLOGMODE), new IntPtr(1));
+						 MsiInterop.MsiSetExternalUI(null, (uint)(iINSTALLLOGMODE), new IntPtr((int)CONTEXT_TYPE.CONTEXT_MSI));
 					}
 					else
 					{
-						 MsiInterop.MsiSetExternalUI(_handler, (uint)(iINSTALLLOGMODE), new IntPtr(1));
+						 MsiInterop.MsiSetExternalUI(_handler, (uint)(iINSTALLLOGMODE), new IntPtr((int)CONTEXT_TYPE.CONTEXT_MSI));
 					}
 			  }
 			  catch (Exception e)
@@ -901,19 +901,19 @@ namespace SetupDll
 						IProductMsiPdm[] PdmArray = pcProd.PdmList;
 						if (null != PdmArray)
 						{
-							 foreach (IProductMsiPdm Pdmbuf in PdmArray)
+							 foreach (IProductMsiPdm pdm in PdmArray)
 							 {
 								  iEachItem++;
-                          if ("1" == Pdmbuf.Scheduled)
+                          if ("1" == pdm.Scheduled)
 								  {
-                              if (!Pdmbuf.IsExe())
+                              if (!pdm.IsExe())
                               {
 										 m_iNumberToInstall++;
 									}
 									iRunningItem++;
 
-                          strPCode = Pdmbuf.ProductCode;
-                          strFile = Pdmbuf.FileName;
+                          strPCode = pdm.ProductCode;
+                          strFile = pdm.FileName;
                           strLogString += String.Format("{0}\tProduct: {1}\tFile: {2}\r\n", iRunningItem, strPCode, strFile);
 								  }
 							 }
@@ -1350,7 +1350,7 @@ namespace SetupDll
 			  int iType = 4;
 			  if ("" != m_strField1)
 			  {
-					iType = (int)Convert.ToInt32(m_strField1);
+					iType = Convert.ToInt32(m_strField1);
 			  }
 
 			  switch (iType)

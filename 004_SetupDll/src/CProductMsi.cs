@@ -155,9 +155,9 @@ namespace SetupDll
                 // root folder is set, get the folder and assign it to displayname
                 if (string.IsNullOrEmpty(this.DisplayName))
                 {
-                    string lopOfValue = "";
-                    CPath.LopOffLastItem(_file, ref lopOfValue);
-                    this.DisplayName = lopOfValue;
+                    string fileName = "";
+                    CPath.LopOffLastItem(_file, ref fileName);
+                    this.DisplayName = fileName;
                 }
 			}
 		}
@@ -638,13 +638,13 @@ namespace SetupDll
             // On input this is the buffer size in characters; the call replaces it with the length
             // of the recorded Transforms value, so zero means the product has no transforms
             // recorded.
-            uint trasformPropertyLength = 255;
-            StringBuilder transformString = new StringBuilder((int)trasformPropertyLength);
-            InstallerWrapper.MsiInterop.MsiGetProductInfo(this._productCode, "Transforms", transformString, ref trasformPropertyLength);
+            uint transformPropertyLength = 255;
+            StringBuilder transformString = new StringBuilder((int)transformPropertyLength);
+            InstallerWrapper.MsiInterop.MsiGetProductInfo(this._productCode, "Transforms", transformString, ref transformPropertyLength);
 
             retVal = (uint)InstallerWrapper.MsiInterop.MsiOpenProduct(this._productCode, ref MsiHandle);
 
-            if (trasformPropertyLength > 0)
+            if (transformPropertyLength > 0)
             {
                 if (bShowUI)
                 {
@@ -669,7 +669,7 @@ namespace SetupDll
                 // CostInitialize runs before ResolveSource, and its own return code is not kept.
                 InstallerWrapper.MsiInterop.MsiDoAction(MsiHandle, "CostInitialize");
 
-                retVal = (uint)InstallerWrapper.MsiInterop.MsiDoAction(MsiHandle, "ResolveSource");
+                retVal = InstallerWrapper.MsiInterop.MsiDoAction(MsiHandle, "ResolveSource");
 
                 if (retVal == 0)
                 {
@@ -1158,7 +1158,7 @@ namespace SetupDll
                 msiReturnCode = this.RunMsiInstallProduct();
             }
 
-            if (msiReturnCode == 0 || 1641 == msiReturnCode || 3010 == msiReturnCode)
+            if (msiReturnCode == 0 || (int)InstallerWrapper.ERROR.ERROR_SUCCESS_REBOOT_INITIATED == msiReturnCode || (int)InstallerWrapper.ERROR.ERROR_SUCCESS_REBOOT_REQUIRED == msiReturnCode)
             {
                 dbmReturnCode = this.RunDbmsInstallChain();
                 if (dbmReturnCode != 0)
@@ -1214,8 +1214,8 @@ namespace SetupDll
                     curPdmDbmRetVal = pdmSelection.RunInstall();
                 }
 
-                if (1641 == curPdmDbmRetVal ||
-                    3010 == curPdmDbmRetVal)
+                if ((int)InstallerWrapper.ERROR.ERROR_SUCCESS_REBOOT_INITIATED == curPdmDbmRetVal ||
+                    (int)InstallerWrapper.ERROR.ERROR_SUCCESS_REBOOT_REQUIRED == curPdmDbmRetVal)
                 {
                     if (!bHasFailed)
                     {
@@ -1344,8 +1344,8 @@ namespace SetupDll
                 if (curPdmRetVal != 0)
                 {
                     overallRetVal = curPdmRetVal;
-                    if (3010 != curPdmRetVal
-                        && 1641 != curPdmRetVal)
+                    if ((int)InstallerWrapper.ERROR.ERROR_SUCCESS_REBOOT_REQUIRED != curPdmRetVal
+                        && (int)InstallerWrapper.ERROR.ERROR_SUCCESS_REBOOT_INITIATED != curPdmRetVal)
                     {
                         break;
                     }
@@ -1359,11 +1359,11 @@ namespace SetupDll
 		/// </summary>
 		public string  GetProductFolder()
 		{
-            string filenamePlusPath = CPath.LopOffLastItem(this._fileFullPath);
+            string folderPath = CPath.LopOffLastItem(this._fileFullPath);
 			//return some relative path if full path given
-			filenamePlusPath = filenamePlusPath.Replace(CPath.GetPathAsFolder(this._rootfolder), "");
+			folderPath = folderPath.Replace(CPath.GetPathAsFolder(this._rootfolder), "");
 
-			string productFolder = CPath.GetPathAsFolder(filenamePlusPath);
+			string productFolder = CPath.GetPathAsFolder(folderPath);
 
 			if (string.Compare(productFolder, CPath.GetPathAsFolder(this._rootfolder)) == 0)
 			{

@@ -165,7 +165,7 @@ namespace SetupDll
                     // product's own source must resolve. An empty result returns 1612 before any
                     // product is initialized. In every other case ResolveSource(false) is called
                     // and its result is ignored.
-                    if (this._iProperties.GetUILevel() >= 4 &&
+                    if (this._iProperties.GetUILevel() >= (uint)InstallerWrapper.INSTALLUILEVEL.INSTALLUILEVEL_REDUCED &&
                         String.Compare("ALL", this._iProperties.GetProperty("REMOVE")) == 0)
                     {
                         // add & remove is running we use the managed product's media path

@@ -127,7 +127,7 @@ namespace SetupDll
 
                 // Of the reboot codes 1641 and 3010, the later one wins. A reboot code met while
                 // rolling back does not replace the cancel code.
-                if (1641 == iInstallResult || 3010 == iInstallResult)
+                if ((int)InstallerWrapper.ERROR.ERROR_SUCCESS_REBOOT_INITIATED == iInstallResult || (int)InstallerWrapper.ERROR.ERROR_SUCCESS_REBOOT_REQUIRED == iInstallResult)
                 {
                     // Reboot: force, suppress, initiate or error codes
 
@@ -178,7 +178,7 @@ namespace SetupDll
             if (!CMSI.IsSuccessfulMsiReturnCode((uint) iFinalResult) && 1602 != iFinalResult)
             {
                 SetupLog.WriteToLog(String.Format("The installation failed with return code: {0}.", iFinalResult.ToString()));
-                if (1603 == iFinalResult)
+                if ((int)InstallerWrapper.RETURNVALUES.ERROR_INSTALL_FAILURE == iFinalResult)
                 {
                     // details at the end of the log.
                     // The log stays open for writing while it is read from the start. The first
@@ -233,7 +233,7 @@ namespace SetupDll
                 if (0 != iRes)
                 {
                     iFinalResult = iRes;
-                    if (3010 != iRes && 1641 != iRes)
+                    if ((int)InstallerWrapper.ERROR.ERROR_SUCCESS_REBOOT_REQUIRED != iRes && (int)InstallerWrapper.ERROR.ERROR_SUCCESS_REBOOT_INITIATED != iRes)
                     {
                         break;
                     }
@@ -327,12 +327,12 @@ namespace SetupDll
                 foreach (string key in values)
                 {
                     string strKey = key;
-                    string strLowerMsiKey = strKey;
+                    string strUpperMsiKey = strKey;
 
-                    strLowerMsiKey = strLowerMsiKey.ToUpper();
+                    strUpperMsiKey = strUpperMsiKey.ToUpper();
                     // Only keys that are already all upper case are rewritten. Mixed-case and
                     // lower-case keys are left alone.
-                    if (strLowerMsiKey.Equals(strKey))
+                    if (strUpperMsiKey.Equals(strKey))
                     {
                         string strPath = this._iProperties.GetProperty(key);
                         if (!string.IsNullOrEmpty(strPath))
@@ -343,9 +343,9 @@ namespace SetupDll
                             // matched.
                             strPath = strPath.Replace(strOriginalDir, strCurrentDir);
                             // TARGETDIR is skipped because it was already set above.
-                            if (String.Compare(strLowerMsiKey, "TARGETDIR") != 0)
+                            if (String.Compare(strUpperMsiKey, "TARGETDIR") != 0)
                             {
-                                this._iProperties.SetProperty(strLowerMsiKey, strPath);
+                                this._iProperties.SetProperty(strUpperMsiKey, strPath);
                             }
                         }
                     }

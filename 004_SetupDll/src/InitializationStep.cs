@@ -149,15 +149,15 @@ namespace SetupDll
                             // is Setup.exe inside that folder. This writes under LocalMachine; if
                             // CreateSubKey or SetValue throws, the reboot flags below are never
                             // set.
-                            RegistryKey RKYCU = null;
-                            RKYCU = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Microsoft" + 
+                            RegistryKey runOnceKey = null;
+                            runOnceKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Microsoft" + 
                                 "\\Windows\\CurrentVersion\\RunOnce");
 
-                            RKYCU.SetValue(_iProperties.GetProperty("ProductDisplayNameNoTrademarks") + " Installer", 
+                            runOnceKey.SetValue(_iProperties.GetProperty("ProductDisplayNameNoTrademarks") + " Installer", 
                                 strTempFolder + @"\Setup.exe");
                             // The key is closed before the step aborts, since the throw below ends
                             // this method.
-                            RKYCU.Close();
+                            runOnceKey.Close();
 
                             // Both flags are set before throwing because the throw ends the step;
                             // anything reading them does so after the exception has propagated.
@@ -322,16 +322,16 @@ namespace SetupDll
 
             // This will always be the Managed Msi - which is setup to be the
             // core product that is always dependent on Windows Installer.
-            IProductMsi msiHandle = _iProdMsiMgr.SelectManaged();
+            IProductMsi managedMsi = _iProdMsiMgr.SelectManaged();
 
             // With no managed package the UI sequence is skipped and no error is raised.
-            if (msiHandle == null)
+            if (managedMsi == null)
             {
                 return;
             }
 
             // Run the UISequence
-            SetupLog.WriteToLog("Running the UISequence of: " + msiHandle.FileName);
+            SetupLog.WriteToLog("Running the UISequence of: " + managedMsi.FileName);
 
             // Quick sanity check to make sure the PF_TORRORA property is set to 1.
             if (string.IsNullOrEmpty(_iProperties.GetProperty("PF_TORRORA")) || 
@@ -345,24 +345,24 @@ namespace SetupDll
             }
 
             // Then call MsiOpen on the Managed Msi package (our Core product).
-            eRet = msiHandle.Open(ref ipMsiHandle);
+            eRet = managedMsi.Open(ref ipMsiHandle);
 
             if (eRet != InstallerWrapper.MSI_ERRORS.NoError)
             {
-                String strPathOnly = "";
+                String strFileName = "";
                 // The ref argument receives the last path item while the returned folder is
-                // discarded, so for C:\src\core.msi strPathOnly becomes core.msi, and that file
+                // discarded, so for C:\src\core.msi strFileName becomes core.msi, and that file
                 // name is what the user message shows.
-                CPath.LopOffLastItem(msiHandle.FileName, ref strPathOnly);
+                CPath.LopOffLastItem(managedMsi.FileName, ref strFileName);
 
                 // Open Failed
                 SetupLog.WriteToLog(String.Format(
                     "Setup failed to open the msi file: {0}",
-                    msiHandle.FileName));
+                    managedMsi.FileName));
 
                 throw new SetupException(String.Format(
                     locRm.GetString("ERROR_OPEN_MSI_FAILED", _ci),
-                    strPathOnly));
+                    strFileName));
             }
             // Saved before the public properties are passed in and before GetPropsFromCore reads
             // properties back, so the check near the end sees TARGETDIR as it was before the
@@ -399,18 +399,18 @@ namespace SetupDll
             // as a failed open.
             if (eRet != InstallerWrapper.MSI_ERRORS.NoError)
             {
-                String strPathOnly = "";
-                CPath.LopOffLastItem(msiHandle.FileName, ref strPathOnly);
+                String strFileName = "";
+                CPath.LopOffLastItem(managedMsi.FileName, ref strFileName);
 
                 // Sequence Failed
                 InstallerWrapper.MsiInterop.MsiCloseHandle(ipMsiHandle);
                 SetupLog.WriteToLog(String.Format(
                     "Setup failed to open the msi file: {0}",
-                    msiHandle.FileName));
+                    managedMsi.FileName));
 
                 throw new SetupException(String.Format(
                     locRm.GetString("ERROR_OPEN_MSI_FAILED", _ci),
-                    strPathOnly));
+                    strFileName));
             }
             else
             {
@@ -435,7 +435,7 @@ namespace SetupDll
                 // ProgramFilesFolder C:\Program Files\ and InstallFolder Widget give TARGETDIR
                 // C:\Program Files\Widget\, the trailing backslash added by GetPathAsFolder.
                 if (string.IsNullOrEmpty(strSaveTargetDir) && 
-                    !msiHandle.IsInstalled() && !string.IsNullOrEmpty(strSaveInstallFolder))
+                    !managedMsi.IsInstalled() && !string.IsNullOrEmpty(strSaveInstallFolder))
                 {
                     string strFinalPath = Path.Combine(_iProperties.GetProperty("ProgramFilesFolder"),
                         strSaveInstallFolder);

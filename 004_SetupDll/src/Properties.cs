@@ -158,7 +158,7 @@ namespace SetupDll
 
             // If the view cannot be opened, nothing is read and the *_ORIGINAL snapshots at the
             // end are not taken either.
-            uint uiRet = (uint)MsiInterop.MsiDatabaseOpenView(hDatabase, strQuery, ref hView);
+            uint uiRet = MsiInterop.MsiDatabaseOpenView(hDatabase, strQuery, ref hView);
             if (0 != uiRet)
             {
                 return;

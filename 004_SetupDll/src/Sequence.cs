@@ -1018,7 +1018,7 @@ namespace SetupDll
 
                             // Reads the installed product's VersionString; if this read fails, the
                             // result stays false and GetInstallMode reports Fresh.
-                            err = MsiInterop.MsiGetProductInfo(productCode.ToString(), (String)"VersionString", relatedVersion, ref uiLength);
+                            err = MsiInterop.MsiGetProductInfo(productCode.ToString(), "VersionString", relatedVersion, ref uiLength);
 
                             if (MSI_ERRORS.ERROR_SUCCESS == err)
                             {

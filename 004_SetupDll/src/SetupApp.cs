@@ -394,7 +394,7 @@ namespace SetupDll
 			_iProperties.SetProperty("Chain_Result", 0.ToString());
 
 			// Parse source xml
-			_iProperties.SetUILevel(5);
+			_iProperties.SetUILevel((uint)InstallerWrapper.INSTALLUILEVEL.INSTALLUILEVEL_FULL);
 			// The current directory is the source folder; the trailing backslash lets later code
 			// append names directly.
 			string strSource = Directory.GetCurrentDirectory() + "\\";
@@ -608,26 +608,26 @@ namespace SetupDll
 						// A bare q, or an unrecognised letter after it, gives level 2. Otherwise
 						// the second character picks n for 2, b for 3, r for 4 or f for 5, and qf
 						// also asks for the finish dialog.
-						_iProperties.SetUILevel(2); // none
+						_iProperties.SetUILevel((uint)InstallerWrapper.INSTALLUILEVEL.INSTALLUILEVEL_NONE); // none
 						int cchArg = arg.Length;
 						if (1 < cchArg)
 						{
 							// parse UI level
 							if ('n' == arg[1])
 							{
-								_iProperties.SetUILevel(2); // none
+								_iProperties.SetUILevel((uint)InstallerWrapper.INSTALLUILEVEL.INSTALLUILEVEL_NONE); // none
 							}
 							else if ('b' == arg[1])
 							{
-								_iProperties.SetUILevel(3); // basic
+								_iProperties.SetUILevel((uint)InstallerWrapper.INSTALLUILEVEL.INSTALLUILEVEL_BASIC); // basic
 							}
 							else if ('r' == arg[1])
 							{
-								_iProperties.SetUILevel(4); // reduced
+								_iProperties.SetUILevel((uint)InstallerWrapper.INSTALLUILEVEL.INSTALLUILEVEL_REDUCED); // reduced
 							}
 							else if ('f' == arg[1])
 							{
-								_iProperties.SetUILevel(5); // full
+								_iProperties.SetUILevel((uint)InstallerWrapper.INSTALLUILEVEL.INSTALLUILEVEL_FULL); // full
 								_iProperties.SetProperty("Show_Finish_Dialog", "1"); // means show success client dialog
 							}
 						}
@@ -647,7 +647,7 @@ namespace SetupDll
 						{
 							// "/qb-" and "/qb!" are accepted only at basic level 3; "/qn-" or
 							// "/qr!" make ParseParam return false, which leads to the help file.
-							if (3 == _iProperties.GetUILevel())
+							if ((uint)InstallerWrapper.INSTALLUILEVEL.INSTALLUILEVEL_BASIC == _iProperties.GetUILevel())
 							{
 								_iProperties.SetProperty("Setup_NoModalDialogs", "1");
 							}
@@ -659,7 +659,7 @@ namespace SetupDll
 						}
 						if (arg.IndexOf('!') > 1)
 						{
-							if (3 == _iProperties.GetUILevel())
+							if ((uint)InstallerWrapper.INSTALLUILEVEL.INSTALLUILEVEL_BASIC == _iProperties.GetUILevel())
 							{
 								_iProperties.SetProperty("Setup_DisableCancel", "1");
 							}

@@ -77,23 +77,23 @@ namespace SetupDll
             int attribs = 0;
 
             if (logOptions.IndexOf('m') >= 0)
-                attribs |= 0x00000001;
+                attribs |= INSTALLLOGMODE.INSTALLLOGMODE_FATALEXIT;
             if (logOptions.IndexOf('e') >= 0)
-                attribs |= 0x00000002;
+                attribs |= INSTALLLOGMODE.INSTALLLOGMODE_ERROR;
             if (logOptions.IndexOf('w') >= 0)
-                attribs |= 0x00000004;
+                attribs |= INSTALLLOGMODE.INSTALLLOGMODE_WARNING;
             if (logOptions.IndexOf('i') >= 0)
                 attribs |= 0x00000010;
             if (logOptions.IndexOf('u') >= 0)
-                attribs |= 0x00000008;
+                attribs |= INSTALLLOGMODE.INSTALLLOGMODE_USER;
             // Out-of-disk-space messages
             if (logOptions.IndexOf('o') >= 0)
-                attribs |= 0x00000080; // INSTALLLOGMODE_OUTOFDISKSPACE
+                attribs |= INSTALLLOGMODE.INSTALLLOGMODE_OUTOFDISKSPACE;
             // Action start messages
             if (logOptions.IndexOf('a') >= 0)
-                attribs |= 0x00000100; // INSTALLLOGMODE_ACTIONSTART
+                attribs |= INSTALLLOGMODE.INSTALLLOGMODE_ACTIONSTART;
             if (logOptions.IndexOf('r') >= 0)
-                attribs |= 0x00000200; // INSTALLLOGMODE_ACTIONDATA
+                attribs |= INSTALLLOGMODE.INSTALLLOGMODE_ACTIONDATA;
             // Terminal property values
             if (logOptions.IndexOf('p') >= 0)
                 attribs |= 0x00000400; // INSTALLLOGMODE_PROPERTYDUMP

@@ -222,12 +222,12 @@ namespace SetupExtension
             if (!File.Exists(strIniFilename))
                 strIniFilename = Path.Combine(_iEventPublisher.GenericEventPublisher.SourcePath, "SLA.ini");
 
-            var byte1 = new byte[2048];
-            IniWrapper.GetPrivateProfileSectionNames(byte1, byte1.Length / 2, strIniFilename);
+            var sectionNamesBuffer = new byte[2048];
+            IniWrapper.GetPrivateProfileSectionNames(sectionNamesBuffer, sectionNamesBuffer.Length / 2, strIniFilename);
             // The buffer starts zeroed, so after UTF-16 decoding the names are separated by null
             // characters and followed by null padding; splitting on the single null character and
             // dropping empty pieces leaves only the names.
-            string text = Encoding.Unicode.GetString(byte1);
+            string text = Encoding.Unicode.GetString(sectionNamesBuffer);
             string[] stringList = text.Split(new char[1]);
 
             var sectionList = new ArrayList();
@@ -336,9 +336,9 @@ namespace SetupExtension
                     _licenseList[i].CountryCode = sectionName;
                     _licenseList[i].DisplayName = stringBuilder.ToString();
 
-                    var stringBuilder2 = new StringBuilder(255);
-                    IniWrapper.GetPrivateProfileString(sectionName, "DisplayName_en", "Default", stringBuilder2, stringBuilder2.Capacity, strIniFilename);
-                    _licenseList[i].EnName = stringBuilder2.ToString();
+                    var englishName = new StringBuilder(255);
+                    IniWrapper.GetPrivateProfileString(sectionName, "DisplayName_en", "Default", englishName, englishName.Capacity, strIniFilename);
+                    _licenseList[i].EnName = englishName.ToString();
 
                     // InstallSLA is filled only for sections that have a display name in the
                     // chosen language; other entries keep it null.
@@ -362,13 +362,13 @@ namespace SetupExtension
                     {
                         for (int j = 0; j < i - 1; j++)
                         {
-                            LicenseInfo licenseInfo = _licenseList[j];
-                            LicenseInfo licenseInfo2 = _licenseList[j + 1];
-                            if (ci.CompareInfo.Compare(licenseInfo.DisplayName, licenseInfo2.DisplayName, CompareOptions.StringSort) > 0)
+                            LicenseInfo current = _licenseList[j];
+                            LicenseInfo next = _licenseList[j + 1];
+                            if (ci.CompareInfo.Compare(current.DisplayName, next.DisplayName, CompareOptions.StringSort) > 0)
                             {
-                                LicenseInfo licenseInfo3 = _licenseList[j];
+                                LicenseInfo swap = _licenseList[j];
                                 _licenseList[j] = _licenseList[j + 1];
-                                _licenseList[j + 1] = licenseInfo3;
+                                _licenseList[j + 1] = swap;
                             }
                         }
                     }

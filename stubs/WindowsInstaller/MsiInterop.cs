@@ -583,8 +583,8 @@ namespace InstallerWrapper
             Session package = ReadPackage(packagePath);
             if (package == null)
             {
-                LogError(1619, "This installation package could not be opened: " + packagePath);
-                return 1619;
+                LogError((int)MSI_ERRORS.ERROR_INSTALL_PACKAGE_OPEN_FAILED, "This installation package could not be opened: " + packagePath);
+                return (uint)MSI_ERRORS.ERROR_INSTALL_PACKAGE_OPEN_FAILED;
             }
             return Run(package, ParseCommandLine(commandLine), packagePath);
         }
@@ -628,8 +628,8 @@ namespace InstallerWrapper
                 {
                     if (installed == null)
                     {
-                        LogError(1605, "This action is only valid for products that are currently installed.");
-                        return 1605;
+                        LogError((int)MSI_ERRORS.ERROR_UNKNOWN_PRODUCT, "This action is only valid for products that are currently installed.");
+                        return (uint)MSI_ERRORS.ERROR_UNKNOWN_PRODUCT;
                     }
                     return Remove(state, code, name);
                 }
@@ -750,8 +750,8 @@ namespace InstallerWrapper
             }
             catch (Exception e)
             {
-                ret = 1603;
-                LogError(1603, e.Message);
+                ret = (uint)RETURNVALUES.ERROR_INSTALL_FAILURE;
+                LogError((int)RETURNVALUES.ERROR_INSTALL_FAILURE, e.Message);
                 Send(INSTALLMESSAGE.INSTALLMESSAGE_ERROR, e.Message);
             }
             if (ret != 0)
@@ -774,12 +774,12 @@ namespace InstallerWrapper
                 case 0: buffer = "The operation completed successfully."; break;
                 case 2: buffer = "The system cannot find the file specified."; break;
                 case 1602: buffer = "User cancelled installation."; break;
-                case 1603: buffer = "Fatal error during installation."; break;
-                case 1605: buffer = "This action is only valid for products that are currently installed."; break;
+                case (int)RETURNVALUES.ERROR_INSTALL_FAILURE: buffer = "Fatal error during installation."; break;
+                case (int)MSI_ERRORS.ERROR_UNKNOWN_PRODUCT: buffer = "This action is only valid for products that are currently installed."; break;
                 case 1612: buffer = "The installation source for this product is not available."; break;
-                case 1619: buffer = "This installation package could not be opened."; break;
-                case 1641: buffer = "The requested operation completed successfully. The system will be restarted so the changes can take effect."; break;
-                case 3010: buffer = "The requested operation is successful. Changes will not be effective until the system is rebooted."; break;
+                case (int)MSI_ERRORS.ERROR_INSTALL_PACKAGE_OPEN_FAILED: buffer = "This installation package could not be opened."; break;
+                case (int)ERROR.ERROR_SUCCESS_REBOOT_INITIATED: buffer = "The requested operation completed successfully. The system will be restarted so the changes can take effect."; break;
+                case (int)ERROR.ERROR_SUCCESS_REBOOT_REQUIRED: buffer = "The requested operation is successful. Changes will not be effective until the system is rebooted."; break;
                 default: buffer = ""; break;
             }
             return buffer.Length;
