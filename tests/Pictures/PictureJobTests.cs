@@ -88,7 +88,7 @@ namespace Tests.Pictures
             Assert.Equal(AddFolderFailureReason.AlreadyExists, Add(holiday));
             Assert.Equal(AddFolderFailureReason.RootFolder, Add("/"));
             Assert.Equal(AddFolderFailureReason.BlackBerryFolder, Add(Path.Combine(_device, "card")));
-            Assert.Equal(AddFolderFailureReason.PathTooLong, Add(Path.Combine(_temp, new string('a', 260))));
+            Assert.Equal(AddFolderFailureReason.PathTooLong, Add(Path.Combine(_temp, new string('a', FullPath.MaxFilePathLength))));
             Assert.Equal(AddFolderFailureReason.AccessDenied, Add(Path.Combine(_temp, "missing")));
             string import = MakeFolder("Import", 0);
             _api.GetService<IPictureImportService>().PictureImportPath = new FolderPath(import);
@@ -185,7 +185,7 @@ namespace Tests.Pictures
             service.StartupInitiated += (sender, e) => _events.Add("StartupInitiated");
             _api.PictureDestinationChanging += (sender, e) => _events.Add("PictureDestinationChanging");
 
-            Assert.True(service.IsSelectionChanging, "the settings offer the preserve-quality option");
+            Assert.True(service.IsSelectionChangeAllowed, "the settings offer the preserve-quality option");
             _api.RefreshControllers(new RefreshControllerArgs(null, MediaSource.Unknown, true, false));
             long resized = Take(figures).SyncSize;
             RegistryManager.SetPreservePictureQuality(true);

@@ -21,7 +21,7 @@ namespace Torrora.UI.MediaSync.Controls
         /// </summary>
         protected override void OnClick(EventArgs e)
         {
-            var form = (this as Control).GetAncestor<Form>();
+            var form = this.GetAncestor<Form>();
 
             if (form != null)
             {

@@ -114,9 +114,9 @@ namespace Torrora.UI.MediaSync.Presenters
 			if (imageFilePath != null && imageFilePath.Exists)
 			{
 				Bitmap imageBitMap;
-				using (FileStream xmlStream = new FileStream(imageFilePath.ToString(), FileMode.Open))
+				using (FileStream imageStream = new FileStream(imageFilePath.ToString(), FileMode.Open))
 				{
-					using (Bitmap streamBitmap = new Bitmap(xmlStream))
+					using (Bitmap streamBitmap = new Bitmap(imageStream))
 					{
 						imageBitMap = new Bitmap(streamBitmap);
 					}

@@ -109,7 +109,7 @@ namespace Torrora.UI.MediaSync.Presenters
         /// </summary>
         System.Collections.Generic.HashSet<MediaSource> InstalledMusicSources
         {
-            // Fully qualified so the program's own HashSet type is used and cannot clash with
+            // Fully qualified so the .NET Framework's HashSet type is used and cannot clash with
             // another imported HashSet name.
             get;
         }

@@ -12,9 +12,9 @@ namespace Torrora.UI.MediaSync.Presenters
         /// <summary>
         /// Picture Folder Selection Changed.
         /// </summary>
-        /// <param name="playlist">Play List.</param>
+        /// <param name="pictureList">Picture List.</param>
         /// <param name="selected">Bool Selected.</param>
-        void OnPictureFolderSelectionChanged(IPictureList playlist, bool selected);
+        void OnPictureFolderSelectionChanged(IPictureList pictureList, bool selected);
 
         /// <summary>
         /// Render Picture List

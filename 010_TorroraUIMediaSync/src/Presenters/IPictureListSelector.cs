@@ -6,9 +6,9 @@ namespace Torrora.UI.MediaSync.Presenters
     /// <summary>
     /// Picture List Selection Change.
     /// </summary>
-    /// <param name="pictureFolderItem">List of PictureFolderItem.</param>
+    /// <param name="pictureList">Picture List.</param>
     /// <param name="isPictureListActive">If selected picture folder is for active picture folder tab.</param>
-    public delegate void PictureListSelectionChange(IPictureList pictureFolderItem, bool isPictureListActive);
+    public delegate void PictureListSelectionChange(IPictureList pictureList, bool isPictureListActive);
 
     /// <summary>
     /// Picture List Selector.

@@ -413,7 +413,7 @@ namespace Torrora.UI.MediaSync.Presenters
             string failUrlText = "";
 
             ThreadStart urlHandler = null;
-            ThreadStart onDeviceDriveFull = null;
+            ThreadStart failUrlHandler = null;
 
             if (e.Status == SyncResultStatus.Success)
             {
@@ -452,7 +452,7 @@ namespace Torrora.UI.MediaSync.Presenters
 
                     // An import always reports that it finished, and its first link opens the
                     // import folder when the service is available; failures go in the second link,
-                    // failUrlText with onDeviceDriveFull, because the first is already taken.
+                    // failUrlText with failUrlHandler, because the first is already taken.
                     case MediaSource.PictureImport:
                         type = Torrora.UI.MediaSync.Resources.Language.ImportButton;
                         msg = Torrora.UI.MediaSync.Resources.Language.PictureImportFinished;
@@ -470,7 +470,7 @@ namespace Torrora.UI.MediaSync.Presenters
                         {
                             unsyncCount = string.Format(Torrora.UI.MediaSync.Resources.Language.PictureImportFinishedWithErrors, failedFiles);
                             failUrlText = Torrora.UI.MediaSync.Resources.Language.ViewUnsynchronizedPictures;
-                            onDeviceDriveFull = _view.GetSyncErrorDialogHandler(e);
+                            failUrlHandler = _view.GetSyncErrorDialogHandler(e);
                         }
                         break;
                 }
@@ -514,7 +514,7 @@ namespace Torrora.UI.MediaSync.Presenters
             }
             else
             {
-                _view.ShowActionComplete(type, msg, unsyncCount, viewUrlText, failUrlText, urlHandler, onDeviceDriveFull);
+                _view.ShowActionComplete(type, msg, unsyncCount, viewUrlText, failUrlText, urlHandler, failUrlHandler);
             }
         }
 

@@ -72,8 +72,7 @@ namespace Torrora.UI.MediaSync.Presenters
 
             if (bbInfo != null)
             {
-                var drives = bbInfo.Drives;
-                _view.InitializeDrives(drives);
+                _view.InitializeDrives(bbInfo.Drives);
                 _view.SelectDefaultDrive(bbInfo.CurrentDrive);
             }
         }

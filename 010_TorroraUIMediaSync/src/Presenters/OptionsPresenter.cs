@@ -391,8 +391,8 @@ namespace Torrora.UI.MediaSync.Presenters
             get
             {
                 IPictureService service = _api.GetService<IPictureService>();
-                // Returns the picture service's selection-changing flag as it stands at each read.
-                return service.IsSelectionChanging;
+                // Returns whether the picture service allows a selection change, read afresh each time.
+                return service.IsSelectionChangeAllowed;
             }
         }
 
@@ -611,7 +611,7 @@ namespace Torrora.UI.MediaSync.Presenters
         {
             // 1033 is kept when the key cannot be opened or created, when the value is absent, or
             // when it does not parse.
-            int lcid = 1033;
+            int lcid = (int)SupportedLocales.English;
             // Opened read-only; a missing key is created so a later write finds it.
             RegistryKey rkey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\ZalroLia\\GallaVia Media Sync\\Settings");
             try
@@ -630,7 +630,7 @@ namespace Torrora.UI.MediaSync.Presenters
                 {
                     try
                     {
-                        lcid = int.Parse(rkey.GetValue("Preferred Language", 1033.ToString()).ToString());
+                        lcid = int.Parse(rkey.GetValue("Preferred Language", ((int)SupportedLocales.English).ToString()).ToString());
                     }
                     catch
                     {

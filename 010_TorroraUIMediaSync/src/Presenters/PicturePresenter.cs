@@ -142,8 +142,7 @@ namespace Torrora.UI.MediaSync.Presenters
 		{
 			using (IEnumerator<IPicture> enumerator = (this.IsAllPicturesImport ? this._pictureImportService.GetAllPicturesOnDevice() : this.NewPicturesOnDevice).GetEnumerator())
 			{
-				bool hasPictures = enumerator.MoveNext();
-				return hasPictures;
+				return enumerator.MoveNext();
 			}
 		}
 		/// <summary>
@@ -212,9 +211,9 @@ namespace Torrora.UI.MediaSync.Presenters
 		/// </summary>
 		private void RefreshPictureImportView()
 		{
-			IEnumerable<ThumbnailGroup> enumerable = this.CreateThumbnailGroupsForImportPictures();
-			this.SetFilePaneTextProvider(enumerable);
-			this._view.DevicePictureView.RenderPictures(enumerable);
+			IEnumerable<ThumbnailGroup> thumbnailGroups = this.CreateThumbnailGroupsForImportPictures();
+			this.SetFilePaneTextProvider(thumbnailGroups);
+			this._view.DevicePictureView.RenderPictures(thumbnailGroups);
 			this.EnableSyncForPictureImport();
 		}
 		/// <summary>
@@ -225,8 +224,8 @@ namespace Torrora.UI.MediaSync.Presenters
 		/// </summary>
 		private void SetFilePaneTextProvider(IEnumerable<ThumbnailGroup> thumbnailGroups)
 		{
-			List<ThumbnailGroup> list = new List<ThumbnailGroup>(thumbnailGroups);
-			if (list.Count == 0 || (list.Count == 1 && list[0].ThumbnailProvider.Count == 0))
+			List<ThumbnailGroup> groups = new List<ThumbnailGroup>(thumbnailGroups);
+			if (groups.Count == 0 || (groups.Count == 1 && groups[0].ThumbnailProvider.Count == 0))
 			{
 				this._view.DevicePictureView.FolderError = new PictureFolderError
 				{
@@ -282,8 +281,7 @@ namespace Torrora.UI.MediaSync.Presenters
 					PictureImportController pictureImportController = this._pictureImportService.Controller as PictureImportController;
 					if (pictureImportController != null && this._pictureImportService.IsDestinationDriveAvailable)
 					{
-						List<IPicture> result = new List<IPicture>(pictureImportController.NewPicturesForImport);
-						return result;
+						return new List<IPicture>(pictureImportController.NewPicturesForImport);
 					}
 				}
 				return ReadOnlyList<IPicture>.Empty;

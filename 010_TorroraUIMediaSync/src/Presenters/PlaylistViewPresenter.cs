@@ -264,14 +264,14 @@ namespace Torrora.UI.MediaSync.Presenters
 				bool selected = this._service.GetSupportedPlayListsForDevice().Contains(playlist);
 				this._view.AddPlaylist(playlist, selected);
 			}
-			foreach (IMusicPlaylist playlist2 in selectionChangedEventArgs.RemovedItems<IMusicPlaylist>())
+			foreach (IMusicPlaylist removedPlaylist in selectionChangedEventArgs.RemovedItems<IMusicPlaylist>())
 			{
-				this._view.RemovePlaylist(playlist2);
+				this._view.RemovePlaylist(removedPlaylist);
 			}
-			foreach (IMusicPlaylist playlist3 in selectionChangedEventArgs.UpdatedItems<IMusicPlaylist>())
+			foreach (IMusicPlaylist updatedPlaylist in selectionChangedEventArgs.UpdatedItems<IMusicPlaylist>())
 			{
-				bool selected2 = this._service.GetSupportedPlayListsForDevice().Contains(playlist3);
-				this._view.UpdatePlaylist(playlist3, selected2);
+				bool supported = this._service.GetSupportedPlayListsForDevice().Contains(updatedPlaylist);
+				this._view.UpdatePlaylist(updatedPlaylist, supported);
 			}
 		}
 		private void RefreshPlaylists()

@@ -189,18 +189,18 @@ namespace Torrora.UI.MediaSync.Presenters
 					{
 						// LastIndexOf returns -1 when there is no backslash, so the whole name is
 						// kept; otherwise only the part after the last backslash is shown.
-						string tempFileName = e.FileName.Substring(e.FileName.LastIndexOf("\\") + 1);
+						string fileName = e.FileName.Substring(e.FileName.LastIndexOf("\\") + 1);
 						// Shows the file being copied as one past the files already done, capped
 						// at the total: current 2 of 5 gives "3 of 5", and current 5 of 5 stays "5
 						// of 5".
-						string artTrackStatus =
+						string progressCount =
 							String.Format(
 								_progressXofYString,
 								e.CurrentTransferFileCount >= e.TotalTransferFileCount
 									? e.TotalTransferFileCount
 									: e.CurrentTransferFileCount + 1,
 								e.TotalTransferFileCount);
-						_view.UpdateProgressInfo(e.CurrentTransferFileCount, tempFileName, artTrackStatus);
+						_view.UpdateProgressInfo(e.CurrentTransferFileCount, fileName, progressCount);
 					}
 					else
 					{

@@ -109,7 +109,7 @@ namespace Torrora.UI.MediaSync.Utilities
         {
             // Divides by a double so the result keeps its fraction: 2147483648 bytes give 2.0 and
             // 1610612736 give 1.5.
-            return bytes / 1073741824.0;
+            return bytes / (double)Sizes.BytesInGigabyte;
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace Torrora.UI.MediaSync.Utilities
         public static double ToMegaBytes(long bytes)
         {
             // 1048576 bytes give 1.0 and 5242880 give 5.0.
-            return bytes / 1048576.0;
+            return bytes / (double)Sizes.BytesInMegabyte;
         }
 
         /// <summary>
@@ -131,7 +131,7 @@ namespace Torrora.UI.MediaSync.Utilities
         public static double ToKiloBytes(long bytes)
         {
             // Floating division, so 1536 bytes give 1.5 rather than 1.
-            return bytes / 1024.0;
+            return bytes / (double)Sizes.BytesInKilobyte;
         }
 
         /// <summary>

@@ -161,7 +161,7 @@ namespace Torrora.UI.MediaSync.Views
             // Copied once into a local so the checks and display use one snapshot even if a newer
             // event replaces mArgs in the meantime. Null means no progress has arrived yet.
             CacheProgressUpdateArgs args = mArgs;
-            if ((object)args == null)
+            if (args == null)
                 return;
             // Maximum is set before Value so Value stays in range. For example, 40 of 100 gives
             // Maximum 100 and Value 40. A count of 120 of 100 is skipped, because Value may not

@@ -234,7 +234,7 @@ namespace Torrora.UI.MediaSync.Views
 			int driveCapacityRetailValue = int.Parse(Parser.RetailSize(bbDriveInfo.Drive.Capacity));
 			var driveCapacityUnits = this.GetStorageUnits(bbDriveInfo.Drive.Capacity);
 			double retailValuePortion = (percentValue * driveCapacityRetailValue) / 100;
-			_lblReservedSpaceValue.Text = this.GetStorageString((double)retailValuePortion, (int)percentValue, driveCapacityUnits);
+			_lblReservedSpaceValue.Text = this.GetStorageString(retailValuePortion, (int)percentValue, driveCapacityUnits);
 		}
 
 		void InitializeDrives()

@@ -24,9 +24,9 @@ namespace Torrora.UI.MediaSync.Views
 		/// <summary>
 		/// Update Picture Folders.
 		/// </summary>
-		/// <param name="playlists">Play List.</param>
-        /// <param name="lists">All folders found in media source.</param>
-		void UpdatePictureFolders(IList<IPictureList> playlists, IList<IPictureList> lists);
+		/// <param name="pictureFolders">All folders found in media source.</param>
+        /// <param name="selectedPictureFolders">The folders selected for sync.</param>
+		void UpdatePictureFolders(IList<IPictureList> pictureFolders, IList<IPictureList> selectedPictureFolders);
 
 		/// <summary>
 		/// Clear Picture Folders.

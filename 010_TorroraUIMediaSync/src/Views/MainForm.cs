@@ -37,8 +37,7 @@ namespace Torrora.UI.MediaSync.Views {
         /// </summary>
         private const int AnimationDuration = 250;
         /// <summary>
-        /// Ticks per second for the animation timer. Its value, 30, is also used as the tabs' left
-        /// and right margin.
+        /// Ticks per second for the animation timer.
         /// </summary>
         private const int FrameRate = 30;
         /// <summary>
@@ -102,7 +101,7 @@ namespace Torrora.UI.MediaSync.Views {
 
             _pnlComponents.SolidOverlayColor = Colors.ConnectingScreensBackgroundColor;
             // Replaces the designer's 77-pixel status row height with 151.
-            _tblLayout.RowStyles[0].Height = 151;
+            _tblLayout.RowStyles[0].Height = Theme.Sizes.GlobalStatusHeight;
             _paneGlobalStatus.BackColor = Color.Transparent;
 
             // Initialize MainForm's icon
@@ -128,9 +127,9 @@ namespace Torrora.UI.MediaSync.Views {
             _tabComponents.TabSelectedRightImage = Theme.Resources.tab_selected_right_end;
             _tabComponents.TabTile = Theme.Resources.tab_tile;
             _tabComponents.TabRight = Theme.Resources.tab_right_end;
-            _tabComponents.TabHeight = 24;
-            // The left and right margins take FrameRate's value, 30 pixels each.
-            _tabComponents.TabMargin = new Padding(FrameRate, 0, FrameRate, 0);
+            _tabComponents.TabHeight = Theme.Sizes.FeatureTabHeight;
+            _tabComponents.TabMargin = new Padding(Theme.Sizes.FeatureTabMarginLeft, Theme.Sizes.FeatureTabMarginTop,
+                                                   Theme.Sizes.FeatureTabMarginRight, Theme.Sizes.FeatureTabMarginBottom);
             _tabComponents.TabFont = Fonts.DefaultFont;
             _tabComponents.TabSelectedFontColor = Colors.FeatureTabTextSelectedColor;
             _tabComponents.TabFontColor = Colors.FeatureTabTextColor;

@@ -75,9 +75,7 @@ namespace Torrora.UI.MediaSync.Views
 
 			// The first browse dialog opens at the Pictures special folder; OnAddFolderClicked
 			// then moves this start path after each confirmed pick.
-			string picture_folder = SpecialFolders.MyPictures.OriginalPath;
-
-			_browseDialogLastPath = picture_folder;
+			_browseDialogLastPath = SpecialFolders.MyPictures.OriginalPath;
 
 			// create non-select-able status label
 			_pictureStatusLabel = CreatePictureStatusLabel();

@@ -526,11 +526,11 @@ namespace Torrora.UI.MediaSync.Views
       string driveCapacityUnits = GetStorageUnits(drive.Drive.Capacity);
       // The amount is in the drive's own display unit chosen by GetStorageUnits: GB for large
       // drives and MB for drives under the MegaByteDriveMax plus Margin threshold.
-      double reservedValueGB = (driveReservedPercent*driveCapacity)/100;
+      double reservedValue = (driveReservedPercent*driveCapacity)/100;
 
-      _lblReservedSpaceValue.Text = GetStorageString(reservedValueGB, (int) driveReservedPercent, driveCapacityUnits);
+      _lblReservedSpaceValue.Text = GetStorageString(reservedValue, (int) driveReservedPercent, driveCapacityUnits);
 
-      _lblAvailableSpaceValue.Text = GetStorageString(driveCapacity - reservedValueGB, (int) (100 - driveReservedPercent),
+      _lblAvailableSpaceValue.Text = GetStorageString(driveCapacity - reservedValue, (int) (100 - driveReservedPercent),
                                                       driveCapacityUnits);
     }
 
@@ -671,21 +671,21 @@ namespace Torrora.UI.MediaSync.Views
     {
       InvokeHandler(delegate
                       {
-                        string[] tooltips = new[] {Language.ItunesWrongVersion, Language.WmpWrongVersion};
+                        string[] wrongVersions = new[] {Language.ItunesWrongVersion, Language.WmpWrongVersion};
                         var controls = new[] {_optITunes, _optWMP};
                         MediaSource[] sources = new[] {MediaSource.ITunes, MediaSource.WindowsMediaPlayer};
-                        string[] labels = new[] {Language.ItunesNoR, Language.WMPNoR};
+                        string[] correctVersions = new[] {Language.ItunesNoR, Language.WMPNoR};
 
                         System.Collections.Generic.HashSet<MediaSource> installedSources = _presenter.InstalledMusicSources;
                         MediaSource currentSource = _presenter.CurrentMusicSource;
                         for (int index = 0; index < controls.Length; ++index)
                         {
-                          MediaSource currentSourceValue = sources[index];
-                          bool isAccessible = installedSources.Contains(currentSourceValue);
+                          MediaSource source = sources[index];
+                          bool installed = installedSources.Contains(source);
                           RadioButton control = controls[index];
-                          control.Text = isAccessible ? labels[index] : tooltips[index];
-                          control.Enabled = isAccessible;
-                          if (currentSourceValue == currentSource)
+                          control.Text = installed ? correctVersions[index] : wrongVersions[index];
+                          control.Enabled = installed;
+                          if (source == currentSource)
                           {
                             control.Checked = true;
                           }

@@ -61,7 +61,7 @@ namespace Torrora.Media.Sync
 
         bool IsRunning { get; }
 
-        bool IsSelectionChanging { get; }
+        bool IsSelectionChangeAllowed { get; }
 
         event EventHandler AddPictureListStarted;
 

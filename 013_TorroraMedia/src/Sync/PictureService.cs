@@ -213,7 +213,7 @@ namespace Torrora.Media.Sync
         /// The selection and the picture options may change now: started, no folder being added
         /// and no sync running.
         /// </summary>
-        public bool IsSelectionChanging
+        public bool IsSelectionChangeAllowed
         {
             get { return IsRunning && !IsTransferring; }
         }

@@ -38,14 +38,14 @@ namespace Torrora.UI.MediaSync.Controls.Com
         {
             // Not needed. Player doesn't support embedding and linking.
 
-            throw new COMException("Not Implemented", unchecked((int)0x80004001));
+            throw new COMException("Not Implemented", (int)HResults.E_NOTIMPL);
         }
 
         object IOleClientSite.GetMoniker(uint dwAssign, uint dwWhichMoniker)
         {
             // Not needed. Player doesn't support embedding and linking.
 
-            throw new COMException("Not Implemented", unchecked((int)0x80004001));
+            throw new COMException("Not Implemented", (int)HResults.E_NOTIMPL);
         }
 
         /// <summary>
@@ -54,28 +54,28 @@ namespace Torrora.UI.MediaSync.Controls.Com
         /// </summary>
         object IOleClientSite.GetContainer()
         {
-            throw new COMException("Not Implemented", unchecked((int)0x80004001));
+            throw new COMException("Not Implemented", (int)HResults.E_NOTIMPL);
         }
 
         void IOleClientSite.ShowObject()
         {
             // Not needed. Player doesn't support embedding and linking.
 
-            throw new COMException("Not Implemented", unchecked((int)0x80004001));
+            throw new COMException("Not Implemented", (int)HResults.E_NOTIMPL);
         }
 
         void IOleClientSite.OnShowWindow(bool fShow)
         {
             // Not needed. Player doesn't support embedding and linking.
 
-            throw new COMException("Not Implemented", unchecked((int)0x80004001));
+            throw new COMException("Not Implemented", (int)HResults.E_NOTIMPL);
         }
 
         void IOleClientSite.RequestNewObjectLayout()
         {
             // Not needed. Player doesn't support embedding and linking.
 
-            throw new COMException("Not Implemented", unchecked((int)0x80004001));
+            throw new COMException("Not Implemented", (int)HResults.E_NOTIMPL);
         }
 
         #endregion
@@ -119,7 +119,7 @@ namespace Torrora.UI.MediaSync.Controls.Com
             }
 
             // Every other interface request fails with the no-interface HRESULT.
-            throw new COMException("No Interface", unchecked((int)0x80004002));
+            throw new COMException("No Interface", (int)HResults.E_NOINTERFACE);
         }
     }
 }
