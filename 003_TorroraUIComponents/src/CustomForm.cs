@@ -43,10 +43,6 @@ namespace Torrora.UI.Components
             int nHeightEllipse // height of ellipse
         );
 
-        [DllImport("Gdi32.dll", EntryPoint = "DeleteObject")]
-        [return: MarshalAs(UnmanagedType.Bool)]
-        private static extern bool DeleteObject(IntPtr hObject);
-
         public override Font Font
         {
             // Always returns the theme default, whatever was last assigned.
@@ -107,14 +103,7 @@ namespace Torrora.UI.Components
             {
                 // The region is rebuilt from the new client size on every resize. With the default
                 // corners, the ellipse is 5 by 5.
-                IntPtr hrgn = CreateRoundRectRgn(0, 0, ClientRectangle.Width, ClientRectangle.Height, _cornerX, _cornerY);
-                Region oldRegion = Region;
-                Region = Region.FromHrgn(hrgn);
-                DeleteObject(hrgn);
-                if (oldRegion != null)
-                {
-                    oldRegion.Dispose();
-                }
+                ControlHelper.SetRegion(this, CreateRoundRectRgn(0, 0, ClientRectangle.Width, ClientRectangle.Height, _cornerX, _cornerY));
             }
         }
 

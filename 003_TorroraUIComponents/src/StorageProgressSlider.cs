@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
-using System.Runtime.InteropServices;
 using Torrora.UI.MediaSync.Theme;
 
 namespace Torrora.UI.Components {
@@ -26,9 +25,6 @@ namespace Torrora.UI.Components {
         private readonly List<IStorageTickItem> _tickItems;
         private Color _overflowColor;
         private int _overflowDistance;
-
-        [DllImport("gdi32.dll")]
-        private static extern bool DeleteObject(IntPtr hObject);
 
         // contructors
         public StorageProgressSlider() : this(new List<IStorageProgressItem>(), new List<IStorageTickItem>()) {
@@ -92,14 +88,8 @@ namespace Torrora.UI.Components {
 
             // Clips the control to a rectangle with 3-pixel rounded corners, and rebuilds the
             // region on every resize to match the new size.
-            var hrgn = ControlHelper.CreateRoundRectRgn(0, 0, this.ClientRectangle.Width,
-                                                 this.ClientRectangle.Height, 3, 3);
-            Region oldRegion = this.Region;
-            this.Region = Region.FromHrgn(hrgn);
-            DeleteObject(hrgn);
-            if (oldRegion != null) {
-                oldRegion.Dispose();
-            }
+            ControlHelper.SetRegion(this, ControlHelper.CreateRoundRectRgn(0, 0, this.ClientRectangle.Width,
+                                                                           this.ClientRectangle.Height, 3, 3));
 
             _rect = this.ClientRectangle;
             // Refresh repaints the control immediately with the new rectangle.
