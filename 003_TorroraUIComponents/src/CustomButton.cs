@@ -116,8 +116,8 @@ namespace Torrora.UI.Components
             set
             {
                 base.Image = value;
-                // Assigning any other image, null included, clears OptionalImage. The optional
-                // image therefore stays registered only while it is the one displayed.
+                // Assigning any other image, null included, clears OptionalImage. Hiding the
+                // optional image goes through base.Image, so it stays registered while hidden.
                 if (OptionalImage != null && OptionalImage != value)
                 {
                     OptionalImage = null;
@@ -215,7 +215,7 @@ namespace Torrora.UI.Components
         private void DisplayOptionalImage()
         {
             bool displayImage = ImageFits(OptionalImage);
-            Image = displayImage ? OptionalImage : null;
+            base.Image = displayImage ? OptionalImage : null;
         }
 
         private bool ImageFits(Image image)
@@ -271,8 +271,8 @@ namespace Torrora.UI.Components
                 Text = _fullText.Substring(0, j - EllipsisLength) + Ellipsis;
                 if (OptionalImage != null)
                 {
-                    // Through the Image setter, this also clears OptionalImage.
-                    Image = null;
+                    // The image is hidden but OptionalImage stays, so a later resize can show it.
+                    base.Image = null;
                 }
             }
             else if (Text != _fullText)

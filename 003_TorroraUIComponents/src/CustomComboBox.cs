@@ -36,8 +36,9 @@ namespace Torrora.UI.Components
         /// </summary>
         private readonly ArrayList _items;
         /// <summary>
-        /// Set while a popup is open. It is cleared by RevertToNormalState, by ChangeSelectedValue
-        /// and by a second pass through ShowOptions.
+        /// Set while a popup is open, and until the release of a press on this control that closed
+        /// it. It is cleared by RevertToNormalState, by ChangeSelectedValue and by a second pass
+        /// through ShowOptions.
         /// </summary>
         private bool _expanded;
         private Image _normalBackgroundImage;
@@ -421,9 +422,9 @@ namespace Torrora.UI.Components
                     var delegates = SelectionChanged;
                     if (delegates != null)
                     {
-                        // BeginInvoke queues the handlers asynchronously. The caller does not
-                        // wait, and handlers do not run on the UI thread.
-                        delegates.BeginInvoke(this, SelectedValue, null, null);
+                        // The handlers run at once on the calling thread, the UI thread for a
+                        // pick in the popup.
+                        delegates(this, SelectedValue);
                     }
                 }
             }
@@ -452,9 +453,14 @@ namespace Torrora.UI.Components
             else
             {
                 var choiceForm = new ChoiceForm(this);
-                // When the popup loses focus, the hover look is reset and _expanded is cleared,
-                // whichever way the popup was dismissed.
-                choiceForm.Deactivate += delegate { RevertToNormalState(); };
+                // When the popup loses focus, the hover look is reset. _expanded stays set only
+                // while the pointer is on this control, as when a press on it took the focus, so
+                // that press's release closes the popup instead of opening a new one.
+                choiceForm.Deactivate += delegate
+                {
+                    RevertToNormalState();
+                    _expanded = ClientRectangle.Contains(PointToClient(MousePosition));
+                };
                 choiceForm.Show(this);
                 _expanded = true;
             }

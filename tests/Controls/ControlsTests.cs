@@ -58,6 +58,14 @@ namespace Tests.Controls
             Assert.StartsWith(button.Text.Substring(0, button.Text.Length - 3), "Synchronize all of the music now");
             button.Width = 800;
             Assert.Equal("Synchronize all of the music now", button.Text);
+
+            // An optional image that does not fit is hidden, and shown again once it fits.
+            var image = new Bitmap(16, 16);
+            button.Height = 10;
+            button.OptionalImage = image;
+            Assert.Null(((ButtonBase)button).Image);
+            button.Height = 40;
+            Assert.Same(image, ((ButtonBase)button).Image);
         }
 
         [Fact]
@@ -92,15 +100,15 @@ namespace Tests.Controls
             combo.AddItem("one");
             combo.AddItem("two");
             var values = new List<object>();
-            var raised = new AutoResetEvent(false);
-            combo.SelectionChanged += (box, value) => { lock (values) values.Add(value); raised.Set(); };
+            var threads = new List<int>();
+            combo.SelectionChanged += (box, value) => { values.Add(value); threads.Add(Thread.CurrentThread.ManagedThreadId); };
 
             Call(combo, typeof(CustomComboBox), "ChangeSelectedValue", "two");
-            Assert.True(raised.WaitOne(5000));
             Call(combo, typeof(CustomComboBox), "ChangeSelectedValue", "two");
-            Assert.False(raised.WaitOne(300));
 
+            // The handlers have run, on the picking thread, before the pick returns.
             Assert.Equal(new object[] { "two" }, values);
+            Assert.Equal(new[] { Thread.CurrentThread.ManagedThreadId }, threads);
             Assert.Equal(1, combo.SelectedIndex);
             Assert.Equal("two", combo.SelectedValue);
         }
