@@ -112,6 +112,9 @@ namespace SetupDll
                 _workToDoEvent.WaitOne(); // Wait for signal to display UI.
                 lock (_actionLock)
                 {
+                    // Cleared before the answer releases the sequence, so a ShowFinalUI that
+                    // follows at once keeps its signal.
+                    _workToDoEvent.Reset();
                     switch (currentAction)
                     {
                         case "remove":
@@ -198,8 +201,6 @@ namespace SetupDll
                 }
                 else
                     manualEvent.Set(); //Reset the manual reset event.
-
-                _workToDoEvent.Reset();
             }
         }
 

@@ -38,8 +38,8 @@ namespace SetupDll
             if (String.IsNullOrEmpty(strDownloadFolder))
                 strDownloadFolder = Path.GetTempPath();
            
-            // Tack on an http:// to the beginning of the URI if it doesn't have one.
-            if (!strWebURI.StartsWith(@"http://"))
+            // Tack on an http:// to the beginning of the URI if it has neither scheme.
+            if (!strWebURI.StartsWith(@"http://") && !strWebURI.StartsWith(@"https://"))
                 strWebURI = @"http://" + strWebURI;
             
             // Ensure the end of the URI has an ending '/'. 

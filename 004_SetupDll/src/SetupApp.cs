@@ -152,8 +152,10 @@ namespace SetupDll
 					if (_seqException != null)
 						throw _seqException;
 
-					// Explicitly release the mutex to allow other processes to enter
-					_mutex.ReleaseMutex();
+					// Explicitly release the mutex to allow other processes to enter; only the instance
+					// that created it owns it
+					if (_wasMutexCreated)
+						_mutex.ReleaseMutex();
 				}
 				else
 				{
@@ -270,7 +272,7 @@ namespace SetupDll
 				// Setup.xml is read from.
 				Assembly DllAssembly = Assembly.LoadFrom(dllName);
 				// query on ProjectDll public types
-				Module module = DllAssembly.GetModule(dllName);
+				Module module = DllAssembly.GetModule(Path.GetFileName(DllAssembly.Location));
 				Type[] types = module.GetTypes();
 
 				// search on the ProjectDll public types for matching overriden iSetupAppExtension that derives from the original AppExtension

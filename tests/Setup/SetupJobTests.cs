@@ -153,6 +153,19 @@ namespace Tests.Setup
         }
 
         [Fact]
+        public void ProjectLibMayLieInAFolderOfTheMedia()
+        {
+            Directory.CreateDirectory(Path.Combine(_media, "ext"));
+            File.Move(Path.Combine(_media, "SetupExtension.dll"), Path.Combine(_media, "ext", "SetupExtension.dll"));
+            EditMedia("Setup.xml", "file=\"SetupExtension.dll\"", "file=\"ext/SetupExtension.dll\"");
+
+            Run("/qn");
+
+            Assert.Contains(CoreCode, Products);
+            Assert.DoesNotContain("There was a problem loading the project DLL", SetupLog);
+        }
+
+        [Fact]
         public void SecondRunFindsTheProductAndRepairsIt()
         {
             Run("/qn");

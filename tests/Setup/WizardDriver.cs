@@ -15,6 +15,7 @@ namespace Tests.Setup
     /// <c>tick:CHECKBOX=True|False</c>; <c>folder:PATH</c> picks a folder in the open folder dialog;
     /// <c>file:FILE</c> waits for a file; <c>feed:FILE</c> writes to a pipe; <c>text:NAME[=START]</c> prints a
     /// control's text (once it starts so); <c>items:COMBO</c> a combo box's items. A control is found by its name, type name or text.
+    /// A first step <c>second</c> makes this Setup the second one: another thread holds the setup mutex first.
     /// </summary>
     internal static class WizardDriver
     {
@@ -23,6 +24,14 @@ namespace Tests.Setup
         [STAThread]
         private static void Main(string[] steps)
         {
+            if (steps.Length > 0 && steps[0] == "second")
+            {
+                string name = (string)typeof(global::SetupDll.SetupApp).GetField("_mutexName", Any).GetValue(null);
+                ManualResetEvent held = new ManualResetEvent(false);
+                new Thread(() => { new Mutex(true, name); held.Set(); Thread.Sleep(Timeout.Infinite); }) { IsBackground = true }.Start();
+                held.WaitOne();
+                steps = steps.Skip(1).ToArray();
+            }
             Thread user = new Thread(() => Act(steps));
             user.IsBackground = true;
             user.Start();

@@ -151,5 +151,23 @@ namespace Tests.Setup
             // The target folder stayed the default one.
             Assert.True(File.Exists(Path.Combine(InstallFolder, "MediaSync.ini")));
         }
+
+        [Fact]
+        public void SecondSetupShowsThatOneIsRunningAndEndsWithoutAFault()
+        {
+            string output = Wizard("second", "message", "click:OK", "click:ButtonCancel");
+
+            Assert.Contains("message Setup.exe is already running.", output);
+            // Only the sequence's own end is logged: Start itself ends without a fault.
+            Assert.Single(SetupLog.Split('\n').Where(line => line.Contains("Shutting down.")));
+            Assert.Equal("", Products);
+        }
+
+        [Fact]
+        public void ServerAddressMayGiveItsScheme()
+        {
+            Assert.Equal("https://downloads.example/", new SetupDll.Download("SLAs", "", "https://downloads.example").webURI);
+            Assert.Equal("http://localhost:8080/", new SetupDll.Download("SLAs", "", "localhost:8080").webURI);
+        }
     }
 }
