@@ -1,12 +1,15 @@
 namespace Tests.App
 {
     using System;
+    using System.IO;
     using System.Linq;
     using System.Reflection;
     using System.Runtime.InteropServices;
     using System.Windows.Forms;
     using Torrora.Application.Utilities;
+    using Torrora.Media;
     using Torrora.Media.Device;
+    using Torrora.Media.Sync;
     using Torrora.UI.Components;
     using Torrora.UI.MediaSync;
     using Torrora.UI.MediaSync.Views;
@@ -195,6 +198,39 @@ namespace Tests.App
             finally
             {
                 _app.RemoveDevice("drives");
+            }
+        }
+
+        [Fact]
+        public void MusicSyncWithTheDriveGoneGivesTheControlsBack()
+        {
+            string music = Path.Combine(Path.GetTempPath(), "app-music-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(music);
+            File.WriteAllBytes(Path.Combine(music, "a.mp3"), new byte[10]);
+            File.WriteAllText(Path.Combine(music, "road.wpl"), "<smil><body><seq><media src=\"a.mp3\"/></seq></body></smil>");
+            string oldMusic = Environment.GetEnvironmentVariable("XDG_MUSIC_DIR");
+            int oldSource = RegistryManager.getDefaultMediaSource();
+            Environment.SetEnvironmentVariable("XDG_MUSIC_DIR", music);
+            Connect("gone");
+            try
+            {
+                IMusicService service = _app.Api.GetService<IMusicService>();
+                service.RequestMusicSource(MediaSource.WMP);
+                _app.WaitFor(() => service.HasPlaylists(), "the playlist");
+                service.AddPlaylistForSync(service.GetPlaylists()[0]);
+                Directory.Delete(Path.Combine(_app.Root, "gone", "internal"), true);
+
+                _app.Click((Control)AppFixture.Field(_app.Find<MusicPane>(), "_btnSync"));
+
+                // The click has been handled once the form answers again.
+                Assert.True(_app.Ui(() => _app.Form.EnableSyncControls));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_MUSIC_DIR", oldMusic);
+                RegistryManager.setDefaultMediaSource(oldSource);
+                _app.RemoveDevice("gone");
+                Directory.Delete(music, true);
             }
         }
 

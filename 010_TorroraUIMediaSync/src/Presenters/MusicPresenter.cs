@@ -112,9 +112,11 @@ namespace Torrora.UI.MediaSync.Presenters
             }
             catch (DriveNotReadyException e)
             {
-                // The exception is only logged with the disconnect log id; the user sees no
-                // message.
+                // The exception is logged with the disconnect log id, and the animation and the
+                // controls that ExecuteSync changed are put back.
                 LogManager.BBMSLogger.WriteExceptionToLog(e, LogConstants.LOG_ID_DISCONNECT);
+                ApplicationPresenters.MainPresenter.View.StopAnimation();
+                ApplicationPresenters.MainPresenter.View.EnableSyncControls = true;
             }
         }
 
@@ -129,6 +131,8 @@ namespace Torrora.UI.MediaSync.Presenters
                 catch (DriveNotReadyException e)
                 {
                     LogManager.BBMSLogger.WriteExceptionToLog(e, LogConstants.LOG_ID_DISCONNECT);
+                    ApplicationPresenters.MainPresenter.View.StopAnimation();
+                    ApplicationPresenters.MainPresenter.View.EnableSyncControls = true;
                 }
             }
         }

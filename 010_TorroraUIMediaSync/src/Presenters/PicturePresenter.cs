@@ -290,7 +290,8 @@ namespace Torrora.UI.MediaSync.Presenters
 		/// <summary>
 		/// For the import source, the destination drive and folder are checked first, and a failed
 		/// check stops the sync after its warning box. A DriveNotReadyException is logged and
-		/// swallowed; other exceptions propagate to the caller.
+		/// swallowed, with the animation stopped and the sync controls enabled again; other
+		/// exceptions propagate to the caller.
 		/// </summary>
 		public void SyncPictures()
 		{
@@ -305,6 +306,8 @@ namespace Torrora.UI.MediaSync.Presenters
 			catch (DriveNotReadyException ex)
 			{
 				LogManager.BBMSLogger.WriteExceptionToLog(ex, LogConstants.LOG_ID_DISCONNECT);
+				ApplicationPresenters.MainPresenter.View.StopAnimation();
+				ApplicationPresenters.MainPresenter.View.EnableSyncControls = true;
 			}
 		}
 		/// <summary>
