@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using Torrora.Application.Utilities;
 using Torrora.Application.Utilities.FileSystem;
 using Xunit;
@@ -51,6 +52,49 @@ namespace Tests.Utilities
             Assert.True(folder.ChildFile("a.txt").Parent.IsSamePath(folder));
             Assert.Null(new FolderPath(root).Parent);
             Assert.Throws<ArgumentException>(() => new FolderPath("relative"));
+        }
+
+        /// <summary>Sends one notification per batch, carrying the number of events in it.</summary>
+        private class Batch : EventArgs
+        {
+            public int Count;
+        }
+
+        private class CountingQueue : FolderWatcherChangeEventQueue<Batch>
+        {
+            public CountingQueue() : base(null, false, 500) { }
+
+            protected override void FilterThenSendNotifications()
+            {
+                int count = 0;
+                while (GetNextQueueAsArrayItem() != null)
+                    count++;
+                if (count > 0)
+                    SendNotification(new Batch { Count = count });
+            }
+        }
+
+        [Fact]
+        public void ChangeQueueNotifiesOnceTheFolderHasGoneQuiet()
+        {
+            using (var queue = new CountingQueue())
+            using (var batches = new System.Collections.Concurrent.BlockingCollection<int>())
+            {
+                queue.NotifyOfChange += (sender, e) => batches.Add(e.Count);
+                Thread.Sleep(1500);
+                var change = new FileSystemEventArgs(WatcherChangeTypes.Created, Path.GetTempPath(), "a");
+
+                // Three events 200 ms apart are one burst for a 500 ms down time.
+                for (int i = 0; i < 3; i++)
+                {
+                    queue.QueueChangeDeleteCreate(this, change);
+                    Thread.Sleep(200);
+                }
+
+                int batch;
+                Assert.True(batches.TryTake(out batch, 5000));
+                Assert.Equal(3, batch);
+            }
         }
 
         [Fact]

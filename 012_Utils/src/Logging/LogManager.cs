@@ -345,8 +345,13 @@ namespace Torrora.Application.Logging
             bool openStateSuccess = m_objLog.Open( LogConstants.LOG_APP_NAME, m_strAppCode, m_strLogFilePath.OriginalPath,
                                                    debugLevel, 7,
                                                    -1, 3 );
+            // Without an open log the level entries are not written, since each write would
+            // come back here.
             if( !openStateSuccess )
+            {
                m_objLog = null;
+               return;
+            }
 
             WriteToLog( LogConstants.LOG_ID_LOGLEVEL, string.Format( "Debug Log Level: {0}", debugLevel ) );
             WriteToLog( LogConstants.LOG_ID_LOGLEVEL, string.Format( "Event Log Level: {0}", -1 ) );

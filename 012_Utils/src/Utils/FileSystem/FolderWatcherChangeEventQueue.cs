@@ -1,11 +1,11 @@
 /*
  * Batches file-system change events on a dedicated worker thread and passes them to a subclass
  * only once the folder has gone quiet. Watcher callbacks add events to a queue under a lock and
- * signal an auto-reset event. The worker wakes, moves the queued events into a list and calls the
- * subclass's FilterThenSendNotifications. It then sleeps in down-time steps until the queue count
- * stops changing. The subclass reads the list through the peek and get helpers and raises
- * NotifyOfChange via SendNotification. Disposing signals the event, so the worker wakes, sees the
- * flag and leaves its loop.
+ * signal an auto-reset event. The worker wakes, sleeps in down-time steps until the queue count
+ * stops changing, then moves the queued events into a list and calls the subclass's
+ * FilterThenSendNotifications. The subclass reads the list through the peek and get helpers and
+ * raises NotifyOfChange via SendNotification. Disposing signals the event, so the worker wakes,
+ * sees the flag and leaves its loop.
  */
 using System;
 using System.Collections.Generic;
@@ -234,8 +234,9 @@ namespace Torrora.Application.Utilities.FileSystem
             //Loop until disposed
             while (!IsDisposed)
             {
-                //Wait for an event
+                //Wait for an event, then for the folder to go quiet
                 _waitHandleWork.WaitOne();
+                WaitForQueueToStabilize();
 
                 // Checked again after waking because Dispose signals this same event to release
                 // the wait.
@@ -245,10 +246,9 @@ namespace Torrora.Application.Utilities.FileSystem
                     MoveQueueToList();
                     FilterThenSendNotifications();
 
-                    // Events that arrive while filtering or during this wait stay queued, and
-                    // their Set calls leave the event signalled. The next WaitOne therefore
-                    // returns at once and processes them.
-                    WaitForQueueToStabilize();
+                    // Events that arrive while filtering stay queued, and their Set calls leave
+                    // the event signalled. The next WaitOne therefore returns at once and
+                    // processes them.
                 }
             }
 
