@@ -155,7 +155,7 @@ namespace Tests.Setup
         [Fact]
         public void SecondSetupShowsThatOneIsRunningAndEndsWithoutAFault()
         {
-            string output = Wizard("second", "message", "click:OK", "click:ButtonCancel");
+            string output = Wizard("second", "message", "click:OK", "text:ButtonCancel=&Finish", "click:ButtonCancel");
 
             Assert.Contains("message Setup.exe is already running.", output);
             // Only the sequence's own end is logged: Start itself ends without a fault.

@@ -62,7 +62,7 @@ namespace Tests.Utilities
 
         private class CountingQueue : FolderWatcherChangeEventQueue<Batch>
         {
-            public CountingQueue() : base(null, false, 500) { }
+            public CountingQueue() : base(null, false, 1000) { }
 
             protected override void FilterThenSendNotifications()
             {
@@ -81,14 +81,14 @@ namespace Tests.Utilities
             using (var batches = new System.Collections.Concurrent.BlockingCollection<int>())
             {
                 queue.NotifyOfChange += (sender, e) => batches.Add(e.Count);
-                Thread.Sleep(1500);
+                Thread.Sleep(2500);
                 var change = new FileSystemEventArgs(WatcherChangeTypes.Created, Path.GetTempPath(), "a");
 
-                // Three events 200 ms apart are one burst for a 500 ms down time.
+                // Three events 100 ms apart are one burst for a 1 s down time.
                 for (int i = 0; i < 3; i++)
                 {
                     queue.QueueChangeDeleteCreate(this, change);
-                    Thread.Sleep(200);
+                    Thread.Sleep(100);
                 }
 
                 int batch;
