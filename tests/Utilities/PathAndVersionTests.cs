@@ -54,12 +54,12 @@ namespace Tests.Utilities
             Assert.Throws<ArgumentException>(() => new FolderPath("relative"));
         }
 
-        /// <summary>Sends one notification per batch, carrying the number of events in it.</summary>
         private class Batch : EventArgs
         {
             public int Count;
         }
 
+        /// <summary>Sends one notification per batch, carrying the number of events in it.</summary>
         private class CountingQueue : FolderWatcherChangeEventQueue<Batch>
         {
             public CountingQueue() : base(null, false, 1000) { }

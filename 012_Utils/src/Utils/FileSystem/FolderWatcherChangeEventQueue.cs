@@ -217,8 +217,8 @@ namespace Torrora.Application.Utilities.FileSystem
         {
             base.Dispose(disposing);
 
-            // This only wakes the worker and doesn't wait for it. The worker may still be sleeping
-            // in a stability check for up to one down time.
+            // This only wakes the worker and doesn't wait for it. The worker still runs one
+            // stability check, one down time, before it sees the flag and leaves.
             if (disposing)
             {
                 //Cancel Thread Operation
